@@ -1,0 +1,677 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+//CyCore Namespaces
+using Cad.CyCore;
+using Cad.CyCore.Grids;
+using Cad.CyCore.Collections;
+
+//CyGUI Namespaces
+using Cad.CyGUI.Base;
+using Cad.CyGUI.Util.Infragistics_Gui.ugd;
+using Cad.CyGUI.Delegates;
+using Cad.CyGUI.Util;
+
+using Cad.CyUtil;
+
+using Cad.CyMath;
+using Cad.CyMath.Collections;
+using Cad.CyMath.Util;
+using Cad.CyMath.Geo2D;
+using Cad.CyMath.Geo3D;
+using Cad.CyMath.Data.XML;
+
+//CySolid Namespaces
+using Cad.CySolid;
+using Cad.CySolid.Collections;
+
+//CyAEC Namespaces
+using Cad.CyAEC;
+using Cad.CyAEC.Model;
+using Cad.CyAEC.Elements;
+using Cad.CyAEC.Elements.Wall;
+using Cad.CyAEC.Elements.ElementRow;
+using Cad.CyAEC.Elements.Grid;
+using Cad.CyAEC.Elements.TimberConstruction;
+using Cad.CyAEC.Geometry;
+using Cad.CyAEC.Properties;
+using Cad.CyAEC.Elements.Constructions;
+using Cad.PlugIns.TimberConstruction.Elements;
+using Cad.PlugIns.TimberConstruction.Grid;
+
+namespace Cad.PlugIns.TimberConstruction
+{
+    public partial class TimberConstructionProperties : AECProperties, ICyDialogPageProvider, IAssignableObjectWithOptions, IAdditionalWallProperty, ICyDialogDefaultsProvider
+	{
+		/// <summary>
+		/// Places the sill, the bottom plate and one top plate per top edge into hc. sillHeight is
+		/// only overwritten when a sill plate is used; otherwise the caller's value is kept.
+		/// </summary>
+		private void CreateFramePlates(ref double sillHeight, out double bottomHeight, out double topWidth, Line3List topEdges)
+		{
+			// hl is emptied (with disposal) on every rebuild, so solids from an earlier run are
+			// never reused.
+			if (this.hl == null)
+				this.hl = new SolidCollList();
+			else
+				this.hl.ClearAndDispose();
+            
+            topWidth = 0.0; 
+			BaseWoodenBeamProperties bp;    
+			Transform3D tf;
+
+			if(UseSillPlate)
+			{
+				// sillHeight is set here, so the bottom plate below sits on top of the sill.
+				bp = GetWoodenBeam(TimberFramePartType.SillBeam, out sillHeight, hj.Length);
+                tf = new Transform3D();
+                tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset, 0));
+                tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+			
+                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp),tf));
+			}
+
+			bp = GetWoodenBeam(TimberFramePartType.BottomBeam, out bottomHeight, hj.Length);
+
+			tf = new Transform3D();
+            tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset, sillHeight));
+            tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+
+			this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), tf));
+
+			if (topEdges.Count >= 1)
+			{
+				VectorSide vs;
+				Line3List strippedEdges = topEdges.Copy();
+				Matrix4 mtx = new Matrix4();
+				mtx.InitXRotated(System.Math.PI / 2);
+				strippedEdges.Transform(mtx);
+
+				for (int i = 0; i < topEdges.Count; i++)
+				{
+					Line3 vertical = new Line3(topEdges[i]);
+
+					// Top edges are stored turned by -hj.Angle; rotating back by the wall angle
+					// puts them in the wall's direction.
+					vertical.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
+
+					TimberFramePartType tpt4 = TimberFramePartType.TopBeam;
+					BaseWoodenBeamProperties verticalProps = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)tpt4)).Clone();
+
+
+					topWidth = verticalProps.Width = GetWoodDimension(tpt4, true);
+					verticalProps.Depth = GetWoodDimension(tpt4, false);
+
+					tf = new Transform3D();
+
+					// A z component above 1e-6 means a sloped top edge, which gets its own length
+					// and pitch. Level edges take the full wall length.
+					if (System.Math.Abs(vertical.GetDirection(true).z) > 0.000001)
+					{
+						verticalProps.Height = vertical.Length + 0.5;
+						tf.MoveTo(vertical.p1.MidPoint(vertical.p2) + new Vector3(0, CenterLineOffset, -topWidth));
+						// The sign of the pitch depends on whether the edge, flattened to z = 0,
+						// points the same way as the wall line.
+						if (new Line3(vertical) { p1 = { z = 0 }, p2 = { z = 0 } }.GetDirection(true) != hj.GetDirection(true))
+							tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitY, vertical.GetAngleTo(PlaneType.plXY));
+						else
+							tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitY, -vertical.GetAngleTo(PlaneType.plXY));
+
+						tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitZ, -hj.Angle);
+
+                        if (i < topEdges.Count - 1)
+						{
+							Line3 ln = new Line3(topEdges[i + 1]);
+
+							ln.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
+
+							if (strippedEdges[i].p1.NearEqual(strippedEdges[i + 1].p1) || strippedEdges[i].p2.NearEqual(strippedEdges[i + 1].p1))
+								vs = new Line2(strippedEdges[i]).GetLocation(new Vector2(strippedEdges[i + 1].p2));
+							else
+								vs = new Line2(strippedEdges[i]).GetLocation(new Vector2(strippedEdges[i + 1].p1));
+
+							if (vertical.p2.z < ln.p2.z)
+								verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs,true);
+							else
+								verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs);
+						}
+						else
+						{
+							verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, VectorSide.Undefined);
+						}
+					}
+					else
+					{
+						verticalProps.Height = hj.Length;
+						// The plate is hung below the edge by its width, and raised by the edge's
+						// height above the wall's start.
+						tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset, -topWidth + vertical.p1.z - hj.p1.z));
+						tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitY, hj.GetAngleTo(PlaneType.plXY));
+						tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+					}
+                    
+                    this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), tf));
+				}
+			}
+		}
+
+        /// <summary>
+        /// Like CreateFramePlates, but bottom and top plates come from CreateBottomPlate, so on
+        /// dormer walls they follow the wall faces.
+        /// </summary>
+        private void CreateFramePlatesOnCenterLine(ref double sillHeight, out double bottomHeight, out double topWidth, Line3List topEdges)
+        {
+
+            if (this.hl == null)
+                this.hl = new SolidCollList();
+            else
+                this.hl.ClearAndDispose();
+
+            topWidth = 0.0;
+
+            Transform3D tf;
+            BaseWoodenBeamProperties bp;
+
+            if (UseSillPlate)
+            {
+                bp = GetWoodenBeam(TimberFramePartType.SillBeam, out sillHeight, hj.Length);
+                tf = new Transform3D();
+                // This sill is raised by hn; CreateFramePlates places its sill without it.
+                tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset,hn));
+                tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+
+                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), tf));
+            }
+
+            double bottomDepth, dormerAngle;
+            Line3List strippedEdges = CenterLine(sillHeight, out bottomHeight, out bottomDepth, out dormerAngle);
+
+            if (strippedEdges != null)
+                CreateBottomPlate(strippedEdges, TimberFramePartType.BottomBeam, bottomDepth, dormerAngle);
+
+            if (topEdges.Count >= 1)
+                CreateBottomPlate(topEdges, TimberFramePartType.TopBeam, GetWoodDimension(TimberFramePartType.TopBeam, false));
+
+        }
+
+        /// <summary>
+        /// Builds one angled plate per edge, used for both bottom and top plates. Each edge is
+        /// first turned into the wall's frame, then the transform is built in reverse order:
+        /// offsets, origin, pitch, then rotation back to the wall direction.
+        /// </summary>
+        private void CreateBottomPlate(Line3List strippedEdges, TimberFramePartType wft, double depth, double dormerAngle = 0.0)
+        {
+
+            VectorSide vs;
+            // The copy is turned 90° about X so that y becomes height. The 2D side test between
+            // neighbouring edges then works in the wall's vertical plane.
+            Line3List edges = strippedEdges.Copy();
+            Matrix4 mtx = new Matrix4();
+            mtx.InitXRotated(System.Math.PI / 2);
+            edges.Transform(mtx);
+
+            for (int i = 0; i < strippedEdges.Count; i++)
+            {
+                Line3 vertical = new Line3(strippedEdges[i]);
+
+                BaseWoodenBeamProperties verticalProps = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)wft)).Clone();
+
+                double tempDepth = verticalProps.Width = GetWoodDimension(wft, true);
+                verticalProps.Depth = depth;
+
+                Transform3D transPost = new Transform3D();
+                transPost.Rotate(Vector3.zeroVector, Vector3.unitX, dormerAngle);
+
+                Line3 strippedVertical = new Line3(vertical);
+                // Only the copy in strippedVertical drives the geometry; vertical, turned into the
+                // wall's frame, gives the length and the height to compare with the next edge.
+                vertical.Rotate(this.hj.p1, Vector3.unitZ, this.hj.Angle);
+                double topAngle = strippedVertical.GetAngleTo(PlaneType.plXY);
+                // Pointing the edge upward makes topAngle non-negative, so the sign tests below
+                // work from a known starting point.
+                if (topAngle < 0)
+                    strippedVertical.SwapPoints();
+                topAngle = strippedVertical.GetAngleTo(PlaneType.plXY);
+
+                double sillAngle = this.hj.GetAngleTo(PlaneType.plYZ);
+
+                Vector3 p1 = new Vector3(strippedVertical.p1);
+                Line3 line2 = new Line3(strippedVertical);
+
+                // The rotation sign that makes the edge parallel to the wall is found by trial. If
+                // turning by -sillAngle leaves a y difference, the opposite sign is used.
+                line2.Rotate(p1, Vector3.unitZ, -sillAngle);
+                if (Math.Abs(line2.p2.y - line2.p1.y) > 0.00001)
+                {
+                    sillAngle = -sillAngle;
+                    strippedVertical.Rotate(strippedVertical.p1, Vector3.unitZ, -sillAngle);
+                }
+                else
+                    strippedVertical.CopyValuesFrom(line2);
+
+                Vector3 p2 = new Vector3(strippedVertical.p1);
+                line2 = new Line3(strippedVertical);
+
+                // The same trial on the pitch: rotating by |topAngle| must lay the edge flat in
+                // XY, otherwise the sign is flipped.
+                line2.Rotate(strippedVertical.p1, Vector3.unitY, Util.Abs(topAngle));
+                if (Util.Abs(line2.GetAngleTo(PlaneType.plXY)) > 0.00001)
+                {
+                    topAngle = -topAngle;
+                    strippedVertical.Rotate(strippedVertical.p1, Vector3.unitY, topAngle);
+                }
+                else
+                    strippedVertical.CopyValuesFrom(line2);
+
+
+                Line3 HorizonSill = new Line3(this.hj);
+
+                HorizonSill.Rotate(p1, Vector3.unitZ, -sillAngle);
+                HorizonSill.p1.z = strippedVertical.p1.z;
+                HorizonSill.p2.z = strippedVertical.p2.z;
+
+                Line2 horBot = new Line2(strippedVertical);
+                Line2 horSill = new Line2(HorizonSill);
+
+                // Distance from the edge's start to the wall line, signed by which side of it the
+                // edge lies, so the plate is shifted back onto the wall line.
+                double distSill = horBot.p1.GetDistanceTo(horSill.PerpendicularPoint(horBot.p1));
+
+                if (horSill.p1.y > horBot.p1.y)
+                    distSill = -distSill;
+
+                Vector3 origin = strippedVertical.CreateCollinearPoint(strippedVertical.Length / 2);
+
+                transPost.Move(0, -distSill, 0);
+                transPost.Move(0, -CenterLineOffset, -tempDepth);
+
+                transPost.Move(origin);
+
+                transPost.Rotate(p2, Vector3.unitY, -topAngle);
+
+                transPost.Rotate(p1, Vector3.unitZ, sillAngle);
+                // The extra 0.5 is length over the edge so plates overlap at joints before the
+                // clip instruction trims them.
+                verticalProps.Height = vertical.Length +0.5;
+
+                // Each plate except the last records on which side the next edge continues and
+                // whether that edge ends higher; the last one gets Undefined because it has no
+                // neighbour.
+                if (i < strippedEdges.Count - 1)
+                {
+                    Line3 ln = new Line3(strippedEdges[i + 1]);
+
+                    ln.Rotate(this.hj.p1, Vector3.unitZ, this.hj.Angle);
+
+                    // Edges can meet start-to-start or end-to-start. The test takes whichever
+                    // point of the next edge is not the shared one.
+                    if (edges[i].p1.NearEqual(edges[i + 1].p1) || edges[i].p2.NearEqual(edges[i + 1].p1))
+                        vs = new Line2(edges[i]).GetLocation(new Vector2(edges[i + 1].p2));
+                    else
+                        vs = new Line2(edges[i]).GetLocation(new Vector2(edges[i + 1].p1));
+
+                    if (vertical.p2.z < ln.p2.z)
+                        verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs, true);
+                    else
+                        verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs);
+                }
+                else
+                {
+                    verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, VectorSide.Undefined);
+                }
+
+                if (base.Parent is BaseWall && ((BaseWall)base.Parent).IsDormerWall && wft == TimberFramePartType.BottomBeam)
+                    transPost.Move(0, 0, this.ho/2);
+
+                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), transPost));
+            }
+        }
+
+        /// <summary>
+        /// Collects the edges the bottom plate must follow on a dormer wall and sets ho, the bottom
+        /// height, depth and tilt as a side effect. Returns null after placing a plain bottom plate
+        /// for any other wall.
+        /// </summary>
+        private Line3List CenterLine(double sillHeight, out double bottomHeight, out double bottomDepth, out double dormerAngle)
+        {
+            ho = 0;
+            dormerAngle = 0;
+            bottomHeight = GetWoodDimension(TimberFramePartType.BottomBeam, true);
+            bottomDepth = GetWoodDimension(TimberFramePartType.BottomBeam, false);
+
+            BaseWall baseWall = base.Parent as BaseWall;
+
+            Line3List strippedEdges = new Line3List();
+
+            if (baseWall != null && baseWall.IsDormerWall)
+            {
+                // Defaults pick side 0 or 2 as the upper and lower face, depending on whether side
+                // 0 is the outside; the loop then takes any Top or Bottom face it finds instead.
+                int upperSidedIndex = baseWall.WallSides[0].IsOutside() ? 0 : 2;
+                int lowerSidedIndex = baseWall.WallSides[0].IsOutside() ? 2 : 0;
+                int tempIndex = 0;
+
+                foreach (WallSide ws in baseWall.WallSides)
+                {
+                    if (baseWall.WallSides[tempIndex].IsOutside() && ws.Location == WallFaceLocation.Top)
+                        upperSidedIndex = tempIndex;
+
+                    if (!baseWall.WallSides[upperSidedIndex].IsOutside() && ws.Location == WallFaceLocation.Bottom)
+                        lowerSidedIndex = tempIndex;
+
+                    tempIndex++;
+                }
+
+                Poly3ExList polys = baseWall.GetWallSideFacePolys(upperSidedIndex, 0, false);
+                double heightCorrection = 0.0;
+
+                if (this.he && baseWall.IsDormerWall)
+                {
+                    Poly3ExList polys2 = baseWall.GetWallSideFacePolys(lowerSidedIndex, 0, false);
+                    baseWall.GetWallSideFacePolys(lowerSidedIndex, 0, false);
+
+                    double topWallHeight = polys.GetBBox().min.z;
+                    double bottomWallHeight = polys2.GetBBox().min.z;
+
+                    if (System.Math.Abs(bottomWallHeight - topWallHeight) > 0.00001)
+                    {
+                        // Half the level difference between the two faces is added to edges that
+                        // end in zMin; ho keeps the full difference so CreateBottomPlate can raise
+                        // dormer bottom plates by ho/2.
+                        heightCorrection = (bottomWallHeight - topWallHeight) / 2;
+                        ho = heightCorrection * 2;
+                        Line2 slope = new Line2(new Vector2(0.0, topWallHeight), new Vector2(baseWall.Thickness, bottomWallHeight));
+                    
+                        // The slope runs across the wall thickness from the upper face's lowest z
+                        // to the lower face's lowest z. Intersecting it with verticals at both
+                        // edges of the plate, offset by CenterLineOffset, gives the plate's cut
+                        // length along the slope. That length replaces bottomDepth.
+                        double XChange = bottomDepth / 2 + CenterLineOffset;
+                        Line2 woodHeightCRight = new Line2(new Vector2(XChange - bottomDepth / 2, 0), new Vector2(XChange - bottomDepth / 2, bottomWallHeight+topWallHeight));
+                        IntersectionResult ir = woodHeightCRight.Intersection(slope);
+
+                        woodHeightCRight.p1.x = XChange + bottomDepth / 2;
+                        woodHeightCRight.p2.x = XChange + bottomDepth / 2;
+
+                        IntersectionResult ir2 = woodHeightCRight.Intersection(slope);
+
+                        woodHeightCRight.p1.CopyValuesFrom(ir.Intersection2);
+                        woodHeightCRight.p2.CopyValuesFrom(ir2.Intersection2);
+
+                        bottomDepth = woodHeightCRight.Length;
+
+                        // The plate is tilted about the wall's X axis by the negative slope angle
+                        // so it sits on the sloped surface.
+                        dormerAngle = -slope.Angle;
+                    }
+                }
+            
+               
+
+                for (int h = 0; h < polys.Count; h++)
+                {
+                    // Removing at h-- keeps the index on the element that moves into the freed
+                    // slot, so no polygon is skipped.
+                    if (polys[h] == null || polys[h].ContourCount < 1)
+                    {
+                        polys.Remove(polys[h--]);
+                        continue;
+                    }
+
+                    Poly3 p = polys[h][0];
+
+                    p.Winding = WindingRule.Exterior;
+
+                    // 0.002 model units squared is 20 cm², so the code works in metres; slivers
+                    // below that produce no plate.
+                    if (!p.IsValid || p.Area < 0.002)       //less than 20 cm2
+                    {
+                        polys.Remove(polys[h--]);
+                        continue;
+                    }
+
+                    p.RemoveDuplicates();
+                    p.RemoveUnnecessaryPoints();
+
+                    // get min z 
+                    double zMin = double.MaxValue;
+                    for (int j = 0; j < p.Points.Count; j++)
+                    {
+                        if (p.Points[j].z < zMin)
+                            zMin = p.Points[j].z;
+                    }
+
+           
+                    
+                    foreach (Line3 edg in p.GetEdges())
+                    {
+                        // slanted edges starting in zMin, or edges lying in zMin
+                        if ((Math.Abs(edg.p1.z - zMin) < 0.00001
+                            && Math.Abs(edg.p1.y - edg.p2.y) > 0.00001
+                            && Math.Abs(edg.p1.z - edg.p2.z) > 0.00001)
+                            || (Math.Abs(edg.p1.z - zMin) < 0.00001
+                            && Math.Abs(edg.p2.z - zMin) < 0.00001))
+                        {
+                            // Any edge rising more than 1 mm resets dormerAngle, so the
+                            // slope-derived angle from the height correction is kept only when
+                            // every collected edge is flat.
+                            if(System.Math.Abs(edg.p1.z - edg.p2.z) > 0.001)
+                            {
+                                dormerAngle = 0;
+                            }
+
+                            // Lifting the edge by the bottom plate height turns the face's lower
+                            // outline into the line the plate's top follows.
+                            edg.p1.z += bottomHeight;  // add dim size
+                            edg.p2.z += bottomHeight;
+
+                            // Horizontal reference line at hb + LowerLevel + hn minus the top
+                            // plate's x dimension; a rising edge that crosses it has its upper end
+                            // cut back to the crossing point.
+                            Line3 colRoofLine = new Line3(new Vector3(edg.p1.x, edg.p1.y, hb + baseWall.LowerLevel + hn - TopPlateDimensions.x),
+                                new Vector3(edg.p2.x, edg.p2.y, hb + baseWall.LowerLevel + hn - TopPlateDimensions.x));
+
+                            IntersectionResult ir = edg.IntersectionNew(colRoofLine);
+
+                            // The edge is added before it is clipped, but the list holds the same
+                            // object, so the clipped end points are what the caller sees.
+                            strippedEdges.Add(edg);
+
+                            if (ir.IsIntersecting)
+                            {
+                                if (edg.p2.z > edg.p1.z)
+                                    edg.p2.CopyValuesFrom(ir.Intersection3);
+                                else
+                                    edg.p1.CopyValuesFrom(ir.Intersection3);
+                            }
+                        }
+                        else if (Math.Abs(edg.p1.y - edg.p2.y) > 0.00001
+                            && Math.Abs(edg.p1.z - edg.p2.z) > 0.00001
+                            && Math.Abs(edg.p2.z - zMin) < 0.00001)
+                        {
+                            // Same reset as for the edges starting in zMin: a sloped edge cancels
+                            // the dormer tilt.
+                            if (System.Math.Abs(edg.p1.z - edg.p2.z) > 0.001)
+                            {
+                                dormerAngle = 0;
+                            }
+
+                            edg.p1.z += bottomHeight+heightCorrection;  // add dim size
+                            edg.p2.z += bottomHeight+heightCorrection;
+
+                            strippedEdges.Add(edg);
+                        }
+                       
+
+                    }
+                }
+            }
+            else
+            {
+                // Non-dormer walls get one straight bottom plate along the wall line, added here
+                // directly; returning null tells the caller not to build angled bottom plates.
+                strippedEdges.Add(new Line3(this.hj));
+
+                TimberFramePartType tpt2 = TimberFramePartType.BottomBeam;
+                BaseWoodenBeamProperties bp2 = GetWoodenBeam(tpt2, out bottomHeight, this.hj.Length);
+
+                Transform3D trans = new Transform3D();
+                // hn is added on top of sillHeight, so this plate sits higher than the one from
+                // CreateFramePlates, which uses sillHeight alone.
+                trans.MoveTo(this.hj.p1.MidPoint(this.hj.p2) + new Vector3(0, CenterLineOffset, sillHeight + hn));
+                trans.Rotate(this.hj.p1.MidPoint(this.hj.p2), Vector3.unitZ, -this.hj.Angle);
+
+                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp2), trans));
+                return null;
+            }
+
+            return strippedEdges;
+        }
+
+        private void BuildStudsFromGridField(TimberGridField tgf, double woodHeight, double woodDist, double bottomSillPlateHeight, int indexX,Poly3 poly, Line3List strippedEdges)
+        {
+            // hn shifts the stud base, and it is added back in the height taken from the plate, so
+            // the stud top stays at the plate.
+            woodDist = woodDist + hn;
+            BaseWoodenBeamProperties woodenBeamStud = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.StudBeam)).Clone();
+
+            woodenBeamStud.Height = this.hb - woodHeight - woodDist - bottomSillPlateHeight;
+            woodenBeamStud.Width = GetWoodDimension(TimberFramePartType.StudBeam, true);
+            woodenBeamStud.Depth = GetWoodDimension(TimberFramePartType.StudBeam, false);
+
+            Transform3D trans = new Transform3D();
+            // The first field's stud is moved in by half a stud width so it lies inside the wall
+            // start. The last field gets an extra stud flush with the wall end.
+            if (indexX == 0)
+                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2) + woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + hj.p1);
+
+            else if (indexX == gt.Rows[0].GridFields.Count - 1)
+            {
+                Transform3D trans2 = new Transform3D();
+                trans2.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + hj.p1);
+                trans2.Rotate(hj.p1, Vector3.unitZ, -hj.Angle);
+                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), trans2));
+
+                trans.MoveTo(new Vector3(tgf.Center.x + (tgf.Width / 2) - woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + hj.p1);
+            }
+            else
+                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + hj.p1);
+
+            // A 10-unit vertical ray from the stud base; where it meets a sloped top plate edge,
+            // that point sets the stud height.
+            Line3 zProjected = new Line3(trans.Matrix.Origin, Vector3.unitZ, 10);
+            poly.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
+
+            // The polygon is flattened onto the wall plane so the ray and the edges share the same
+            // y.
+            foreach (Vector3 point in poly.Points)
+            {
+                point.y = hj.p1.y;
+            }
+
+            double topEdgeHeight = poly.GetPointMin(AxisType.atZ).z;
+            Line3List edges = new Line3List();
+
+            foreach (Line3 sEdge in poly.GetEdges())
+            {
+                // Vertical edges and edges lying fully at the polygon's lowest z are skipped. This
+                // leaves only edges a stud can end against.
+                if (!(Math.Abs(sEdge.GetDirection(true).z - 1.00) < 0.00001)
+                    && !(Math.Abs(sEdge.GetDirection(true).z - -1.00) < 0.00001))
+                {
+                    if (!(Math.Abs(sEdge.p1.z - topEdgeHeight) < 0.00001)
+                        || !(Math.Abs(sEdge.p2.z - topEdgeHeight) < 0.00001))
+                    {
+                        if (sEdge.Length > 0)
+                            edges.Add(sEdge);
+                    }
+                }
+
+
+            }
+            //stud height up to the intersecting plate edge
+            for (int j = 0; j < edges.Count; j++)
+            {
+                IntersectionResult ir = zProjected.IntersectionNew(edges[j]);
+
+                if (ir.IsIntersecting && ir.Intersection3.z >= topEdgeHeight && zProjected.OnLineSegment(ir.Intersection3) && edges[j].OnLineSegment(ir.Intersection3))
+                {
+                    // If several edges are hit, the last one in the list decides. The 0.06 adds
+                    // length into the plate.
+                    woodenBeamStud.Height = ir.Intersection3.z - trans.Matrix.Origin.z - woodHeight - woodDist + 0.06+hn;
+                }
+            }
+
+            if (this.hj.Angle < 0)
+            {
+                trans.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
+            }
+            else
+            {
+                trans.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
+            }
+
+            this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), trans));
+        }
+
+        /// <summary>
+        /// Builds a beam object of the matching subtype for each queued member, inserts them into
+        /// the parent's foil and attaches them as children of the wall.
+        /// </summary>
+        private void InsertBeams(BaseWall parent)
+        {
+            if (this.hc.Count > 0)
+            {
+                Document document = parent.Document ?? Application.ActiveDocument;
+                BaseObjectCollList baseObjectCollList = new BaseObjectCollList();
+                for (int index = 0; index < this.hc.Count; ++index)
+                {
+                    InsertionBeam insertionBeam = this.hc[index];
+                    BaseWoodenBeamProperties beamProperties = insertionBeam.BeamProperties;
+                    Transform3D transformation = insertionBeam.Transformation;
+                    BaseWoodenBeam baseWoodenBeam = null;
+                    switch (beamProperties.TimberFramePartType)
+                    {
+                        case TimberFramePartType.SillBeam:
+                            baseWoodenBeam = new TimberSillBeam(document, beamProperties, transformation, parent);
+                            break;
+                        case TimberFramePartType.BottomBeam:
+                            baseWoodenBeam = new TimberBottomBeam(document, beamProperties, transformation, parent);
+                            break;
+                        case TimberFramePartType.StudBeam:
+                            baseWoodenBeam = new TimberStudBeam(document, beamProperties, transformation, parent);
+                            break;
+                        case TimberFramePartType.TopBeam:
+                            baseWoodenBeam = new TimberTopBeam(document, beamProperties, transformation, parent);
+                            break;
+                        case TimberFramePartType.NoggingBeam:
+                            baseWoodenBeam = new TimberNoggingBeam(document, beamProperties, transformation, parent);
+                            break;
+                        case TimberFramePartType.ReplacementBeam:
+                            baseWoodenBeam = new TimberReplacementBeam(document, beamProperties, transformation, parent);
+                            break;
+                    }
+                    // A part type not listed above leaves null here, and that null is still added
+                    // to the list.
+                    baseObjectCollList.Add(baseWoodenBeam);
+                }
+                if (baseObjectCollList.Count > 0)
+                {
+                    BEnvironment environment = AECManager.GetEnvironment(parent.Document);
+                    BaseObjectCollList objects = environment.GetObjects(ObjectSearchScope.All, null, typeof(BaseRoof), true);
+                    BaseObjectCollList baseObjects = new BaseObjectCollList();
+                    // Walls on the current foil are clipped against every roof before the beams
+                    // are inserted.
+                    ClipElementsBy(environment, ObjectSearchScope.CurrentFoil, null, AECManager.ClipObjectType.Walls, objects, baseObjects);
+
+                    document.Insert(baseObjectCollList, parent.Foil, Document.UndoMode.Default, true);
+                    // OfType skips null entries, so a member without an object never becomes a
+                    // child.
+                    foreach (BaseWoodenBeam baseWoodenBeam in baseObjectCollList.OfType<BaseWoodenBeam>())
+                        parent.AddChildElement(baseWoodenBeam, false);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,499 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Cad.PlugIns.TimberConstruction.Grid;
+using Cad.PlugIns.TimberConstruction.SchemaManager;
+using Cad.CyAEC.Elements;
+using Cad.CyAEC.Elements.Flexure;
+using Cad.CyAEC.LoadRequests;
+using Cad.CyAEC.Elements.TimberConstruction;
+using Cad.CyMath.Collections;
+using Cad.CyAEC.Elements.Wall;
+using Cad.CyCore;
+using Cad.CyMath;
+using Cad.CyMath.Geo2D;
+using Cad.CyMath.Geo3D;
+using Cad.CyCore.Grids;
+using Cad.CyGUI.Base;
+using Cad.CyGUI.Drawing;
+using Cad.CyUtil;
+using Cad.CyAEC.Elements.BeamsAndSlabs;
+using Cad.CyAEC.Model;
+using Cad.CyUtil.Contract;
+using FenviVan.BatiAEC.Elements.Beams;
+using FenviVan.BatiAEC.Elements.Roof;
+
+namespace Cad.PlugIns.TimberConstruction
+{
+    public partial class TimberConstructionProperties
+    {
+        /// <summary>
+        /// Lays stud fields along the wall axis in row 0 of gt, merging opening fields from gv row
+        /// 0 and filling the gaps with fields of width Spacing. runPos is the running x position
+        /// from the wall start; each pass of the outer loop appends at least one field and advances
+        /// it.
+        /// </summary>
+        private void TransformStudGridsByOpeningFields(double lowerHeight, double secondLowerHeight, double upperHeight, double studWidth)
+        {
+            BaseWall baseWall = Parent as BaseWall;
+            var baseWallOutsideSidePoly = baseWall.GetWallSideFacePolys(baseWall.WallSides[0].IsOutside() ? 0 : 2, 0, false);
+            double dormerWallBaseElevation  = baseWallOutsideSidePoly.GetBBox().min.z;
+            // Converts the absolute bottom of the outside face into a height relative to the story
+            // level.
+            dormerWallBaseElevation -= ((AECModelNode)baseWall.ParentStory).Level;
+            // Only dormer walls are raised; every other wall starts its fields at height zero.
+            if(!baseWall.IsDormerWall) dormerWallBaseElevation = 0;
+            bool hasOpenings = baseWall?.Children.OfType<BaseOpening>().FirstOrDefault() != null;
+            if(hasOpenings)
+            {
+                // Rebuilds gv from the current openings and any dormer cut-out before fields are
+                // laid, so the opening list below reflects the wall as it is now.
+                AdaptOpeningsToWallInnerPoly(baseWall, dormerWallBaseElevation);
+            }
+
+            List <TimberGridField> openingField             = new List<TimberGridField>();
+            if (gv.Rows.Count > 0)
+            {
+                foreach(var gridField in gv.Rows[0].GridFields) openingField.Add(gridField as TimberGridField);
+            }
+
+            // Vertical centre of the stud zone: half the usable wall height plus half the lower
+            // plates minus half the upper plates. For example hb 2.5, lowerHeight 0.06,
+            // secondLowerHeight 0, upperHeight 0.12 and no dormer offset gives 1.25 + 0.03 - 0.06
+            // = 1.22.
+            double fieldBottom                              = ((hb - dormerWallBaseElevation) / 2) + lowerHeight / 2 + secondLowerHeight / 2 - upperHeight / 2;
+            // Clear stud height left once the plates and the dormer base offset are taken off;
+            // with the numbers above this is 2.5 - 0.06 - 0.12 = 2.32.
+            double fieldHeight                              = hb - dormerWallBaseElevation - lowerHeight - secondLowerHeight - upperHeight;
+            List<BaseGridField> gridFields                  = gt.Rows[0].GridFields;
+            double runPos = 0;
+            Vector3 fieldCenter                             = null;
+            double insideSpacingFields                      = 0;
+            double fieldsWidthCurState                      = 0;
+            double distanceToSubRightWall                   = hj.Length;
+
+            while (runPos < hj.Length)
+            {
+                // Free length between the end of the last placed field and the wall end, used
+                // further down for the right-end trim.
+                if (gridFields.Count > 0) distanceToSubRightWall = hj.Length - (gridFields[gridFields.Count - 1].Center.x + gridFields[gridFields.Count - 1].Width / 2);
+                for (int j = 0; j < openingField.Count; j++)
+                {
+                    // Always takes the first remaining opening; it is removed once handled, so the
+                    // list is used as a queue sorted by x.
+                    TimberGridField cf      = openingField[0];
+                    double cfLeftPoint      = cf.Center.x - cf.Width / 2;
+                    double cfRightPoint     = cf.Center.x + cf.Width / 2;
+
+                    // The opening overlaps the next spacing step, or the last regular field
+                    // spanned the opening entirely.
+                    if(runPos + Spacing > cfLeftPoint && runPos < cfRightPoint || (insideSpacingFields < cfLeftPoint && insideSpacingFields + Spacing > cfRightPoint))
+                    {
+                        double openingW             = cfRightPoint - cfLeftPoint;
+                        double openingFCenter       = runPos > 0.00001 ? runPos : cfLeftPoint;
+                        // A leading field is only added when the gap before the opening is wider
+                        // than one stud; a narrower gap is absorbed into the opening field.
+                        if (cfLeftPoint > -0.00001 && cfLeftPoint - runPos > studWidth)
+                        {
+                            // Half a stud is held back so the stud at the opening edge sits
+                            // between the two fields.
+                            double leadingFieldWidth = cfLeftPoint - runPos - studWidth / 2;
+                            fieldCenter = new Vector3(runPos + leadingFieldWidth / 2, fieldBottom, dormerWallBaseElevation);
+                            gridFields.Add(new TimberGridField(leadingFieldWidth, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                            openingFCenter = fieldCenter.x + leadingFieldWidth / 2;
+                        }
+                        fieldCenter                 = new Vector3(openingFCenter + (openingW / 2), fieldBottom,  dormerWallBaseElevation);
+                        TimberGridField openingF    = new TimberGridField(openingW, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd);
+                        openingF.IsOpeningField     = true;
+                        openingF.OpeningPoly.CopyValuesFrom(cf.OpeningPoly);
+
+                        double sppoint              = fieldCenter.x - openingW / 2;
+
+                        // Places intermediate studs across the opening at Spacing intervals until
+                        // the last step passes its right edge; a stud that would fall past the
+                        // edge is pulled onto the edge itself.
+                        for (; runPos + Spacing < sppoint + openingW + studWidth + studWidth/2; runPos += Spacing)
+                        {
+                            var spoint = runPos + Spacing - (studWidth / 2);
+                            if (spoint > sppoint + openingW - studWidth / 2)
+                            {
+                                spoint = fieldCenter.x + openingW / 2 - studWidth / 2;
+                                runPos = spoint + studWidth / 2;
+                                // At the wall end the last stud is clamped to half a stud before
+                                // the end instead of the opening edge.
+                                if (hj.Length < runPos + studWidth)
+                                {
+                                    openingF.SpacingStuds.Add(hj.Length - studWidth / 2);
+                                    break;
+                                }
+                                openingF.SpacingStuds.Add(spoint);
+                                break;
+                            }
+                            openingF.SpacingStuds.Add(spoint);
+                        }
+
+                        if (openingF.SpacingStuds.Count > 0) sppoint = openingF.SpacingStuds.Last();
+                        else sppoint = runPos;
+
+                        // j is decremented so the loop index stays valid after removal.
+                        openingField.Remove(openingField[j--]);
+                        gt.Rows[0].GridFields.Add(openingF);
+                        if (runPos >= hj.Length) break;
+
+                        // Fills the rest of the Spacing step after the opening, but shortens it so
+                        // it does not reach into the next opening.
+                        if (fieldCenter.x + openingF.Width / 2 < hj.Length - studWidth)
+                        {
+                            double rightSideOpeningBorder = openingF.Center.x + openingW / 2;
+                            // Part of the current spacing step not yet used by the last stud, e.g.
+                            // Spacing 0.625, edge at 3.0, last stud at 2.8 gives 0.425.
+                            double spacingToRemainingArea = Spacing - (rightSideOpeningBorder - sppoint);
+                            foreach (TimberGridField field in openingField)
+                            {
+                                double currLeftBorder = field.Center.x - field.Width / 2;
+                                if (currLeftBorder < rightSideOpeningBorder + spacingToRemainingArea)
+                                {
+                                    spacingToRemainingArea = currLeftBorder - rightSideOpeningBorder;
+                                }
+                            }
+                            fieldCenter = new Vector3(openingF.Center.x + openingF.Width / 2 + spacingToRemainingArea / 2, fieldBottom, dormerWallBaseElevation);
+                            gt.Rows[0].GridFields.Add(new TimberGridField(spacingToRemainingArea , fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                        }
+                        // Resumes from the right edge of the field last added.
+                        runPos = gridFields[gridFields.Count - 1].Center.x + gridFields[gridFields.Count - 1].Width / 2;
+                    }
+                }
+                double inSteelDim = GetWoodDimension(TimberFramePartType.TrussBlock, false);
+                // For a Superior right intersection the last field is narrowed so two studs and a
+                // truss block fit before the wall end.
+                if (distanceToSubRightWall < studWidth * 2 + inSteelDim && RightIntersection == IntersectionType.Superior)
+                {
+                    double diff = studWidth * 2 + inSteelDim - distanceToSubRightWall;
+                    if (gridFields.Count > 0)
+                    {
+                        gridFields[gridFields.Count - 1].Center.x -= diff / 2;
+                        gridFields[gridFields.Count - 1].Width -= diff;
+                        gridFields[gridFields.Count - 1].GrossWidth -= diff / 2;
+                        runPos -= diff;
+                    }
+                }
+                // The final field takes whatever length remains when a full Spacing would
+                // overshoot the wall end.
+                double currentFieldSpacing  = runPos + Spacing < hj.Length ? Spacing : hj.Length - runPos;
+                fieldCenter                 = new Vector3(runPos + currentFieldSpacing / 2, fieldBottom,  dormerWallBaseElevation);
+                insideSpacingFields         = fieldCenter.x - Spacing / 2;
+
+                // When a field boundary falls within one stud width of a thin-wall position in hk,
+                // the previous field is stretched or shrunk so the boundary sits one stud before
+                // that position.
+                foreach (double thinWallArea in hk)
+                {
+                    double diff = thinWallArea - insideSpacingFields;
+                    if (Util.Abs(diff) < studWidth)
+                    {
+                        diff            = thinWallArea - studWidth - insideSpacingFields;
+                        int cursettedF  = gridFields.Count - 1;
+                        if(cursettedF > 0)
+                        {
+                            gt.Rows[0].GridFields[cursettedF - 1].Center.x  +=  diff / 2;
+                            gt.Rows[0].GridFields[cursettedF - 1].Width     +=  diff;
+                            gt.Rows[0].GridFields[cursettedF - 1].GrossWidth+=  diff;
+                            fieldsWidthCurState     -= diff;
+                            fieldCenter.x           += diff;
+                        }
+                    }
+                }
+
+                gt.Rows[0].GridFields.Add(new TimberGridField(currentFieldSpacing, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                runPos += currentFieldSpacing;
+                double runningPosDiff = hj.Length - runPos;
+                // Overshooting the wall end adds a closing field; it is never narrower than one
+                // stud, and the field before it gives up the difference.
+                if (runningPosDiff < -0.00001)
+                {
+                    double newLSpacing          = Spacing + runningPosDiff - studWidth;
+                    if(newLSpacing < studWidth)
+                    {
+                        double diff                 = studWidth - newLSpacing;
+                        gridFields[gridFields.Count - 1].Center.x   -= diff / 2;
+                        gridFields[gridFields.Count - 1].Width      -= diff;
+                        gridFields[gridFields.Count - 1].GrossWidth -= diff;
+                        newLSpacing = studWidth;
+                    }
+                    gt.Rows[0].GridFields.Add(new TimberGridField(newLSpacing, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Syncs the opening data for a wall: adds a dormer opening field where a vertical roof
+        /// crease meets a purlin, matches the gx entries to the child openings, rebuilds gv row 0
+        /// as opening fields sorted by x, and marks neighbouring openings that touch.
+        /// </summary>
+        private void AdaptOpeningsToWallInnerPoly(BaseWall basewall, double dormerWallBaseElevation)
+        {
+            Document doc                        = basewall?.Document ?? Cad.CyCore.Application.ActiveDocument;
+            BaseRoof roof                       = GetCorrespondingRoof(basewall);
+
+            if (roof != null)
+            {
+                bool closedForDormer = false;
+                List <BaseRoofSection> roofSections = roof.Children.OfType<BaseRoofSection>().ToList();
+                // Stops at the first dormer cut-out found; only one is made per wall.
+                for (int i = 0; i < roofSections.Count; i++)
+                {
+                    if(closedForDormer) break;
+                    var roofSection = roofSections[i];
+                    var roofSectionProps = roofSection.Properties[0] as RoofSectionProperties;
+                    if (roofSectionProps != null)
+                    {
+                        Line3 sectionLine3 = roofSectionProps.Data.ReferenceEdge;
+                        Vector2 point0    = new Vector2(sectionLine3.p1);
+                        Vector2 point1    = new Vector2(sectionLine3.p2);
+
+                        Vector2 beginBPoint = new Vector2(basewall.CenterLine.p1);
+                        Vector2 endBPoint   = new Vector2(basewall.CenterLine.p2);
+                        if (sectionLine3.IsParallelTo(basewall.CenterLine))
+                        {
+                            // The roof section must start or end within 1.5 units of a wall end to
+                            // count as belonging to this wall.
+                            if (beginBPoint.NearEqual(point0, 1.5) || beginBPoint.NearEqual(point1, 1.5) || endBPoint.NearEqual(point0, 1.5) || endBPoint.NearEqual(point1, 1.5))
+                            {
+                                foreach (var roofCrease in roofSection.Children.OfType <BaseRoofCrease>())
+                                {
+                                    if(closedForDormer) break;
+                                    // Only a vertical crease, pitch of 90 degrees, bounds a
+                                    // dormer.
+                                    if (Math.Abs(roofCrease.CreaseProperties.Data.Pitch - Math.PI / 2.0) < 0.00001)
+                                    {
+                                        foreach (var purlin in doc.FindBaseObjectsByType<BeamPurlin>(false).Where(o => true))
+                                        {
+                                            Poly3ExList c = purlin.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ);
+                                            if (c.Count > 0)
+                                            {
+                                                // The purlin's underside must lie at or below the
+                                                // top of the wall.
+                                                if (basewall.Level + basewall.Height >= c[0].Contours[0].GetPointMin(Util.AxisType.Z).z)
+                                                {
+                                                    Vector2List v2List = GetRoundedVector2List(basewall.InnerPoly.Points);
+                                                    Vector3List v3List = GetRoundedVector3List(c[0].Contours[0].Points);
+                                                    Poly2 opening = GetCombinedOpeningPoly(v2List, v3List);
+                                                    if (opening.Points.Count > 0)
+                                                    {
+                                                        //adapt openingf
+
+                                                        Vector3 fieldCenter = null;
+                                                        // Rotates into wall-local axes so x runs along hj.
+                                                        opening.Rotate(new Vector2(hj.p1), -hj.Angle);
+                                                        double openingWidth = Math.Abs(opening.Points[2].x - opening.Points[0].x);
+                                                        Vector3 fieldBottomLeftPoint = new Vector3(Math.Abs(opening.Points[2].x - hj.p1.x), 0, dormerWallBaseElevation);
+                                                        if (opening.Points[2].x < opening.Points[0].x) fieldBottomLeftPoint.x = opening.Points[2].x - hj.p1.x;
+                                                        else fieldBottomLeftPoint.x = opening.Points[0].x - hj.p1.x;
+                                                        fieldCenter = new Vector3(fieldBottomLeftPoint.x + openingWidth / 2, 0, dormerWallBaseElevation);
+
+                                                        // The width is widened by a truss block so the
+                                                        // framing around the cut-out fits.
+                                                        openingWidth += GetWoodDimension(TimberFramePartType.TrussBlock, true);
+
+                                                        // Any earlier dormer field at this centre is
+                                                        // replaced, so repeated calls do not stack
+                                                        // duplicates.
+                                                        TimberGridField toRemOpField = gy.FirstOrDefault(f => f.Center.IsNearEqual(fieldCenter));
+                                                        if (toRemOpField != null) gy.Remove(toRemOpField);
+                                                        TimberGridField openingf = new TimberGridField(openingWidth, basewall.Height, fieldCenter, 0, 0, hd);
+                                                        openingf.IsOpeningField = true;
+                                                        openingf.OpeningPoly = new Poly2();
+                                                        openingf.OpeningDistances = new OpeningDistance(DefaultOpeningDistances);
+                                                        gy.Add(openingf);
+                                                        closedForDormer = true;
+                                                    }
+                                                }
+
+                                            }
+                                        }
+
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            // gx keeps one entry per child opening, matched by guid; stale entries are dropped and
+            // new ones added with default distances.
+            var childOpenings = basewall.Children.OfType<BaseOpening>().ToList();
+            List<TimberGridField> tgfToRem  = new List<TimberGridField>();
+            foreach (var openingFild in gx)
+            {
+                if(childOpenings.FirstOrDefault(o => o.OpeningGuid == openingFild.OpeningGuid) == null)
+                {
+                    tgfToRem.Add(openingFild);
+                }
+            }
+            foreach (var tfg in tgfToRem) gx.Remove(tfg);
+
+            foreach (BaseOpening baseOpening in childOpenings)
+            {
+                if(gx.FirstOrDefault(o => o.OpeningGuid == baseOpening.ObjectGuid) == null)
+                {
+                    TimberGridField tgf = new TimberGridField(0, 0, new Vector3(), 0, 0, hd);
+                    tgf.OpeningGuid = baseOpening.ObjectGuid;
+                    gx.Add(tgf);
+                }
+            }
+
+            // hh collects the wall spans outside the openings that sit at the wall base, and is
+            // rebuilt on every call.
+            hh.Clear();
+
+            gv.Rows.Clear();
+            if (childOpenings.Count > 0)
+            {
+                gv.BorderLeft = hj.p1.x;
+                gv.BorderTop = hb;
+                gv.Rows.Clear();
+                gv.Rows.Add(new GridRowBase(GridOrientation.Horizontal, basewall, 0, hb));
+
+                var gridFields = gv.Rows[0].GridFields;
+
+                for (int i = 0; i < childOpenings.Count; i++)
+                {
+                    var opening = childOpenings[i];
+                    Vector3 openingPointInWall = new Vector3(new Vector2(opening.Transformation.Matrix.Origin), 0);
+                    Vector3 openingTransInnerWallVector = new Vector3((new Vector3(new Vector2(hj.p1), 0)).GetDistanceTo(openingPointInWall), opening.Transformation.Matrix.Origin.z, dormerWallBaseElevation);
+                    Poly2 openingPoly = opening.GetOpeningPoly2(BaseOpening.OpeningContourType.UserSpecified);
+                    if (openingPoly != null)
+                    {
+                        var tf = gx.FirstOrDefault(open => open.OpeningGuid == opening.ObjectGuid);
+                        double gOW;
+                        double dstLatOpen, dstUpOpen, dstLowOpen;
+                        if (tf != null)
+                        {
+                            // Gross width is the opening plus the lateral clearance on both sides
+                            // plus a truss block.
+                            gOW = opening.Width + tf.OpeningDistances.LateralDistance * 2 + GetWoodDimension(TimberFramePartType.TrussBlock, true);
+                            dstLatOpen = tf.OpeningDistances.LateralDistance;
+                            dstUpOpen = tf.OpeningDistances.UpperDistance;
+                            dstLowOpen = tf.OpeningDistances.LowerDistance;
+                        }
+                        else
+                        {
+                            TimberGridField tff = new TimberGridField(0, 0, new Vector3(0, 0, dormerWallBaseElevation), 0, 0, hd);
+                            gx.Add(tff);
+                            gOW = opening.Width + tff.OpeningDistances.LateralDistance * 2 + GetWoodDimension(TimberFramePartType.TrussBlock, true);
+                            dstLatOpen = tff.OpeningDistances.LateralDistance;
+                            dstUpOpen = tff.OpeningDistances.UpperDistance;
+                            dstLowOpen = tff.OpeningDistances.LowerDistance;
+                        }
+
+                        TimberGridField grossField = new TimberGridField(gOW, opening.Height, openingTransInnerWallVector, i, 0, hd);
+
+                        openingPoly.Translate(openingTransInnerWallVector.x, openingTransInnerWallVector.y);
+
+                        grossField.State = FieldState.User;
+                        grossField.IsOpeningField = true;
+                        grossField.OpeningGuid = opening.ObjectGuid;
+                        grossField.OpeningPoly = new Poly2(openingPoly);
+                        grossField.OpeningDistances.LateralDistance = dstLatOpen;
+                        grossField.OpeningDistances.LowerDistance = dstLowOpen;
+                        grossField.OpeningDistances.UpperDistance = dstUpOpen;
+                        gridFields.Add(grossField);
+                        // Sorting after each add keeps fields in x order for the placement loop,
+                        // which reads them front to back.
+                        gridFields.Sort((f1, f2) => { return f1.Center.x.CompareTo(f2.Center.x); });
+
+                        if (Math.Abs(openingPoly.GetPointMin(Util.AxisType.Y).y - hj.p1.z) < 0.00001)
+                        {
+                            Line2 sl = new Line2();
+                            sl.p1 = hh.Count > 0 ? new Vector2(hh[hh.Count - 1].p2) : new Vector2(0,0);
+                            sl.p1.x = sl.p1.y;
+                            // p2 holds the left and right outer edges of the opening, clearance
+                            // included, as x and y.
+                            sl.p2 = new Vector2(openingPoly.GetPointMin(Util.AxisType.X).x - dstLatOpen, openingPoly.GetPointMax(Util.AxisType.X).x + dstLatOpen);
+                            hh.Add(sl);
+                        }
+                    }
+                }
+                // Drops a first span of negative length, where the first opening begins within the
+                // start clearance.
+                if (hh.Count >= 2 && hh[0].p2.x < hh[0].p1.x)
+                {
+                    hh[1].p1.x = hh[1].p1.y;
+                    hh.Remove(hh[0]);
+                }
+                // Adds a closing span from the last opening to the wall end.
+                if (hh.Count > 0 && hh[hh.Count - 1].p2.y < hj.Length)
+                {
+                    Line3 copyHj = new Line3(hj);
+                    double distLeft = copyHj.CreateCollinearPoint(hh[hh.Count - 1].p2.y).GetDistanceTo(copyHj.p2);
+                    Line2 outLineFirst = new Line2();
+                    outLineFirst.p1 = new Vector2(hh[hh.Count - 1].p2.y, 0);
+                    outLineFirst.p2 = new Vector2(outLineFirst.p1.x + distLeft, 0);
+                    hh.Add(outLineFirst);
+                }
+            }
+
+            var gv1GridFields = gv.Rows.Count > 0 ? gv.Rows[0].GridFields : null;
+            if (gy.Count > 0)
+            {
+                if (gv.Rows.Count == 0)
+                {
+                    gv.BorderLeft = hj.p1.x;
+                    gv.BorderTop = hb;
+                    gv.Rows.Clear();
+                    gv.Rows.Add(new GridRowBase(GridOrientation.Horizontal, basewall, 0, hb));
+                    gv1GridFields = gv.Rows[0].GridFields;
+                }
+                foreach (var item in gy)
+                {
+                    item.State = FieldState.User;
+                    gv1GridFields.Add(item);
+                }
+            }
+
+            if (gv.Rows.Count > 0 && gv1GridFields.Count > 1)gv1GridFields.Sort((f1, f2) => { return f1.Center.x.CompareTo(f2.Center.x);});
+            if (gv1GridFields != null)
+                for (int i = 1; i < gv1GridFields.Count; i++)
+                {
+                    var toSplitSubField = (TimberGridField) gv1GridFields[i];
+                    var previoueGridField = (TimberGridField)gv1GridFields[i - 1];
+                    // Openings closer than a truss block are treated as adjacent; the later one
+                    // records how its top and bottom heights compare with its neighbour's, which
+                    // sets where the studs between them stop.
+                    if (gv1GridFields[i - 1].Right - 0.00001 + GetWoodDimension(TimberFramePartType.TrussBlock, true) >= toSplitSubField.Left && previoueGridField.OpeningPoly != null && previoueGridField.OpeningPoly.IsValid && toSplitSubField.OpeningPoly.IsValid)
+                    {
+                        toSplitSubField.BehindOpeningField = true;
+                        double toHndTgfOpenUpH = toSplitSubField.OpeningPoly.GetPointMax(Util.AxisType.Y).y + DefaultOpeningDistances.y;
+                        double lastHndfOpenUpH = ((TimberGridField) gv1GridFields[i - 1]).OpeningPoly.GetPointMax(Util.AxisType.Y).y + DefaultOpeningDistances.y;
+                        double toHndTgfOpenLowH = toSplitSubField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - DefaultOpeningDistances.y;
+                        double lastHndfOpenLowH = ((TimberGridField)gv1GridFields[i - 1]).OpeningPoly.GetPointMin(Util.AxisType.Y).y - DefaultOpeningDistances.y;
+                        if (toHndTgfOpenUpH + 0.00001 < lastHndfOpenUpH)
+                        {
+                            toSplitSubField.IsLastOpeningHigher = true;
+                            toSplitSubField.MinStudPosYUpper = toHndTgfOpenUpH;
+                        }
+                        else if (toHndTgfOpenUpH - 0.00001 > lastHndfOpenUpH)
+                        {
+                            double baseHeightCorr       = 0;
+                            var baseWall                = Parent as BaseWall;
+                            if(baseWall != null) baseHeightCorr = ((AECModelNode)baseWall.ParentStory).Level;
+                            toSplitSubField.MinStudPosYUpper = lastHndfOpenUpH - baseHeightCorr;
+                        }
+                        if (toHndTgfOpenLowH + 0.00001 < lastHndfOpenLowH)
+                        {
+                            toSplitSubField.IsLastOpeningIsLower = true;
+                            toSplitSubField.MinStudPosYLower = lastHndfOpenLowH;
+                        }
+                        else if (toHndTgfOpenLowH - 0.00001 > lastHndfOpenLowH)
+                        {
+                            double baseHeightCorr = 0;
+                            var baseWall = Parent as BaseWall;
+                            if(baseWall != null) baseHeightCorr = ((AECModelNode)baseWall.ParentStory).Level;
+                            toSplitSubField.MinStudPosYLower = lastHndfOpenLowH - baseHeightCorr;
+                        }
+                    }
+                }
+        }
+    }
+}
