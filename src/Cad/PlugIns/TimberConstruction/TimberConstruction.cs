@@ -6,15 +6,12 @@ using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyCore;
-using Cad.CyCore.AEC;
 using Cad.CyCore.Export;
 using Cad.CyCore.Licensing;
 using Cad.CyCore.PlugIn;
-using Cad.CyCore.Serialization;
 using Cad.CyCore.Tools;
 using Cad.CyGUI.Base;
 using Cad.CyPlugIn;
-using Cad.CyUtil.Licensing;
 using Cad.PlugIns.TimberConstruction.Elements;
 using Cad.PlugIns.TimberConstruction.Export;
 using Cad.PlugIns.TimberConstruction.Resources;
@@ -391,7 +388,7 @@ namespace Cad.PlugIns.TimberConstruction
             CyDialogDataList propertiesSheets = new CyDialogDataList();
             // The wizard's selections come back through this object and are read after the dialog
             // closes.
-            GlobalData globalData = new GlobalData(ItemListSearchOptions.Buildings);
+            GlobalData globalData = new GlobalData(Tools.ItemListSearchOptions.Buildings);
             propertiesSheets.Add(globalData);
 
             DialogResult result = wizard.ShowDialog(
@@ -412,7 +409,7 @@ namespace Cad.PlugIns.TimberConstruction
 
             // A new GlobalData is built on each call, so nothing selected in a previous wizard run
             // carries over.
-            GlobalData globalData = new GlobalData(ItemListSearchOptions.Buildings);
+            GlobalData globalData = new GlobalData(Tools.ItemListSearchOptions.Buildings);
             wizard.ShowDialog(Application.MDIWindow, globalData);
         }
 
@@ -423,7 +420,7 @@ namespace Cad.PlugIns.TimberConstruction
             if (view?.Document == null)
                 return;
 
-            NewCreateWallSectionTool tool = new NewCreateWallSectionTool(view.Document, view.ActiveFoil, "");
+            TimberConstructionTool tool = new TimberConstructionTool(view.Document, view.ActiveFoil, "");
             view.Document.ToolStack.Push(tool, true);
         }
 
@@ -497,6 +494,14 @@ namespace Cad.PlugIns.TimberConstruction
                 if (!man.ViewVisibilities.ExcludedBaseObjectTypes.Contains(typeof (TimberBottomBeam)))
                     man.ViewVisibilities.ExcludedBaseObjectTypes.Add(typeof (TimberBottomBeam));
             }
+        }
+
+        /// <summary>
+        /// Redraws the views of the view manager, e.g. after its walls got new timber parts.
+        /// </summary>
+        internal static void ForceRepaint(ViewMan man)
+        {
+            man?.UpdateAllViews(ViewUpdateReason.CustomVisualizationNeedsRefresh, man.ViewMap);
         }
     }
 }

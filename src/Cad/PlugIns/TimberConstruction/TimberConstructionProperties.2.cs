@@ -8,19 +8,12 @@ using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Elements.Wall;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
-using Cad.CyCore.Dim;
-using Cad.CyCore.Graphics2D;
 using Cad.CyCore.Grids;
 using Cad.CyCore.Hatchures;
 using Cad.CyCore.V2D;
 using Cad.CyGUI;
 using Cad.CyGUI.Base;
-using Cad.CyGUI.Collections;
 using Cad.CyGUI.Drawing;
-using Cad.CyGUI.Editors;
-using Cad.CyGUI.Grid;
-using Cad.CyGUI.Grid.Infragistics;
-using Cad.CyGUI.PlugInFramework;
 using Cad.CyMath;
 using Cad.CyMath.Collections;
 using Cad.CyMath.Geo2D;
@@ -30,10 +23,6 @@ using Cad.CySolid;
 using Cad.CyUtil;
 using Cad.PlugIns.TimberConstruction.Elements;
 using Cad.PlugIns.TimberConstruction.Grid;
-using Cad.PlugIns.TimberConstruction.UI;
-using Cad.QuantitySurvey;
-using Cad.QuantitySurvey.Base;
-using Cad.QuantitySurvey.TextFields;
 using Infragistics.Win.UltraWinTabControl;
 
 namespace Cad.PlugIns.TimberConstruction
@@ -53,13 +42,13 @@ namespace Cad.PlugIns.TimberConstruction
 			// Vertical centre of the field between the bottom plate and the connecting piece; all
 			// new fields share it. Example: hb 2.5, plates 0.06, 0.06, 0.04 gives 1.25 + 0.03 +
 			// 0.03 - 0.02 = 1.29.
-			double linearFrameHeight = hb / 2 + bottomPlateThickness / 2 + columnStudThickness / 2 - connectingPieceThickness / 2;
+			double linearFrameHeight = height / 2 + bottomPlateThickness / 2 + columnStudThickness / 2 - connectingPieceThickness / 2;
 			// Free height between the plates. With the numbers above: 2.5 - 0.06 - 0.06 - 0.04 =
 			// 2.34.
-			double linearFrameThickness = hb - bottomPlateThickness - columnStudThickness - connectingPieceThickness;
+			double linearFrameThickness = height - bottomPlateThickness - columnStudThickness - connectingPieceThickness;
 
-			List<BaseGridField> bottomRow = gt.Rows[0].GridFields;
-			List<BaseGridField> column = gu.Rows[0].GridFields;
+			List<BaseGridField> bottomRow = timberFieldGrid.Rows[0].GridFields;
+			List<BaseGridField> column = previewTimberFieldGrid.Rows[0].GridFields;
 
 			double lastInclination = 0;
 			for (int j = 0; j < column.Count; j++)
@@ -76,11 +65,11 @@ namespace Cad.PlugIns.TimberConstruction
 					continue;
 
 				bool inserted = false;
-				if (gv.Rows.Count > 0)
+				if (openingGrid.Rows.Count > 0)
 				{
-					for (int r = 0; r < gv.Rows[0].GridFields.Count; r++)
+					for (int r = 0; r < openingGrid.Rows[0].GridFields.Count; r++)
 					{
-						TimberGridField headerGridField = (TimberGridField)gv.Rows[0].GridFields[r];
+						TimberGridField headerGridField = (TimberGridField)openingGrid.Rows[0].GridFields[r];
 
 						double nextGridLeftPos = headerGridField.Left;
 						double nextGridRightPos = headerGridField.Right;
@@ -91,12 +80,12 @@ namespace Cad.PlugIns.TimberConstruction
 							if (rightPos >= nextGridRightPos)
 							{
 								Vector3 bottomCenter = new Vector3(leftPos + (nextGridLeftPos - leftPos) / 2, linearFrameHeight, zOffset);
-								TimberGridField newColumn = new TimberGridField(nextGridLeftPos - leftPos, linearFrameThickness, bottomCenter, j, 0, hd);
+								TimberGridField newColumn = new TimberGridField(nextGridLeftPos - leftPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
 								((TimberGridField) newColumn).State = FieldState.Unclosedframework;
 								bottomRow.Add(newColumn);
 								
 								bottomCenter = new Vector3(headerGridField.Center.x, linearFrameHeight, zOffset);
-								newColumn = new TimberGridField(nextGridRightPos - nextGridLeftPos, linearFrameThickness, bottomCenter, j, 0, hd);
+								newColumn = new TimberGridField(nextGridRightPos - nextGridLeftPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
 								((TimberGridField) newColumn).State = FieldState.Unclosedframework;
 
 								((TimberGridField) newColumn).IsOpeningField = true;
@@ -138,7 +127,7 @@ namespace Cad.PlugIns.TimberConstruction
 											bottomCenter = new Vector3(nextGridRightPos + (nextColumnRight - nextGridRightPos) / 2, linearFrameHeight, zOffset);
 											if (nextColumnRight - nextGridRightPos > 0.000) //könnte auch 0 sein
 											{
-												newColumn = new TimberGridField(nextColumnRight - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, hd);
+												newColumn = new TimberGridField(nextColumnRight - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
 												((TimberGridField)newColumn).State = FieldState.Unclosedframework;
 												bottomRow.Add(newColumn);
 											}
@@ -152,7 +141,7 @@ namespace Cad.PlugIns.TimberConstruction
 										bottomRow.Add(newColumn);
 											
 										bottomCenter = new Vector3(nextGridRightPos + (nextColumnLeft - nextGridRightPos) / 2, linearFrameHeight, zOffset);
-										newColumn = new TimberGridField(nextColumnLeft - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, hd);
+										newColumn = new TimberGridField(nextColumnLeft - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
 										((TimberGridField) newColumn).State = FieldState.Unclosedframework;
 										bottomRow.Add(newColumn);	
 										break;
@@ -181,7 +170,7 @@ namespace Cad.PlugIns.TimberConstruction
 								{
 									Vector3 bottomCenter = new Vector3(leftPos + widthBeneathFirstOpening / 2, linearFrameHeight, zOffset);
 									TimberGridField newColumn = new TimberGridField(widthBeneathFirstOpening, linearFrameThickness,
-										bottomCenter, j, 0, hd);
+										bottomCenter, j, 0, defaultOpeningDistances);
 									
 									bottomRow.Add(newColumn);
 								}										
@@ -189,7 +178,7 @@ namespace Cad.PlugIns.TimberConstruction
 								// Shifted left by half a stud so the opening field lines up with
 								// the stud at its left edge.
 								Vector3 bottomCenter2 = new Vector3(headerGridField.Center.x - framingThickness / 2, linearFrameHeight, zOffset);
-								TimberGridField newColumn2 = new TimberGridField(nextGridRightPos - nextGridLeftPos, linearFrameThickness, bottomCenter2, j, 0, hd);
+								TimberGridField newColumn2 = new TimberGridField(nextGridRightPos - nextGridLeftPos, linearFrameThickness, bottomCenter2, j, 0, defaultOpeningDistances);
 								((TimberGridField) newColumn2).State = FieldState.Unclosedframework;
 								newColumn2.BehindOpeningField = ((TimberGridField) headerGridField).BehindOpeningField;
 								newColumn2.MinStudPosYUpper = ((TimberGridField) headerGridField).MinStudPosYUpper;
@@ -203,9 +192,9 @@ namespace Cad.PlugIns.TimberConstruction
 								// limit is zero.
 								if (!((TimberGridField) headerGridField).BehindOpeningField)
 								{
-									for (int c = r + 1; c < gv.Rows[0].GridFields.Count; c++)
+									for (int c = r + 1; c < openingGrid.Rows[0].GridFields.Count; c++)
 									{
-										TimberGridField followingColumn = (TimberGridField) gv.Rows[0].GridFields[c];
+										TimberGridField followingColumn = (TimberGridField) openingGrid.Rows[0].GridFields[c];
 										if (!followingColumn.BehindOpeningField) break;
 										
 										if(followingColumn.MinStudPosYUpper < 0.00001)
@@ -275,7 +264,7 @@ namespace Cad.PlugIns.TimberConstruction
 											bottomCenter2 = new Vector3(nextGridRightPos + (widthSecondPartGableOpening - nextGridRightPos) / 2, linearFrameHeight, zOffset);
 											if (widthSecondPartGableOpening - nextGridRightPos > 0.000)
 											{
-												newColumn2 = new TimberGridField(widthSecondPartGableOpening - nextGridRightPos, linearFrameThickness, bottomCenter2, j, 0, hd);
+												newColumn2 = new TimberGridField(widthSecondPartGableOpening - nextGridRightPos, linearFrameThickness, bottomCenter2, j, 0, defaultOpeningDistances);
 												((TimberGridField) newColumn2).State = FieldState.Unclosedframework;
 												bottomRow.Add(newColumn2);
 											}
@@ -307,11 +296,11 @@ namespace Cad.PlugIns.TimberConstruction
 										// column, this column's range is moved to that header, and
 										// the header is trimmed on its left by any overlap with
 										// the field just added, so the two never overlap.
-										if (gv.Rows[0].GridFields.Count > r + 1)
+										if (openingGrid.Rows[0].GridFields.Count > r + 1)
 										{
 											if (column.Count > 2)
 											{
-												BaseGridField nextGrid3 = gv.Rows[0].GridFields[r + 1];
+												BaseGridField nextGrid3 = openingGrid.Rows[0].GridFields[r + 1];
 
 												double nextGridRightPos3 = nextGrid3.Center.x - nextGrid3.Width / 2;
 												if (nextGridRightPos3 < beneathStudLeftPos)
@@ -321,7 +310,7 @@ namespace Cad.PlugIns.TimberConstruction
 													leftPos = newColumn2.Center.x + newColumn2.Width / 2;
 													if (leftPos > nextGrid3.Left)
 													{
-														double offset = leftPos - gv.Rows[0].GridFields[r + 1].Left;
+														double offset = leftPos - openingGrid.Rows[0].GridFields[r + 1].Left;
 														nextGrid3.Center.x += offset/2;
 														nextGrid3.Width -= offset;
 													}
@@ -347,7 +336,7 @@ namespace Cad.PlugIns.TimberConstruction
 											knockerDistance = framingThickness;
 										}
 										
-										newColumn2 = new TimberGridField(knockerDistance, linearFrameThickness, bottomCenter3, j, 0, hd);
+										newColumn2 = new TimberGridField(knockerDistance, linearFrameThickness, bottomCenter3, j, 0, defaultOpeningDistances);
 										((TimberGridField) newColumn2).State = FieldState.Unclosedframework;
 										bottomRow.Add(newColumn2);
 										break;										
@@ -366,7 +355,7 @@ namespace Cad.PlugIns.TimberConstruction
 							if (rightPos >= nextGridLeftPos && rightPos < nextGridRightPos)
 							{
 								Vector3 bottomCenter = new Vector3(headerGridField.Center.x, linearFrameHeight, zOffset);
-								TimberGridField newColumn = new TimberGridField(nextGridRightPos - nextGridLeftPos, linearFrameThickness, bottomCenter, j, 0, hd);
+								TimberGridField newColumn = new TimberGridField(nextGridRightPos - nextGridLeftPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
 								((TimberGridField) newColumn).State = FieldState.Unclosedframework;
 								
 								((TimberGridField) newColumn).IsOpeningField = true;
@@ -400,7 +389,7 @@ namespace Cad.PlugIns.TimberConstruction
 											bottomRow.Add(newColumn);
 								
 											bottomCenter = new Vector3(nextGridRightPos + (nextColumnRight - nextGridRightPos) / 2, linearFrameHeight, zOffset);
-											newColumn = new TimberGridField(nextColumnRight - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, hd);
+											newColumn = new TimberGridField(nextColumnRight - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
 											((TimberGridField)newColumn).State = FieldState.Unclosedframework;
 											bottomRow.Add(newColumn);
 										}
@@ -410,7 +399,7 @@ namespace Cad.PlugIns.TimberConstruction
 										bottomRow.Add(newColumn);
 										
 										bottomCenter = new Vector3(nextGridRightPos + (nextColumnLeft - nextGridRightPos) / 2, linearFrameHeight, zOffset);
-										newColumn = new TimberGridField(nextColumnLeft - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, hd);
+										newColumn = new TimberGridField(nextColumnLeft - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
 										((TimberGridField) newColumn).State = FieldState.Unclosedframework;
 										bottomRow.Add(newColumn);
 										break;
@@ -500,7 +489,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 				
 				
-				var intercaseZ = hj.IntersectionNew(cls);
+				var intercaseZ = axis.IntersectionNew(cls);
 				if (intercaseZ.IsIntersecting)
 				{
 					Vector3 op = intercaseZ.Intersection3;
@@ -565,19 +554,19 @@ namespace Cad.PlugIns.TimberConstruction
 			Transform3D transform;
 			// Both out values are set here, so they are always set even when the later branches do
 			// not set them again.
-			var sillBoard = hq(TimberFramePartType.LinearFrame, out sillHeight, hj.Length);
-			sillBoard = hq(TimberFramePartType.ConnectingPiece, out framingThickness, hj.Length);
-			if (hh.Count <= 0)
+			var sillBoard = CreateProperties(TimberFramePartType.LinearFrame, out sillHeight, axis.Length);
+			sillBoard = CreateProperties(TimberFramePartType.ConnectingPiece, out framingThickness, axis.Length);
+			if (previewLines.Count <= 0)
 			{
 				if (UseSillPlate)
 				{
-					sillBoard = hq(TimberFramePartType.HorizontalMember, out bottomThickness, hj.Length);
+					sillBoard = CreateProperties(TimberFramePartType.HorizontalMember, out bottomThickness, axis.Length);
 					transform = new Transform3D();
-					transform.MoveTo(hj.p1.MidPoint(hj.p2) +
+					transform.MoveTo(axis.p1.MidPoint(axis.p2) +
 					                 new Vector3(0, CenterLineOffset, hn));
-					transform.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+					transform.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 
-					hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
+					eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
 				}
 
 
@@ -585,72 +574,72 @@ namespace Cad.PlugIns.TimberConstruction
 				if ((Parent as BaseWall)?.IsDormerWall == true)
 				{
 					double height = sillBoard.Depth;
-					var dormerLines = hq(bottomThickness, out sillHeight, out height, out double fifthPos);
+					var dormerLines = CollectBottomPlateEdges(bottomThickness, out sillHeight, out height, out double fifthPos);
 					if (dormerLines != null)
 					{
-						hq(dormerLines, TimberFramePartType.LinearFrame, height, fifthPos);
+						CreateBottomPlate(dormerLines, TimberFramePartType.LinearFrame, height, fifthPos);
 					}
 				}
 				else
 				{
-					sillBoard = hq(TimberFramePartType.LinearFrame, out sillHeight, hj.Length);
+					sillBoard = CreateProperties(TimberFramePartType.LinearFrame, out sillHeight, axis.Length);
 
 					transform = new Transform3D();
-					transform.MoveTo(hj.p1.MidPoint(hj.p2) +
+					transform.MoveTo(axis.p1.MidPoint(axis.p2) +
 					                 new Vector3(0, CenterLineOffset, bottomThickness + hn));
-					transform.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
-					hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
+					transform.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
+					eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
 				}
 
-				sillBoard = hq(TimberFramePartType.ConnectingPiece, out framingThickness, hj.Length);
+				sillBoard = CreateProperties(TimberFramePartType.ConnectingPiece, out framingThickness, axis.Length);
 				transform = new Transform3D();
-				transform.MoveTo(hj.p1.MidPoint(hj.p2) +
-				                 new Vector3(0, CenterLineOffset, hb - framingThickness + hn));
-				transform.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+				transform.MoveTo(axis.p1.MidPoint(axis.p2) +
+				                 new Vector3(0, CenterLineOffset, this.height - framingThickness + hn));
+				transform.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 
-				hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
+				eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
 			}
 			else
 			{
-				foreach (Line2 cl in hh)
+				foreach (Line2 cl in previewLines)
 				{
 					// Skips lines with a negative x or off hj, and pieces shorter than 0.06.
 					if (cl.p1.x < 0 || cl.p2.x < 0) continue;
 					Line3 newcl = new CyMath.Geo3D.Line3();
-					Vector3 cl1 = hj.CreateCollinearPoint(cl.p1.x);
-					Vector3 cl2 = hj.CreateCollinearPoint(cl.p2.x);
+					Vector3 cl1 = axis.CreateCollinearPoint(cl.p1.x);
+					Vector3 cl2 = axis.CreateCollinearPoint(cl.p2.x);
 					newcl.p1 = cl1;
 					newcl.p2 = cl2;
-					if (!hj.OnLineSegment(newcl.p1) || !hj.OnLineSegment(newcl.p2)) continue;
+					if (!axis.OnLineSegment(newcl.p1) || !axis.OnLineSegment(newcl.p2)) continue;
 					if ((newcl.Length < 0.06)) continue;
 
 					if (UseSillPlate)
 					{
-						sillBoard = hq(TimberFramePartType.HorizontalMember, out bottomThickness, newcl.Length);
+						sillBoard = CreateProperties(TimberFramePartType.HorizontalMember, out bottomThickness, newcl.Length);
 						transform = new Transform3D();
 						transform.MoveTo(newcl.p1.MidPoint(newcl.p2) + new Vector3(0, CenterLineOffset, hn));
 						transform.Rotate(newcl.p1.MidPoint(newcl.p2), Vector3.unitZ, -newcl.Angle);
 
-						hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
+						eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
 					}
 
-					sillBoard = hq(TimberFramePartType.LinearFrame, out sillHeight, newcl.Length);
+					sillBoard = CreateProperties(TimberFramePartType.LinearFrame, out sillHeight, newcl.Length);
 
 					
 					Transform3D transform2 = new Transform3D();
 					transform2.MoveTo(newcl.p1.MidPoint(newcl.p2) + new Vector3(0, CenterLineOffset, bottomThickness + hn));
 					transform2.Rotate(newcl.p1.MidPoint(newcl.p2), Vector3.unitZ, -newcl.Angle);
-					hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform2));
+					eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform2));
 				}
 
-				sillBoard = hq(TimberFramePartType.ConnectingPiece, out framingThickness, hj.Length);
+				sillBoard = CreateProperties(TimberFramePartType.ConnectingPiece, out framingThickness, axis.Length);
 				// Unlike the single-piece branch, hn is not added to this top plate's height.
 				Transform3D transform1 = new Transform3D();
-				transform1.MoveTo(hj.p1.MidPoint(hj.p2) +
-				                  new Vector3(0, CenterLineOffset, hb - framingThickness));
+				transform1.MoveTo(axis.p1.MidPoint(axis.p2) +
+				                  new Vector3(0, CenterLineOffset, height - framingThickness));
 				
-				transform1.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
-				hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform1));
+				transform1.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
+				eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform1));
 			}
 		}
 
@@ -664,19 +653,19 @@ namespace Cad.PlugIns.TimberConstruction
 			BaseWoodenBeamProperties sillBoard = (BaseWoodenBeamProperties) ((CyDialogData) Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), BasePropertiesTypeEnum.Default)).Clone();
 			// Stud height is the wall height minus both plates below and the top piece. Example:
 			// 2.5 - 0.06 - 0.06 - 0.04 = 2.34.
-			sillBoard.Height = hb - bottomThickness - sillHeight - framingThickness;
+			sillBoard.Height = height - bottomThickness - sillHeight - framingThickness;
 			sillBoard.Width = GetWoodDimension(TimberFramePartType.Stud, true);
 			sillBoard.Depth = GetWoodDimension(TimberFramePartType.Stud, false);
 			
-			foreach (double p in gz)
+			foreach (double p in middleIntersectionBeams)
 			{
 				Transform3D transform = new Transform3D();
 				// Positions in gz are distances along hj from hj.p1; the rotation about p1 turns
 				// them onto the wall's direction.
-				transform.MoveTo(new Vector3(p, CenterLineOffset, bottomThickness + sillHeight) + hj.p1);
-				transform.Rotate(hj.p1, Vector3.unitZ, -hj.Angle);
+				transform.MoveTo(new Vector3(p, CenterLineOffset, bottomThickness + sillHeight) + axis.p1);
+				transform.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
 
-				hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
+				eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
 			}
 		}
 		#endregion

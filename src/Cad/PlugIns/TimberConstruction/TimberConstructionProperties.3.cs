@@ -34,7 +34,7 @@ namespace Cad.PlugIns.TimberConstruction
             // share are taken off hb. For example, with hb 2500, sill 60, top plate 120 and gable
             // 0, the jack is 2320 long. A negative result means the plates alone overrun the wall,
             // and then no jack is placed.
-            var jackSize = this.hb - sillPlateWithDimension - topPlateHeightDimension - gableHeight;
+            var jackSize = this.height - sillPlateWithDimension - topPlateHeightDimension - gableHeight;
             if (jackSize < 0)
             {
                 return;
@@ -42,7 +42,7 @@ namespace Cad.PlugIns.TimberConstruction
 
             // The template is cloned because Width, Depth and Height are changed below. Changing
             // the shared base properties would alter every beam that uses them.
-            var baseProps = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberGridFieldPartType.CommonStud).Clone();
+            var baseProps = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.CommonStud).Clone();
             baseProps.Height = jackSize;
             baseProps.Width = this.GetWoodDimension(TimberFramePartType.CommonStud);
             baseProps.Depth = this.GetWoodDimension(TimberFramePartType.CommonStud, false);
@@ -105,38 +105,38 @@ namespace Cad.PlugIns.TimberConstruction
                     // If the first field holds an opening, the jack is split into pieces around
                     // that opening. The piece above starts over the header that sits on the
                     // opening top plus its upper distance.
-                    if (this.gt.Rows[0].GridFields[0] is TimberGridField doorField && doorField.OpeningPoly.PointCount > 0)
+                    if (this.timberFieldGrid.Rows[0].GridFields[0] is TimberGridField doorField && doorField.OpeningPoly.PointCount > 0)
                     {
-                        var openingTop = doorField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.hj.p1.z;
+                        var openingTop = doorField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p1.z;
                         var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
                         var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                        baseProps.Height = this.hb - (openingTop + doorField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
+                        baseProps.Height = this.height - (openingTop + doorField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
 
-                        transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, openingTop + doorField.OpeningDistances.UpperDistance + headerDimension) + this.hj.p1);
-                        var openingBottom = doorField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.hj.p1.z;
+                        transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, openingTop + doorField.OpeningDistances.UpperDistance + headerDimension) + this.axis.p1);
+                        var openingBottom = doorField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p1.z;
                         // A second jack under the opening is added only when there is room for a
                         // header and both plates below the opening bottom. In that case the upper
                         // piece is committed here, and the transform is rebuilt for the lower
                         // piece.
                         if (openingBottom > headerDimension + sillPlateWithDimension + topPlateHeightDimension)
                         {
-                            transform.Rotate(this.hj.p1, Vector3.unitZ, -baseWall.CenterLine.Angle);
-                            this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
+                            transform.Rotate(this.axis.p1, Vector3.unitZ, -baseWall.CenterLine.Angle);
+                            this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
                             baseProps.Height = openingBottom - doorField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateWithDimension;
                             transform = new Transform3D();
                             transform.Rotate(Vector3.zeroVector, Vector3.unitZ, Util.DegreesToRadians(90));
-                            transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension) + this.hj.p1);
+                            transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension) + this.axis.p1);
                         }
                     }
                     else
                     {
-                        transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension) + this.hj.p1);
+                        transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension) + this.axis.p1);
                     }
 
                     // Whichever piece is still pending is committed here: the single full-height
                     // jack, the only piece above an opening, or the lower piece.
-                    transform.Rotate(this.hj.p1, Vector3.unitZ, -baseWall.CenterLine.Angle);
-                    this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
+                    transform.Rotate(this.axis.p1, Vector3.unitZ, -baseWall.CenterLine.Angle);
+                    this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
                 }
 
                 if (interSection.Location == IntersectionLocation.Right && selfProperties?.RightIntersection == IntersectionType.Superior)
@@ -182,34 +182,34 @@ namespace Cad.PlugIns.TimberConstruction
                     // On the right end, the opening test uses the last field of the first row. A
                     // null field, or one that is not a TimberGridField, skips straight to a
                     // full-height jack.
-                    var lastField = this.gt.Rows[0].GridFields.Last() as TimberGridField;
+                    var lastField = this.timberFieldGrid.Rows[0].GridFields.Last() as TimberGridField;
                     if (lastField?.OpeningPoly.PointCount > 0)
                     {
-                        var openingTop = lastField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.hj.p2.z;
+                        var openingTop = lastField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p2.z;
                         var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
                         var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                        baseProps.Height = this.hb - (openingTop + lastField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
-                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, openingTop + lastField.OpeningDistances.UpperDistance + headerDimension) + this.hj.p2);
-                        var openingBottom = lastField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.hj.p2.z;
+                        baseProps.Height = this.height - (openingTop + lastField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
+                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, openingTop + lastField.OpeningDistances.UpperDistance + headerDimension) + this.axis.p2);
+                        var openingBottom = lastField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p2.z;
                         if (openingBottom > headerDimension + sillPlateWithDimension + topPlateHeightDimension)
                         {
-                            transform.Rotate(this.hj.p2, Vector3.unitZ, -baseWall.CenterLine.Angle);
-                            this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
+                            transform.Rotate(this.axis.p2, Vector3.unitZ, -baseWall.CenterLine.Angle);
+                            this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
                             baseProps.Height = openingBottom - lastField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateWithDimension;
                             transform = new Transform3D();
                             transform.Rotate(Vector3.zeroVector, Vector3.unitZ, Util.DegreesToRadians(90));
                             // On this side the bottom piece, and the full-height jack below, are
                             // raised by hn on top of both plates. The left end does not add hn.
-                            transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.hn) + this.hj.p2);
+                            transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.hn) + this.axis.p2);
                         }
                     }
                     else
                     {
-                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.hn) + this.hj.p2);
+                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.hn) + this.axis.p2);
                     }
 
-                    transform.Rotate(this.hj.p2, Vector3.unitZ, -baseWall.CenterLine.Angle);
-                    this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
+                    transform.Rotate(this.axis.p2, Vector3.unitZ, -baseWall.CenterLine.Angle);
+                    this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
                 }
             }
         }
@@ -229,8 +229,8 @@ namespace Cad.PlugIns.TimberConstruction
                 return;
             }
 
-            var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberGridFieldPartType.CommonStud).Clone();
-            baseProperties.Height = this.hb - sillPlateHeight - topPlateHeightDimension - gableHeight;
+            var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.CommonStud).Clone();
+            baseProperties.Height = this.height - sillPlateHeight - topPlateHeightDimension - gableHeight;
             // When a field lies behind an opening, its stud starts above the opening. The stud is
             // shortened by MinStudPosYUpper here, and line 352 lifts it by the same amount.
             if (gridField.MinStudPosYUpper > 1.0E-5)
@@ -246,27 +246,27 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 if (gridField.OpeningPoly.Points.Count > 0)
                 {
-                    var openingTop = gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.hj.p1.z;
-                    var openingBottom = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.hj.p1.z;
+                    var openingTop = gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p1.z;
+                    var openingBottom = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p1.z;
                     var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
                     var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                    baseProperties.Height = this.hb - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
+                    baseProperties.Height = this.height - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
                     var minXPos = gridField.Center.x;
                     var width = gridField.Width;
                     // The indexRow == 0 part of this test is always true inside this branch.
-                    if (indexRow == 0 || indexRow == this.gt.Rows[0].GridFields.Count - 1)
+                    if (indexRow == 0 || indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1)
                     {
-                        var gridFieldLeftEnd = new Vector3(gridField.StudOffset + gridField.Left + (baseProperties.Width / 2.0), 0.0, 0.0) + this.hj.p1;
-                        var gridFieldRightEnd = new Vector3(gridField.Right - (baseProperties.Width / 2.0), 0.0, 0.0) + this.hj.p1;
-                        gridFieldLeftEnd.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                        gridFieldRightEnd.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
+                        var gridFieldLeftEnd = new Vector3(gridField.StudOffset + gridField.Left + (baseProperties.Width / 2.0), 0.0, 0.0) + this.axis.p1;
+                        var gridFieldRightEnd = new Vector3(gridField.Right - (baseProperties.Width / 2.0), 0.0, 0.0) + this.axis.p1;
+                        gridFieldLeftEnd.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                        gridFieldRightEnd.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                         // An end of the field that falls outside the wall segment is pulled back
                         // in, and the stud's X range is shrunk to match. For example, a left end
                         // 40 past p1 moves the centre by 20 and reduces the width by 40.
-                        if (!this.hj.OnLineSegment(gridFieldLeftEnd))
+                        if (!this.axis.OnLineSegment(gridFieldLeftEnd))
                         {
-                            var dist0 = gridFieldLeftEnd.GetDistanceTo(this.hj.p1);
-                            var dist1 = gridFieldLeftEnd.GetDistanceTo(this.hj.p2);
+                            var dist0 = gridFieldLeftEnd.GetDistanceTo(this.axis.p1);
+                            var dist1 = gridFieldLeftEnd.GetDistanceTo(this.axis.p2);
                             if (dist0 < dist1)
                             {
                                 minXPos += dist0 / 2;
@@ -279,10 +279,10 @@ namespace Cad.PlugIns.TimberConstruction
                             }
                         }
 
-                        if (!this.hj.OnLineSegment(gridFieldRightEnd))
+                        if (!this.axis.OnLineSegment(gridFieldRightEnd))
                         {
-                            var dist0 = gridFieldRightEnd.GetDistanceTo(this.hj.p1);
-                            var dist1 = gridFieldRightEnd.GetDistanceTo(this.hj.p2);
+                            var dist0 = gridFieldRightEnd.GetDistanceTo(this.axis.p1);
+                            var dist1 = gridFieldRightEnd.GetDistanceTo(this.axis.p2);
                             if (dist0 < dist1)
                             {
                                 minXPos += dist0 / 2;
@@ -298,35 +298,35 @@ namespace Cad.PlugIns.TimberConstruction
 
                     // The stud above the opening sits one stud width in from the left edge of the
                     // corrected range. It starts on top of the header.
-                    transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension + this.hn) + this.hj.p1);
+                    transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension + this.hn) + this.axis.p1);
 
                     // Same split as for the jacks. A stud below the opening is added only if a
                     // positive length is left after the lower distance, the header and both
                     // plates. The upper piece is committed first.
                     if (openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight > 0.0)
                     {
-                        transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                        this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
+                        transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                        this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
 
                         baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight + this.hn;
                         transform = new Transform3D();
-                        transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight + this.hn) + this.hj.p1);
+                        transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight + this.hn) + this.axis.p1);
                     }
                 }
                 else
                 {
-                    transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn) + this.hj.p1);
+                    transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn) + this.axis.p1);
                 }
             }
-            else if (indexRow == this.gt.Rows[0].GridFields.Count - 1 && gridField.Width > 0.0)
+            else if (indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1 && gridField.Width > 0.0)
             {
                 // In the last field, a stud is always placed at the left edge first. What follows
                 // in this branch adds the stud near the right end.
                 var dummyTransform = new Transform3D();
                 var spaceBetweenField = 0.0;
-                dummyTransform.MoveTo(new Vector3(gridField.Left + (baseProperties.Width / 2.0) - spaceBetweenField, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn) + this.hj.p1);
-                dummyTransform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), dummyTransform));
+                dummyTransform.MoveTo(new Vector3(gridField.Left + (baseProperties.Width / 2.0) - spaceBetweenField, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn) + this.axis.p1);
+                dummyTransform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), dummyTransform));
                 if (gridField.IsOpeningField && gridField.OpeningPoly is { IsValid: true } && gridField.OpeningPoly.Points.Count > 0)
                 {
                     // If the opening reaches into the last stud width at the right edge, no
@@ -336,23 +336,23 @@ namespace Cad.PlugIns.TimberConstruction
                         return;
                     }
 
-                    var openingTop = gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.hj.p1.z;
-                    var openingBottom = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.hj.p1.z;
+                    var openingTop = gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p1.z;
+                    var openingBottom = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p1.z;
                     var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
                     var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                    baseProperties.Height = this.hb - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
+                    baseProperties.Height = this.height - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
                     var minXPos = gridField.Center.x;
                     var width = gridField.Width;
-                    if (indexRow == 0 || indexRow == this.gt.Rows[0].GridFields.Count - 1)
+                    if (indexRow == 0 || indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1)
                     {
-                        var gridFieldLeftEnd = new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), 0.0, 0.0) + this.hj.p1;
-                        var gridFieldRightEnd = new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (baseProperties.Width / 2.0), 0.0, 0.0) + this.hj.p1;
-                        gridFieldLeftEnd.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                        gridFieldRightEnd.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                        if (!this.hj.OnLineSegment(gridFieldLeftEnd))
+                        var gridFieldLeftEnd = new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), 0.0, 0.0) + this.axis.p1;
+                        var gridFieldRightEnd = new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (baseProperties.Width / 2.0), 0.0, 0.0) + this.axis.p1;
+                        gridFieldLeftEnd.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                        gridFieldRightEnd.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                        if (!this.axis.OnLineSegment(gridFieldLeftEnd))
                         {
-                            var dist0 = gridFieldLeftEnd.GetDistanceTo(this.hj.p1);
-                            var dist1 = gridFieldLeftEnd.GetDistanceTo(this.hj.p2);
+                            var dist0 = gridFieldLeftEnd.GetDistanceTo(this.axis.p1);
+                            var dist1 = gridFieldLeftEnd.GetDistanceTo(this.axis.p2);
                             if (dist0 < dist1)
                             {
                                 minXPos += dist0 / 2;
@@ -365,16 +365,16 @@ namespace Cad.PlugIns.TimberConstruction
                             }
                         }
 
-                        if (!this.hj.OnLineSegment(gridFieldRightEnd))
+                        if (!this.axis.OnLineSegment(gridFieldRightEnd))
                         {
                             // Here the right overshoot is measured along X, after turning the wall
                             // line flat, rather than as a straight-line distance to p2.
-                            var gridFieldOuterMostPoint = new Line2(this.hj);
-                            gridFieldOuterMostPoint.Rotate(gridFieldOuterMostPoint.p1, -this.hj.Angle);
+                            var gridFieldOuterMostPoint = new Line2(this.axis);
+                            gridFieldOuterMostPoint.Rotate(gridFieldOuterMostPoint.p1, -this.axis.Angle);
                             var gridFieldRightEnd1 = new Vector3(gridFieldRightEnd);
-                            gridFieldRightEnd1.Rotate(new Vector3(gridFieldOuterMostPoint.p1), Vector3.unitZ, this.hj.Angle);
+                            gridFieldRightEnd1.Rotate(new Vector3(gridFieldOuterMostPoint.p1), Vector3.unitZ, this.axis.Angle);
 
-                            var dist0 = gridFieldRightEnd.GetDistanceTo(this.hj.p1);
+                            var dist0 = gridFieldRightEnd.GetDistanceTo(this.axis.p1);
                             var dist1 = gridFieldOuterMostPoint.p2.x - gridFieldRightEnd1.x;
                             if (dist0 < dist1)
                             {
@@ -391,19 +391,19 @@ namespace Cad.PlugIns.TimberConstruction
 
                     // The stud near the right end is placed inside the corrected right edge,
                     // shifted left by the opening's lateral distance.
-                    transform.MoveTo(new Vector3(minXPos + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension) + this.hj.p1);
+                    transform.MoveTo(new Vector3(minXPos + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension) + this.axis.p1);
                     if (openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight > 0.0)
                     {
-                        transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                        this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
+                        transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                        this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
                         baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight;
                         transform = new Transform3D();
-                        transform.MoveTo(new Vector3(minXPos + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight) + this.hj.p1);
+                        transform.MoveTo(new Vector3(minXPos + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight) + this.axis.p1);
                     }
                 }
                 else
                 {
-                    transform.MoveTo(new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension) + this.hj.p1);
+                    transform.MoveTo(new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension) + this.axis.p1);
                 }
             }
             else
@@ -424,13 +424,13 @@ namespace Cad.PlugIns.TimberConstruction
                     }
                 }
 
-                transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + studOffset, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn + gridField.MinStudPosYUpper) + this.hj.p1);
+                transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + studOffset, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn + gridField.MinStudPosYUpper) + this.axis.p1);
             }
 
             // Whatever transform is pending at this point gets committed here. That is the full
             // stud, or the lower piece after a split.
-            transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-            this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
+            transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+            this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
         }
 
         /// <summary>
@@ -439,7 +439,7 @@ namespace Cad.PlugIns.TimberConstruction
         /// </summary>
         private void InsertLintel(TimberGridField gridField, BaseWall baseWall, double sillPlateHeight, double topPlateHeightDimension, double gableHeight, int indexRow)
         {
-            var lintelProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberGridFieldPartType.Lintel).Clone();
+            var lintelProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.Lintel).Clone();
             lintelProperties.Depth = this.GetWoodDimension(TimberFramePartType.CommonStud, false);
             lintelProperties.Width = this.GetWoodDimension(TimberFramePartType.CommonStud);
             if (gridField.UpperOpeningWidth > 1.0E-5)
@@ -467,16 +467,16 @@ namespace Cad.PlugIns.TimberConstruction
 
             // For the first and last fields, the length and position are corrected where a field
             // end lies beyond the wall segment, in the same way as in InsertStud.
-            if (indexRow == 0 || indexRow == this.gt.Rows[0].GridFields.Count - 1)
+            if (indexRow == 0 || indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1)
             {
-                var gridFieldLeftEnd = new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (lintelProperties.Width / 2.0), 0.0, 0.0) + this.hj.p1;
-                var gridFieldRightEnd = new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (lintelProperties.Width / 2.0), 0.0, 0.0) + this.hj.p1;
-                gridFieldLeftEnd.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                gridFieldRightEnd.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                if (!this.hj.OnLineSegment(gridFieldLeftEnd))
+                var gridFieldLeftEnd = new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (lintelProperties.Width / 2.0), 0.0, 0.0) + this.axis.p1;
+                var gridFieldRightEnd = new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (lintelProperties.Width / 2.0), 0.0, 0.0) + this.axis.p1;
+                gridFieldLeftEnd.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                gridFieldRightEnd.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                if (!this.axis.OnLineSegment(gridFieldLeftEnd))
                 {
-                    var dist0 = gridFieldLeftEnd.GetDistanceTo(this.hj.p1);
-                    var dist1 = gridFieldLeftEnd.GetDistanceTo(this.hj.p2);
+                    var dist0 = gridFieldLeftEnd.GetDistanceTo(this.axis.p1);
+                    var dist1 = gridFieldLeftEnd.GetDistanceTo(this.axis.p2);
                     if (dist0 < dist1)
                     {
                         lintelProperties.Height -= dist0;
@@ -489,10 +489,10 @@ namespace Cad.PlugIns.TimberConstruction
                     }
                 }
 
-                if (!this.hj.OnLineSegment(gridFieldRightEnd))
+                if (!this.axis.OnLineSegment(gridFieldRightEnd))
                 {
-                    var dist0 = gridFieldRightEnd.GetDistanceTo(this.hj.p1);
-                    var dist1 = gridFieldRightEnd.GetDistanceTo(this.hj.p2);
+                    var dist0 = gridFieldRightEnd.GetDistanceTo(this.axis.p1);
+                    var dist1 = gridFieldRightEnd.GetDistanceTo(this.axis.p2);
                     if (dist0 < dist1)
                     {
                         lintelProperties.Height -= dist0;
@@ -513,9 +513,9 @@ namespace Cad.PlugIns.TimberConstruction
                 // The upper lintel sits on top of the opening plus its upper distance, measured
                 // from the wall's lower level. When hm is set, and the field is not behind an
                 // opening, it is shifted by half a stud.
-                transform.MoveTo(new Vector3(offset + (this.hm && !gridField.BehindOpeningField ? this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0 : 0.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance) + this.hj.p1);
-                transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(lintelProperties), transform));
+                transform.MoveTo(new Vector3(offset + (this.hm && !gridField.BehindOpeningField ? this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0 : 0.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance) + this.axis.p1);
+                transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(lintelProperties), transform));
             }
 
             // The lower lintel is skipped when the opening starts at the wall's lower level,
@@ -547,9 +547,9 @@ namespace Cad.PlugIns.TimberConstruction
                     // The lower lintel hangs below the opening bottom, after the lower distance,
                     // so its top touches that gap. lintelProperties.Width here is the lintel's
                     // thickness.
-                    transform.MoveTo(new Vector3(offset + (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - baseWall.LowerLevel - gridField.OpeningDistances.LowerDistance - lintelProperties.Width) + this.hj.p1);
-                    transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                    this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(lintelProperties), transform));
+                    transform.MoveTo(new Vector3(offset + (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - baseWall.LowerLevel - gridField.OpeningDistances.LowerDistance - lintelProperties.Width) + this.axis.p1);
+                    transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                    this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(lintelProperties), transform));
                 }
             }
         }
@@ -562,19 +562,19 @@ namespace Cad.PlugIns.TimberConstruction
         {
             foreach (double spacingStud in gridField.SpacingStuds)
             {
-                var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberGridFieldPartType.CommonStud).Clone();
+                var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.CommonStud).Clone();
                 // The upper piece starts one stud dimension above the opening top plus its upper
                 // distance, which is the top of the upper lintel. It ends hb minus the gable
                 // height above the lower level.
-                var height = this.hb - gableHeight - (gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance + this.GetWoodDimension(TimberFramePartType.CommonStud));
+                var height = this.height - gableHeight - (gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance + this.GetWoodDimension(TimberFramePartType.CommonStud));
 
                 baseProperties.Height = height;
                 baseProperties.Depth = this.GetWoodDimension(TimberFramePartType.CommonStud, false);
                 baseProperties.Width = this.GetWoodDimension(TimberFramePartType.CommonStud);
                 var transform = new Transform3D();
-                transform.MoveTo(new Vector3(spacingStud - (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance + baseProperties.Width) + this.hj.p1);
-                transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
+                transform.MoveTo(new Vector3(spacingStud - (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance + baseProperties.Width) + this.axis.p1);
+                transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
 
                 // There is no lower piece when the opening's minimum Y is at or below zero. Note
                 // that this test uses the raw Y value rather than one taken relative to
@@ -596,9 +596,9 @@ namespace Cad.PlugIns.TimberConstruction
                 baseProperties.Depth = this.GetWoodDimension(TimberFramePartType.CommonStud, false);
                 baseProperties.Width = this.GetWoodDimension(TimberFramePartType.CommonStud);
                 transform = new Transform3D();
-                transform.MoveTo(new Vector3(spacingStud - (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight) + this.hj.p1);
-                transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
+                transform.MoveTo(new Vector3(spacingStud - (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight) + this.axis.p1);
+                transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
             }
         }
 
@@ -608,16 +608,16 @@ namespace Cad.PlugIns.TimberConstruction
         /// </summary>
         private void InsertGableRoofStud(TimberGridField gridField, int indexRow)
         {
-            if (this.hb < 2.0)
+            if (this.height < 2.0)
             {
                 return;
             }
 
-            var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberGridFieldPartType.GableEndStud).Clone();
+            var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.GableEndStud).Clone();
             baseProperties.Width = this.GetWoodDimension(TimberFramePartType.GableEndStud);
             // The member fills the field minus one stud. In the last field, where studs stand at
             // both edges, it fills the field minus two.
-            baseProperties.Height = indexRow == this.gt.Rows[0].GridFields.Count - 1 ? gridField.Width - (this.GetWoodDimension(TimberFramePartType.CommonStud) * 2) : gridField.Width - this.GetWoodDimension(TimberFramePartType.CommonStud);
+            baseProperties.Height = indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1 ? gridField.Width - (this.GetWoodDimension(TimberFramePartType.CommonStud) * 2) : gridField.Width - this.GetWoodDimension(TimberFramePartType.CommonStud);
             baseProperties.Depth = this.GetWoodDimension(TimberFramePartType.GableEndStud, false);
             var transform = new Transform3D();
             // The vertical side alternates between fields. Even-indexed fields put the member
@@ -626,20 +626,20 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 if (indexRow == 0)
                 {
-                    transform.MoveTo(new Vector3(gridField.Center.x + (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.Center.y + (baseProperties.Width / 2.0)) + this.hj.p1);
+                    transform.MoveTo(new Vector3(gridField.Center.x + (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.Center.y + (baseProperties.Width / 2.0)) + this.axis.p1);
                 }
                 else
                 {
-                    transform.MoveTo(new Vector3(gridField.Center.x + (indexRow == this.gt.Rows[0].GridFields.Count - 1 ? 0 : this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.Center.y + (baseProperties.Width / 2.0)) + this.hj.p1);
+                    transform.MoveTo(new Vector3(gridField.Center.x + (indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1 ? 0 : this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.Center.y + (baseProperties.Width / 2.0)) + this.axis.p1);
                 }
             }
             else
             {
-                transform.MoveTo(new Vector3(gridField.Center.x + (indexRow == this.gt.Rows[0].GridFields.Count - 1 ? 0 : this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.Center.y - (baseProperties.Width / 2.0)) + this.hj.p1);
+                transform.MoveTo(new Vector3(gridField.Center.x + (indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1 ? 0 : this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, gridField.Center.y - (baseProperties.Width / 2.0)) + this.axis.p1);
             }
 
-            transform.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
-            this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
+            transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+            this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
         }
 
         #endregion

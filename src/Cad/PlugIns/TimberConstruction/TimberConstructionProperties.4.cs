@@ -9,18 +9,14 @@ using Cad.CyCore.Collections;
 
 //CyGUI Namespaces
 using Cad.CyGUI.Base;
-using Cad.CyGUI.Util.Infragistics_Gui.ugd;
-using Cad.CyGUI.Delegates;
-using Cad.CyGUI.Util;
 
 using Cad.CyUtil;
 
 using Cad.CyMath;
 using Cad.CyMath.Collections;
-using Cad.CyMath.Util;
+using static Cad.CyMath.Util;
 using Cad.CyMath.Geo2D;
 using Cad.CyMath.Geo3D;
-using Cad.CyMath.Data.XML;
 
 //CySolid Namespaces
 using Cad.CySolid;
@@ -31,12 +27,7 @@ using Cad.CyAEC;
 using Cad.CyAEC.Model;
 using Cad.CyAEC.Elements;
 using Cad.CyAEC.Elements.Wall;
-using Cad.CyAEC.Elements.ElementRow;
-using Cad.CyAEC.Elements.Grid;
 using Cad.CyAEC.Elements.TimberConstruction;
-using Cad.CyAEC.Geometry;
-using Cad.CyAEC.Properties;
-using Cad.CyAEC.Elements.Constructions;
 using Cad.PlugIns.TimberConstruction.Elements;
 using Cad.PlugIns.TimberConstruction.Grid;
 
@@ -52,10 +43,10 @@ namespace Cad.PlugIns.TimberConstruction
 		{
 			// hl is emptied (with disposal) on every rebuild, so solids from an earlier run are
 			// never reused.
-			if (this.hl == null)
-				this.hl = new SolidCollList();
+			if (this.bottomPlateSolids == null)
+				this.bottomPlateSolids = new SolidCollList();
 			else
-				this.hl.ClearAndDispose();
+				this.bottomPlateSolids.ClearAndDispose();
             
             topWidth = 0.0; 
 			BaseWoodenBeamProperties bp;    
@@ -64,21 +55,21 @@ namespace Cad.PlugIns.TimberConstruction
 			if(UseSillPlate)
 			{
 				// sillHeight is set here, so the bottom plate below sits on top of the sill.
-				bp = GetWoodenBeam(TimberFramePartType.SillBeam, out sillHeight, hj.Length);
+				bp = CreateProperties(TimberFramePartType.SillBeam, out sillHeight, axis.Length);
                 tf = new Transform3D();
-                tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset, 0));
-                tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+                tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset, 0));
+                tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 			
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp),tf));
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp),tf));
 			}
 
-			bp = GetWoodenBeam(TimberFramePartType.BottomBeam, out bottomHeight, hj.Length);
+			bp = CreateProperties(TimberFramePartType.BottomBeam, out bottomHeight, axis.Length);
 
 			tf = new Transform3D();
-            tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset, sillHeight));
-            tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+            tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset, sillHeight));
+            tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 
-			this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), tf));
+			this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), tf));
 
 			if (topEdges.Count >= 1)
 			{
@@ -94,7 +85,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 					// Top edges are stored turned by -hj.Angle; rotating back by the wall angle
 					// puts them in the wall's direction.
-					vertical.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
+					vertical.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
 
 					TimberFramePartType tpt4 = TimberFramePartType.TopBeam;
 					BaseWoodenBeamProperties verticalProps = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)tpt4)).Clone();
@@ -113,18 +104,18 @@ namespace Cad.PlugIns.TimberConstruction
 						tf.MoveTo(vertical.p1.MidPoint(vertical.p2) + new Vector3(0, CenterLineOffset, -topWidth));
 						// The sign of the pitch depends on whether the edge, flattened to z = 0,
 						// points the same way as the wall line.
-						if (new Line3(vertical) { p1 = { z = 0 }, p2 = { z = 0 } }.GetDirection(true) != hj.GetDirection(true))
+						if (new Line3(vertical) { p1 = { z = 0 }, p2 = { z = 0 } }.GetDirection(true) != axis.GetDirection(true))
 							tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitY, vertical.GetAngleTo(PlaneType.plXY));
 						else
 							tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitY, -vertical.GetAngleTo(PlaneType.plXY));
 
-						tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitZ, -hj.Angle);
+						tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitZ, -axis.Angle);
 
                         if (i < topEdges.Count - 1)
 						{
 							Line3 ln = new Line3(topEdges[i + 1]);
 
-							ln.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
+							ln.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
 
 							if (strippedEdges[i].p1.NearEqual(strippedEdges[i + 1].p1) || strippedEdges[i].p2.NearEqual(strippedEdges[i + 1].p1))
 								vs = new Line2(strippedEdges[i]).GetLocation(new Vector2(strippedEdges[i + 1].p2));
@@ -143,15 +134,15 @@ namespace Cad.PlugIns.TimberConstruction
 					}
 					else
 					{
-						verticalProps.Height = hj.Length;
+						verticalProps.Height = axis.Length;
 						// The plate is hung below the edge by its width, and raised by the edge's
 						// height above the wall's start.
-						tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset, -topWidth + vertical.p1.z - hj.p1.z));
-						tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitY, hj.GetAngleTo(PlaneType.plXY));
-						tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+						tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset, -topWidth + vertical.p1.z - axis.p1.z));
+						tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitY, axis.GetAngleTo(PlaneType.plXY));
+						tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 					}
                     
-                    this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), tf));
+                    this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), tf));
 				}
 			}
 		}
@@ -163,10 +154,10 @@ namespace Cad.PlugIns.TimberConstruction
         private void CreateFramePlatesOnCenterLine(ref double sillHeight, out double bottomHeight, out double topWidth, Line3List topEdges)
         {
 
-            if (this.hl == null)
-                this.hl = new SolidCollList();
+            if (this.bottomPlateSolids == null)
+                this.bottomPlateSolids = new SolidCollList();
             else
-                this.hl.ClearAndDispose();
+                this.bottomPlateSolids.ClearAndDispose();
 
             topWidth = 0.0;
 
@@ -175,17 +166,17 @@ namespace Cad.PlugIns.TimberConstruction
 
             if (UseSillPlate)
             {
-                bp = GetWoodenBeam(TimberFramePartType.SillBeam, out sillHeight, hj.Length);
+                bp = CreateProperties(TimberFramePartType.SillBeam, out sillHeight, axis.Length);
                 tf = new Transform3D();
                 // This sill is raised by hn; CreateFramePlates places its sill without it.
-                tf.MoveTo(hj.p1.MidPoint(hj.p2) + new Vector3(0, CenterLineOffset,hn));
-                tf.Rotate(hj.p1.MidPoint(hj.p2), Vector3.unitZ, -hj.Angle);
+                tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset,hn));
+                tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), tf));
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), tf));
             }
 
             double bottomDepth, dormerAngle;
-            Line3List strippedEdges = CenterLine(sillHeight, out bottomHeight, out bottomDepth, out dormerAngle);
+            Line3List strippedEdges = CollectBottomPlateEdges(sillHeight, out bottomHeight, out bottomDepth, out dormerAngle);
 
             if (strippedEdges != null)
                 CreateBottomPlate(strippedEdges, TimberFramePartType.BottomBeam, bottomDepth, dormerAngle);
@@ -226,7 +217,7 @@ namespace Cad.PlugIns.TimberConstruction
                 Line3 strippedVertical = new Line3(vertical);
                 // Only the copy in strippedVertical drives the geometry; vertical, turned into the
                 // wall's frame, gives the length and the height to compare with the next edge.
-                vertical.Rotate(this.hj.p1, Vector3.unitZ, this.hj.Angle);
+                vertical.Rotate(this.axis.p1, Vector3.unitZ, this.axis.Angle);
                 double topAngle = strippedVertical.GetAngleTo(PlaneType.plXY);
                 // Pointing the edge upward makes topAngle non-negative, so the sign tests below
                 // work from a known starting point.
@@ -234,7 +225,7 @@ namespace Cad.PlugIns.TimberConstruction
                     strippedVertical.SwapPoints();
                 topAngle = strippedVertical.GetAngleTo(PlaneType.plXY);
 
-                double sillAngle = this.hj.GetAngleTo(PlaneType.plYZ);
+                double sillAngle = this.axis.GetAngleTo(PlaneType.plYZ);
 
                 Vector3 p1 = new Vector3(strippedVertical.p1);
                 Line3 line2 = new Line3(strippedVertical);
@@ -265,7 +256,7 @@ namespace Cad.PlugIns.TimberConstruction
                     strippedVertical.CopyValuesFrom(line2);
 
 
-                Line3 HorizonSill = new Line3(this.hj);
+                Line3 HorizonSill = new Line3(this.axis);
 
                 HorizonSill.Rotate(p1, Vector3.unitZ, -sillAngle);
                 HorizonSill.p1.z = strippedVertical.p1.z;
@@ -302,7 +293,7 @@ namespace Cad.PlugIns.TimberConstruction
                 {
                     Line3 ln = new Line3(strippedEdges[i + 1]);
 
-                    ln.Rotate(this.hj.p1, Vector3.unitZ, this.hj.Angle);
+                    ln.Rotate(this.axis.p1, Vector3.unitZ, this.axis.Angle);
 
                     // Edges can meet start-to-start or end-to-start. The test takes whichever
                     // point of the next edge is not the shared one.
@@ -322,9 +313,9 @@ namespace Cad.PlugIns.TimberConstruction
                 }
 
                 if (base.Parent is BaseWall && ((BaseWall)base.Parent).IsDormerWall && wft == TimberFramePartType.BottomBeam)
-                    transPost.Move(0, 0, this.ho/2);
+                    transPost.Move(0, 0, this.offsetValue/2);
 
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), transPost));
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), transPost));
             }
         }
 
@@ -333,9 +324,9 @@ namespace Cad.PlugIns.TimberConstruction
         /// height, depth and tilt as a side effect. Returns null after placing a plain bottom plate
         /// for any other wall.
         /// </summary>
-        private Line3List CenterLine(double sillHeight, out double bottomHeight, out double bottomDepth, out double dormerAngle)
+        private Line3List CollectBottomPlateEdges(double sillHeight, out double bottomHeight, out double bottomDepth, out double dormerAngle)
         {
-            ho = 0;
+            offsetValue = 0;
             dormerAngle = 0;
             bottomHeight = GetWoodDimension(TimberFramePartType.BottomBeam, true);
             bottomDepth = GetWoodDimension(TimberFramePartType.BottomBeam, false);
@@ -366,7 +357,7 @@ namespace Cad.PlugIns.TimberConstruction
                 Poly3ExList polys = baseWall.GetWallSideFacePolys(upperSidedIndex, 0, false);
                 double heightCorrection = 0.0;
 
-                if (this.he && baseWall.IsDormerWall)
+                if (this.unevenTop && baseWall.IsDormerWall)
                 {
                     Poly3ExList polys2 = baseWall.GetWallSideFacePolys(lowerSidedIndex, 0, false);
                     baseWall.GetWallSideFacePolys(lowerSidedIndex, 0, false);
@@ -380,7 +371,7 @@ namespace Cad.PlugIns.TimberConstruction
                         // end in zMin; ho keeps the full difference so CreateBottomPlate can raise
                         // dormer bottom plates by ho/2.
                         heightCorrection = (bottomWallHeight - topWallHeight) / 2;
-                        ho = heightCorrection * 2;
+                        offsetValue = heightCorrection * 2;
                         Line2 slope = new Line2(new Vector2(0.0, topWallHeight), new Vector2(baseWall.Thickness, bottomWallHeight));
                     
                         // The slope runs across the wall thickness from the upper face's lowest z
@@ -469,8 +460,8 @@ namespace Cad.PlugIns.TimberConstruction
                             // Horizontal reference line at hb + LowerLevel + hn minus the top
                             // plate's x dimension; a rising edge that crosses it has its upper end
                             // cut back to the crossing point.
-                            Line3 colRoofLine = new Line3(new Vector3(edg.p1.x, edg.p1.y, hb + baseWall.LowerLevel + hn - TopPlateDimensions.x),
-                                new Vector3(edg.p2.x, edg.p2.y, hb + baseWall.LowerLevel + hn - TopPlateDimensions.x));
+                            Line3 colRoofLine = new Line3(new Vector3(edg.p1.x, edg.p1.y, height + baseWall.LowerLevel + hn - TopPlateDimensions.x),
+                                new Vector3(edg.p2.x, edg.p2.y, height + baseWall.LowerLevel + hn - TopPlateDimensions.x));
 
                             IntersectionResult ir = edg.IntersectionNew(colRoofLine);
 
@@ -511,18 +502,18 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 // Non-dormer walls get one straight bottom plate along the wall line, added here
                 // directly; returning null tells the caller not to build angled bottom plates.
-                strippedEdges.Add(new Line3(this.hj));
+                strippedEdges.Add(new Line3(this.axis));
 
                 TimberFramePartType tpt2 = TimberFramePartType.BottomBeam;
-                BaseWoodenBeamProperties bp2 = GetWoodenBeam(tpt2, out bottomHeight, this.hj.Length);
+                BaseWoodenBeamProperties bp2 = CreateProperties(tpt2, out bottomHeight, this.axis.Length);
 
                 Transform3D trans = new Transform3D();
                 // hn is added on top of sillHeight, so this plate sits higher than the one from
                 // CreateFramePlates, which uses sillHeight alone.
-                trans.MoveTo(this.hj.p1.MidPoint(this.hj.p2) + new Vector3(0, CenterLineOffset, sillHeight + hn));
-                trans.Rotate(this.hj.p1.MidPoint(this.hj.p2), Vector3.unitZ, -this.hj.Angle);
+                trans.MoveTo(this.axis.p1.MidPoint(this.axis.p2) + new Vector3(0, CenterLineOffset, sillHeight + hn));
+                trans.Rotate(this.axis.p1.MidPoint(this.axis.p2), Vector3.unitZ, -this.axis.Angle);
 
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp2), trans));
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp2), trans));
                 return null;
             }
 
@@ -536,7 +527,7 @@ namespace Cad.PlugIns.TimberConstruction
             woodDist = woodDist + hn;
             BaseWoodenBeamProperties woodenBeamStud = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.StudBeam)).Clone();
 
-            woodenBeamStud.Height = this.hb - woodHeight - woodDist - bottomSillPlateHeight;
+            woodenBeamStud.Height = this.height - woodHeight - woodDist - bottomSillPlateHeight;
             woodenBeamStud.Width = GetWoodDimension(TimberFramePartType.StudBeam, true);
             woodenBeamStud.Depth = GetWoodDimension(TimberFramePartType.StudBeam, false);
 
@@ -544,33 +535,33 @@ namespace Cad.PlugIns.TimberConstruction
             // The first field's stud is moved in by half a stud width so it lies inside the wall
             // start. The last field gets an extra stud flush with the wall end.
             if (indexX == 0)
-                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2) + woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + hj.p1);
+                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2) + woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + axis.p1);
 
-            else if (indexX == gt.Rows[0].GridFields.Count - 1)
+            else if (indexX == timberFieldGrid.Rows[0].GridFields.Count - 1)
             {
                 Transform3D trans2 = new Transform3D();
-                trans2.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + hj.p1);
-                trans2.Rotate(hj.p1, Vector3.unitZ, -hj.Angle);
-                this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), trans2));
+                trans2.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + axis.p1);
+                trans2.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), trans2));
 
-                trans.MoveTo(new Vector3(tgf.Center.x + (tgf.Width / 2) - woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + hj.p1);
+                trans.MoveTo(new Vector3(tgf.Center.x + (tgf.Width / 2) - woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + axis.p1);
             }
             else
-                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + hj.p1);
+                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + axis.p1);
 
             // A 10-unit vertical ray from the stud base; where it meets a sloped top plate edge,
             // that point sets the stud height.
             Line3 zProjected = new Line3(trans.Matrix.Origin, Vector3.unitZ, 10);
-            poly.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
+            poly.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
 
             // The polygon is flattened onto the wall plane so the ray and the edges share the same
             // y.
             foreach (Vector3 point in poly.Points)
             {
-                point.y = hj.p1.y;
+                point.y = axis.p1.y;
             }
 
-            double topEdgeHeight = poly.GetPointMin(AxisType.atZ).z;
+            double topEdgeHeight = poly.GetPointMin(AxisType.Z).z;
             Line3List edges = new Line3List();
 
             foreach (Line3 sEdge in poly.GetEdges())
@@ -603,16 +594,16 @@ namespace Cad.PlugIns.TimberConstruction
                 }
             }
 
-            if (this.hj.Angle < 0)
+            if (this.axis.Angle < 0)
             {
-                trans.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
+                trans.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
             }
             else
             {
-                trans.Rotate(this.hj.p1, Vector3.unitZ, -this.hj.Angle);
+                trans.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
             }
 
-            this.hc.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), trans));
+            this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), trans));
         }
 
         /// <summary>
@@ -621,13 +612,13 @@ namespace Cad.PlugIns.TimberConstruction
         /// </summary>
         private void InsertBeams(BaseWall parent)
         {
-            if (this.hc.Count > 0)
+            if (this.eventBeams.Count > 0)
             {
                 Document document = parent.Document ?? Application.ActiveDocument;
                 BaseObjectCollList baseObjectCollList = new BaseObjectCollList();
-                for (int index = 0; index < this.hc.Count; ++index)
+                for (int index = 0; index < this.eventBeams.Count; ++index)
                 {
-                    InsertionBeam insertionBeam = this.hc[index];
+                    InsertionBeam insertionBeam = this.eventBeams[index];
                     BaseWoodenBeamProperties beamProperties = insertionBeam.BeamProperties;
                     Transform3D transformation = insertionBeam.Transformation;
                     BaseWoodenBeam baseWoodenBeam = null;
@@ -663,7 +654,7 @@ namespace Cad.PlugIns.TimberConstruction
                     BaseObjectCollList baseObjects = new BaseObjectCollList();
                     // Walls on the current foil are clipped against every roof before the beams
                     // are inserted.
-                    ClipElementsBy(environment, ObjectSearchScope.CurrentFoil, null, AECManager.ClipObjectType.Walls, objects, baseObjects);
+                    FillCollectionWithObjects(environment, ObjectSearchScope.CurrentFoil, null, AECManager.ClipObjectType.Walls, objects, baseObjects);
 
                     document.Insert(baseObjectCollList, parent.Foil, Document.UndoMode.Default, true);
                     // OfType skips null entries, so a member without an object never becomes a

@@ -1,33 +1,26 @@
 namespace Cad.PlugIns.TimberConstruction
 {
     using Cad.CyAEC;
-    using Cad.CyAEC.AECExtensions;
     using Cad.CyAEC.Elements;
-    using Cad.CyAEC.Elements.CladdingTypes;
     using Cad.CyAEC.Elements.Roof;
     using Cad.CyAEC.Elements.TimberConstruction;
     using Cad.CyAEC.Elements.Wall;
     using Cad.CyAEC.Model;
     using Cad.CyCore;
     using Cad.CyCore.Collections;
-    using Cad.CyCore.Interface.Document;
-    using Cad.CyCore.Misc;
-    using Cad.CyCore.Model;
     using Cad.CyGUI.Base;
-    using Cad.CyGUI.Interface.Components.Inputs.Primitive;
     using Cad.CyMath;
     using Cad.CyMath.Collections;
     using Cad.CyMath.Geo2D;
     using Cad.CyMath.Geo3D;
     using Cad.CyMath.Interface.Math.Geometry;
-    using Cad.CyMath.Util;
+    using static Cad.CyMath.Util;
     using Cad.CySolid;
     using Cad.CySolid.Collections;
     using Cad.CyUtil;
     using Cad.CyVisu;
     using Cad.CyVisu.Public;
     using Cad.PlugIns.TimberConstruction.Elements;
-    using Cad.PlugIns.TimberConstruction.UI;
     using ClipperLib;
     using Infragistics.Win;
     using Infragistics.Win.Misc;
@@ -381,11 +374,11 @@ namespace Cad.PlugIns.TimberConstruction
             // steps below act on fresh parts.
             if (wall.IsDormerWall)
             {
-                this.he = true;
-                this.ShowDialog(false);
+                this.unevenTop = true;
+                this.RemoveWoodenBeams(false);
 
                 this.BuildGrid(false);
-                this.RebuildTimberParts();
+                this.RebuildFrame();
             }
 
             // The corner post width sets how far the wall face is shrunk to form the cover solid.
@@ -650,14 +643,14 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 List<BaseWoodenBeam> ver = new List<BaseWoodenBeam>(tetepartsList2.OfType<BaseWoodenBeam>().Where(x => x.BeamProps.TopPlateClipInstruction != null).ToList());
 
-                if (this.hf?.Count > 0)
+                if (this.topPlateSolids?.Count > 0)
                 {
                     foreach (BaseWoodenBeam verticalNoggin in ver)
                     {
-                        verticalNoggin.ClipAgainstSolids(this.hf);
+                        verticalNoggin.ClipAgainstSolids(this.topPlateSolids);
                     }
                 }
-                this.hf?.ClearAndDispose();
+                this.topPlateSolids?.ClearAndDispose();
 
                 // Beams with a clip instruction are processed in ascending instruction order,
                 // since each beam is clipped against its neighbour in that order.
@@ -717,9 +710,9 @@ namespace Cad.PlugIns.TimberConstruction
                 }
                 solidCollListVerticalNoggin.ClearAndDispose();
 
-                if (this.hl != null && this.hl.Count > 0)
+                if (this.bottomPlateSolids != null && this.bottomPlateSolids.Count > 0)
                 {
-                    this.hl.ClearAndDispose();
+                    this.bottomPlateSolids.ClearAndDispose();
                 }
 
                 // Roof solids are made for clipping with no inflation and no crease.

@@ -1,6 +1,5 @@
 using Cad.CyAEC;
 using Cad.CyAEC.Elements;
-using Cad.CyAEC.Elements.BuildingDevices;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Elements.Wall;
 using Cad.CyAEC.Materials;
@@ -13,16 +12,10 @@ using Cad.CyMath.Geo2D;
 using Cad.CyMath.Geo3D;
 using Cad.CySolid;
 using Cad.CySolid.Collections;
-using Cad.QuantitySurvey.Item;
 using Cad.CyUtil;
 using Cad.CyUtil.Attributes;
-using Cad.CyUtil.IO;
 using Cad.PlugIns.TimberConstruction.Elements;
-using Cad.PlugIns.TimberConstruction.Gui;
 using Cad.PlugIns.TimberConstruction.Grid;
-using Cad.RoofConstruction.Elements;
-using Cad.RoofConstruction.Elements.Property;
-using Cad.RoofConstruction.RoofDevices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -172,6 +165,9 @@ namespace Cad.PlugIns.TimberConstruction
 
 
         private List<InsertionBeam> eventBeams = new List<InsertionBeam>();
+        private Transform3DList gw;
+        private bool hm;
+        private double hn;
 
 
         private Vector3 defaultOpeningDistances = new Vector3(0.015, 0.015, 0.015);
@@ -181,6 +177,7 @@ namespace Cad.PlugIns.TimberConstruction
             set { defaultOpeningDistances = value; }
         }
 
+        private int gs;
         public int LayerIndex
         {
             get { return gs; }
@@ -211,6 +208,7 @@ namespace Cad.PlugIns.TimberConstruction
 
         List<Line2> previewLines = new List<Line2>();
         public bool UseNogging { get; set; } = false;
+        private bool hg;
         public bool BlockChanges
         {
             get { return hg; }
@@ -219,8 +217,8 @@ namespace Cad.PlugIns.TimberConstruction
 
         public Line3 CenterLine
         {
-            get { return hj; }
-            set { hj = value; }
+            get { return axis; }
+            set { axis = value; }
         }
 
 
@@ -392,10 +390,10 @@ namespace Cad.PlugIns.TimberConstruction
                     // Dormer walls are only rebuilt when clipping is requested.
                     if (wall == null || !wall.IsDormerWall || clip)
                     {
-                            CleanWallOfRoofBeams(false);
-                            he = wall.IsDormerWall || CheckIfTimberFieldIsMounted();
+                            RemoveWoodenBeams(false);
+                            unevenTop = wall.IsDormerWall || IsClippedAgainstRoof();
                             BuildGrid();
-                            AfterCompute();
+                            RebuildFrame();
                         
                     }
                 }
@@ -406,7 +404,7 @@ namespace Cad.PlugIns.TimberConstruction
                         // When timber construction is switched off, beams left on the wall are
                         // removed.
                         if (wall.Children.OfType<BaseWoodenBeam>().Any())
-                           CleanWallOfRoofBeams(true);
+                           RemoveWoodenBeams(true);
                         if (wall.Foil != null)
                             wall.Foil.Modified = true;
                     }
@@ -508,11 +506,11 @@ namespace Cad.PlugIns.TimberConstruction
 
                 //centerline for distances in the grid, translated to 0 to inherit all distances
                 //direction of centerline must always be above and left
-                var newCenterLine = new Line3(hj);
+                var newCenterLine = new Line3(axis);
                 // First the wall is turned so it runs along the centerline angle; the rotation
                 // about X then lays the upright face into the plane used for the 2D grid.
-                insideWallSideCollection.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
-                newCenterLine.Rotate(hj.p1, Vector3.unitZ, hj.Angle);
+                insideWallSideCollection.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
+                newCenterLine.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
                 insideWallSideCollection.Rotate(new Vector3(0, 0, 0), new Vector3(1, 0, 0), Math.PI / 2);
 
 
@@ -560,7 +558,7 @@ namespace Cad.PlugIns.TimberConstruction
         {
             if (Parent is BaseWall wall)
             {
-                hj = new Line3(wall.CenterLine);
+                axis = new Line3(wall.CenterLine);
                 // The preview stretches the centerline to the x extent of the outside face,
                 // measured in the wall's unrotated frame.
                 if (isPreview)
@@ -581,25 +579,25 @@ namespace Cad.PlugIns.TimberConstruction
                         if (tmpX2 > maxX)
                             maxX = tmpX2;
                     }
-                    hj.Rotate(Vector3.zeroVector, Vector3.unitZ, -wall.CenterLine.Angle);
+                    axis.Rotate(Vector3.zeroVector, Vector3.unitZ, -wall.CenterLine.Angle);
                     // Min and max are assigned in the order that keeps the original direction of
                     // the line.
-                    if (hj.p1.x < hj.p2.x)
+                    if (axis.p1.x < axis.p2.x)
                     {
-                        hj.p1.x = minX;
-                        hj.p2.x = maxX;
+                        axis.p1.x = minX;
+                        axis.p2.x = maxX;
                     }
                     else
                     {
-                        hj.p2.x = minX;
-                        hj.p1.x = maxX;
+                        axis.p2.x = minX;
+                        axis.p1.x = maxX;
                     }
-                    hj.Rotate(Vector3.zeroVector, Vector3.unitZ, wall.CenterLine.Angle);
+                    axis.Rotate(Vector3.zeroVector, Vector3.unitZ, wall.CenterLine.Angle);
                 }
 
                 intersectionDistances.Clear();
                 //get middleIntersectionBeams for preview
-                GetMiddleIntersectionBeams(wall, isPreview, false);
+                CalculationBasis(wall, isPreview, false);
                 //go through all wallIntersections
                 //get distance from lower left corner to intersection
                 foreach (var wallIntersection in (wall.intersectedWalls).OfType<IntersectionWall>())
@@ -608,12 +606,12 @@ namespace Cad.PlugIns.TimberConstruction
                     var props = intersectedWall?.Properties.GetTypedObject(typeof(TimberConstructionProperties)) as TimberConstructionProperties;
                     if (props != null && props.IsTimberConstruction)
                     {
-                        var intersection = intersectedWall.CenterLine.IntersectionNew(hj);
+                        var intersection = intersectedWall.CenterLine.IntersectionNew(axis);
                         if (intersection.IsIntersecting && wallIntersection.Location == IntersectionLocation.Middle)
                         {
                             // Only middle intersections with other timber-construction walls are
                             // recorded, as a distance from the start of the centerline.
-                            intersectionDistances.Add(hj.p1.GetDistanceTo(intersection.Intersection3));
+                            intersectionDistances.Add(axis.p1.GetDistanceTo(intersection.Intersection3));
                         }
                     }
                 }
@@ -625,25 +623,25 @@ namespace Cad.PlugIns.TimberConstruction
                 var studThickness = GetWoodDimension(TimberFramePartType.Stud, true);
 
                 //redefine height because of differences with lower level loft
-                hb = wall.Height;
-                if (Math.Abs(hb - wall.Height) > 0.00001)
-                    hb -= wall.LowerLevel;
+                height = wall.Height;
+                if (Math.Abs(height - wall.Height) > 0.00001)
+                    height -= wall.LowerLevel;
 
                 //define height and left
-                timberFieldGrid.BorderLeft = hj.p1.x;
-                timberFieldGrid.BorderTop = hb;
+                timberFieldGrid.BorderLeft = axis.p1.x;
+                timberFieldGrid.BorderTop = height;
                 //at the beginning only vertical fields
                 timberFieldGrid.Rows.Clear();
-                timberFieldGrid.Rows.Add(new GridRowBase(GridOrientation.Vertical, wall,0, hb));
+                timberFieldGrid.Rows.Add(new GridRowBase(GridOrientation.Vertical, wall,0, height));
 
-                previewTimberFieldGrid.BorderLeft = hj.p1.x;
-                previewTimberFieldGrid.BorderTop = hb;
+                previewTimberFieldGrid.BorderLeft = axis.p1.x;
+                previewTimberFieldGrid.BorderTop = height;
                 previewTimberFieldGrid.Rows.Clear();
-                previewTimberFieldGrid.Rows.Add(new GridRowBase(GridOrientation.Vertical, wall,0, hb));
+                previewTimberFieldGrid.Rows.Add(new GridRowBase(GridOrientation.Vertical, wall,0, height));
 
                 hm = true;
                 if (!hm)
-                    CreateTimberFieldStructure(sillThickness, bottomThickness, topThickness,
+                    TransformStudGridsByOpeningFields(sillThickness, bottomThickness, topThickness,
                         studThickness);
                 else
                 {
@@ -656,10 +654,10 @@ namespace Cad.PlugIns.TimberConstruction
                     hn -= wall.ParentStory.Level;
                     if(!wall.IsDormerWall)
                          hn = 0;
-                    CreateDormerTimberFieldStructure(sillThickness, bottomThickness, topThickness,
+                    SetStudsOnUserDefinedOffsets(sillThickness, bottomThickness, topThickness,
                         studThickness, hn);
-                    CreateDormerIntersectionModel(wall, hn);
-                    RedefineDimensionsWithSpacing(hn);
+                    AdaptOpeningsToWallInnerPoly(wall, hn);
+                    CreateStudFields(hn);
                 }
 
                 var wallWoodenBeam =
@@ -680,7 +678,7 @@ namespace Cad.PlugIns.TimberConstruction
         /// <summary>
         /// retrieve the width or the height of the given timber frame part
         /// </summary>
-        public double GetWoodDimension(TimberFramePartType framePartType, bool retrieveWidth)
+        public double GetWoodDimension(TimberFramePartType framePartType, bool retrieveWidth = true)
         {
             try
             {

@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
-using Cad.CyAEC.Commands;
 using Cad.CyAEC.Elements;
-using Cad.CyAEC.Elements.Floor;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Elements.Wall;
 using Cad.CyCore;
-using Cad.CyCore.Commands;
-using Cad.CyCore.Graphics2D;
 using Cad.CyCore.Grids;
 using Cad.CyCore.Hatchures;
 using Cad.CyCore.V2D;
@@ -18,7 +14,6 @@ using Cad.CyAEC;
 using Cad.CyGUI;
 using Cad.CyGUI.Base;
 using Cad.CyGUI.Drawing;
-using Cad.CyGUI.Wizard.GlobalVariablesWizard;
 using Cad.CyMath;
 using Cad.CyMath.Collections;
 using Cad.CyMath.Geo2D;
@@ -63,7 +58,7 @@ namespace Cad.PlugIns.TimberConstruction
 					Vector3 vector3 = new Vector3();
 					ITexture texture = SceneManager.LoadTexture(base.Materials[0].VisuMaterial.BaseTexture.Name);
 					Image image = texture?.CreateBitmap();
-					Matrix4.Decompose(textureMappings[0].Matrix, v, vector, vector2, vector3);
+					Matrix4.Decompose(gw[0].Matrix, v, vector, vector2, vector3);
 					// Texture size is the reciprocal of the mapping scale, e.g. a scale of 0.5
 					// gives a tile 2 units wide.
 					hatchFillProperties.TextureDimensions = new Vector2(1.0 / v.x, 1.0 / v.y);
@@ -87,31 +82,31 @@ namespace Cad.PlugIns.TimberConstruction
 				}
 			}
 			Poly2 poly = new Poly2();
-			if (timberGrid.Rows.Count > 0)
+			if (timberFieldGrid.Rows.Count > 0)
 			{
-				frontViewAxis = new Line3(((BaseWall)base.Parent).CenterLine);
+				axis = new Line3(((BaseWall)base.Parent).CenterLine);
 				// The last num polygons of this list are the contours that GetFieldContours
 				// reports separately, and they are split off further down.
-				Poly2ExList poly2ExList = GetFieldContours(parentWall, flag, out Line2 xmin, out int num);
+				Poly2ExList poly2ExList = PolyFromWallModule(parentWall, flag, out Line2 xmin, out int num);
 				if (Math.Abs(poly2ExList.Area) < 1E-05)
 				{
 					return list;
 				}
 				// This call's result is discarded.
-				GetFieldContours(parentWall, true, false);
+				CalculationBasis(parentWall, true, false);
 				Line3 line2 = new Line3(((BaseWall)base.Parent).CenterLine);
-				Line3 line3 = new Line3(frontViewAxis);
+				Line3 line3 = new Line3(axis);
 				// Rotating by the axis's own angle lays both lines along x so that their x
 				// difference is a pure offset along the wall.
-				line3.Rotate(line2.p1, Vector3.unitZ, frontViewAxis.Angle);
-				line2.Rotate(line2.p1, Vector3.unitZ, frontViewAxis.Angle);
+				line3.Rotate(line2.p1, Vector3.unitZ, axis.Angle);
+				line2.Rotate(line2.p1, Vector3.unitZ, axis.Angle);
 				// Offset along the wall between the front view axis and the centre line; it is
 				// used to shift the contours so the frame starts at x = 0.
 				double num2 = line3.p1.x - line2.p1.x;
 				line3.Translate(-line3.p1);
-				Line3 line4 = new Line3(frontViewAxis);
-				frontViewAxis.Rotate(frontViewAxis.p1, Vector3.unitZ, frontViewAxis.Angle);
-				frontViewAxis.Translate(-frontViewAxis.p1);
+				Line3 line4 = new Line3(axis);
+				axis.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
+				axis.Translate(-axis.p1);
 				// When mirrored, the clipping span is negated and its points are swapped so that
 				// p1 stays the left end.
 				if (flag)
@@ -218,28 +213,28 @@ namespace Cad.PlugIns.TimberConstruction
 				{
 					// The rectangle is centred on the origin, so it is moved to the axis midpoint
 					// and lifted by half its height to rest on y = 0.
-					Poly2 poly4 = CreateRectangle(frontViewAxis.Length, woodDimension);
+					Poly2 poly4 = CreateRectangle(axis.Length, woodDimension);
 					if (!flag)
 					{
-						poly4.Translate(frontViewAxis.p1.MidPoint(frontViewAxis.p2).x, woodDimension / 2.0);
+						poly4.Translate(axis.p1.MidPoint(axis.p2).x, woodDimension / 2.0);
 					}
 					else
 					{
-						poly4.Translate(-frontViewAxis.p1.MidPoint(frontViewAxis.p2).x, woodDimension / 2.0);
+						poly4.Translate(-axis.p1.MidPoint(axis.p2).x, woodDimension / 2.0);
 					}
 					FrontViewDisplayItem frontViewDisplayItem = new FrontViewDisplayItem(new V2DPolygon(poly4, new HatchFillProperties(), new LineProperties(), V2DObjectBehaviorFlags.ObjectSelectionOnLineStroke | V2DObjectBehaviorFlags.ObjectStrokeOnMaxZoom | V2DObjectBehaviorFlags.AllowMouseSelection | V2DObjectBehaviorFlags.AutoClosePolygon), allowMouseSelection: true);
 					poly4.Tag = frontViewDisplayItem;
 					list.Add(frontViewDisplayItem);
 				}
 				double woodDimension2 = GetWoodDimension(TimberFramePartType.BottomPlate, true);
-				Poly2 poly5 = CreateRectangle(frontViewAxis.Length, woodDimension2);
+				Poly2 poly5 = CreateRectangle(axis.Length, woodDimension2);
 				if (!flag)
 				{
-					poly5.Translate(frontViewAxis.p1.MidPoint(frontViewAxis.p2).x, woodDimension + woodDimension2 / 2.0);
+					poly5.Translate(axis.p1.MidPoint(axis.p2).x, woodDimension + woodDimension2 / 2.0);
 				}
 				else
 				{
-					poly5.Translate(-frontViewAxis.p1.MidPoint(frontViewAxis.p2).x, woodDimension + woodDimension2 / 2.0);
+					poly5.Translate(-axis.p1.MidPoint(axis.p2).x, woodDimension + woodDimension2 / 2.0);
 				}
 				// The outline's extreme x points, taken before the edge walk below snaps the
 				// vertical ends outward.
@@ -331,7 +326,7 @@ namespace Cad.PlugIns.TimberConstruction
 					}
 				}
 				// The outline height here is already reduced by the top plate offsets.
-				AddWallPlateItems(parentWall, flag, list, poly.GetBBox().Height, line4);
+				AddIntersectingWallMarkers(parentWall, flag, list, poly.GetBBox().Height, line4);
 				// The bottom plate is clipped to the wall span. Openings are later cut out of this
 				// list, so door sills interrupt it.
 				Poly2List poly2List5 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly5, mask);
@@ -340,14 +335,14 @@ namespace Cad.PlugIns.TimberConstruction
 				// placed just under num4.
 				if (poly2List6 == null || poly2List6.Count == 0)
 				{
-					Poly2 poly8 = CreateRectangle(frontViewAxis.Length, woodDimension3);
+					Poly2 poly8 = CreateRectangle(axis.Length, woodDimension3);
 					if (!flag)
 					{
-						poly8.Translate(frontViewAxis.p1.MidPoint(frontViewAxis.p2).x, num4 - woodDimension3 / 2.0);
+						poly8.Translate(axis.p1.MidPoint(axis.p2).x, num4 - woodDimension3 / 2.0);
 					}
 					else
 					{
-						poly8.Translate(-frontViewAxis.p1.MidPoint(frontViewAxis.p2).x, num4 - woodDimension3 / 2.0);
+						poly8.Translate(-axis.p1.MidPoint(axis.p2).x, num4 - woodDimension3 / 2.0);
 					}
 					Poly2List poly2List7 = new Poly2List();
 					poly2List7.Add(poly8);
@@ -430,7 +425,7 @@ namespace Cad.PlugIns.TimberConstruction
 				// A general stud runs from the top of the bottom plate (sill + bottom height) up
 				// to the underside of the top plate. The clip against poly6 trims it under sloped
 				// tops.
-				foreach (double item7 in studPositions)
+				foreach (double item7 in middleIntersectionBeams)
 				{
 					double x = 0.0;
 					double num20 = num4 - woodDimension3 - (UseSillPlate ? GetWoodDimension(TimberFramePartType.SillWallPlate, true) : 0.0) - woodDimension2;
@@ -449,11 +444,11 @@ namespace Cad.PlugIns.TimberConstruction
 					if (flag)
 					{
 						poly2Ex.Scale(-1.0, 1.0);
-						poly2Ex.Translate(0.0 - frontViewAxis.p1.x - x, 0.0);
+						poly2Ex.Translate(0.0 - axis.p1.x - x, 0.0);
 					}
 					else
 					{
-						poly2Ex.Translate(frontViewAxis.p1.x + x, 0.0);
+						poly2Ex.Translate(axis.p1.x + x, 0.0);
 					}
 					poly2List11 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex[0], poly6);
 					if ((poly2List11?.Count > 0) && poly2List11[0].IsValid)
@@ -472,9 +467,9 @@ namespace Cad.PlugIns.TimberConstruction
 						list.Add(frontViewDisplayItem3);
 					}
 				}
-				for (int num10 = 0; num10 < timberGrid.Rows.Count; num10++)
+				for (int num10 = 0; num10 < timberFieldGrid.Rows.Count; num10++)
 				{
-					GridRowBase gridRowBase = (GridRowBase)timberGrid.Rows[num10];
+					GridRowBase gridRowBase = (GridRowBase)timberFieldGrid.Rows[num10];
 					double woodDimension4 = GetWoodDimension(TimberFramePartType.TopPlate, false);
 					for (int num13 = 0; num13 < gridRowBase.GridFields.Count; num13++)
 					{
@@ -520,11 +515,11 @@ namespace Cad.PlugIns.TimberConstruction
 									poly2Ex2.Scale(-1.0, 1.0);
 									// Opening coordinates are absolute heights, so the lower level
 									// is subtracted to match the frame, which starts at y = 0.
-									poly2Ex2.Translate(0.0 - frontViewAxis.p1.x, 0.0 - parentWall.LowerLevel);
+									poly2Ex2.Translate(0.0 - axis.p1.x, 0.0 - parentWall.LowerLevel);
 								}
 								else
 								{
-									poly2Ex2.Translate(frontViewAxis.p1.x, 0.0 - parentWall.LowerLevel);
+									poly2Ex2.Translate(axis.p1.x, 0.0 - parentWall.LowerLevel);
 								}
 								poly2List11 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex2, poly2List, 0.005);
 								if ((poly2List11?.Count > 0) && poly2List11[0].IsValid)
@@ -553,11 +548,11 @@ namespace Cad.PlugIns.TimberConstruction
 							if (flag)
 							{
 								poly2Ex3.Scale(-1.0, 1.0);
-								poly2Ex3.Translate(0.0 - frontViewAxis.p1.x, 0.0 - parentWall.LowerLevel);
+								poly2Ex3.Translate(0.0 - axis.p1.x, 0.0 - parentWall.LowerLevel);
 							}
 							else
 							{
-								poly2Ex3.Translate(frontViewAxis.p1.x, 0.0 - parentWall.LowerLevel);
+								poly2Ex3.Translate(axis.p1.x, 0.0 - parentWall.LowerLevel);
 							}
 							poly2List14 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex3[0], poly6);
 							if ((poly2List14?.Count > 0) && poly2List14[0].IsValid)
@@ -573,11 +568,11 @@ namespace Cad.PlugIns.TimberConstruction
 							if (flag)
 							{
 								poly2Ex4.Scale(-1.0, 1.0);
-								poly2Ex4.Translate(0.0 - frontViewAxis.p1.x, 0.0 - parentWall.LowerLevel);
+								poly2Ex4.Translate(0.0 - axis.p1.x, 0.0 - parentWall.LowerLevel);
 							}
 							else
 							{
-								poly2Ex4.Translate(frontViewAxis.p1.x, 0.0 - parentWall.LowerLevel);
+								poly2Ex4.Translate(axis.p1.x, 0.0 - parentWall.LowerLevel);
 							}
 							// The opening is cut out of every bottom plate piece. Pieces left over
 							// from earlier fields carry over, so openings accumulate across the
@@ -627,11 +622,11 @@ namespace Cad.PlugIns.TimberConstruction
 									// Spacing stud positions are centre based, so they are shifted
 									// by half a width, and in the opposite direction when
 									// mirrored.
-									poly2Ex5.Translate(0.0 - frontViewAxis.p1.x + woodDimension8 / 2.0, 0.0);
+									poly2Ex5.Translate(0.0 - axis.p1.x + woodDimension8 / 2.0, 0.0);
 								}
 								else
 								{
-									poly2Ex5.Translate(frontViewAxis.p1.x - woodDimension8 / 2.0, 0.0);
+									poly2Ex5.Translate(axis.p1.x - woodDimension8 / 2.0, 0.0);
 								}
 								poly2List11 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex5, poly2List, 0.0005);
 								if ((poly2List11?.Count > 0) && poly2List11[0].IsValid)
@@ -663,11 +658,11 @@ namespace Cad.PlugIns.TimberConstruction
 									if (flag)
 									{
 										poly2Ex6.Scale(-1.0, 1.0);
-										poly2Ex6.Translate(0.0 - frontViewAxis.p1.x, 0.0);
+										poly2Ex6.Translate(0.0 - axis.p1.x, 0.0);
 									}
 									else
 									{
-										poly2Ex6.Translate(frontViewAxis.p1.x, 0.0);
+										poly2Ex6.Translate(axis.p1.x, 0.0);
 									}
 									poly2List14 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex6[0], poly6);
 									if ((poly2List14?.Count > 0) && poly2List14[0].IsValid)
@@ -774,13 +769,13 @@ namespace Cad.PlugIns.TimberConstruction
 								if (flag)
 								{
 									poly13.Scale(-1.0, 1.0);
-									poly13.Translate(new Vector2(0.0 - timberGridField.Center.x - frontViewAxis.p1.x, 0.0));
+									poly13.Translate(new Vector2(0.0 - timberGridField.Center.x - axis.p1.x, 0.0));
 								}
 								else
 								{
 									// StudOffset is applied only when not mirrored, and only to
 									// studs and noggings.
-									poly13.Translate(new Vector2(timberGridField.StudOffset + timberGridField.Center.x + frontViewAxis.p1.x, 0.0));
+									poly13.Translate(new Vector2(timberGridField.StudOffset + timberGridField.Center.x + axis.p1.x, 0.0));
 								}
 								V2DPolygon v2DPolygon9 = new V2DPolygon(poly13, new HatchFillProperties(hatchFillProperties2), new LineProperties(), V2DObjectBehaviorFlags.ObjectSelectionOnLineStroke | V2DObjectBehaviorFlags.ObjectStrokeOnMaxZoom | V2DObjectBehaviorFlags.AllowMouseSelection | V2DObjectBehaviorFlags.AutoClosePolygon);
 								FrontViewDisplayItem frontViewDisplayItem9 = new FrontViewDisplayItem(v2DPolygon9, allowMouseSelection: true);
@@ -794,11 +789,11 @@ namespace Cad.PlugIns.TimberConstruction
 							if (flag)
 							{
 								poly2Ex7.Scale(-1.0, 1.0);
-								poly2Ex7.Translate(new Vector2(0.0 - timberGridField.Center.x - frontViewAxis.p1.x, timberGridField.Center.y));
+								poly2Ex7.Translate(new Vector2(0.0 - timberGridField.Center.x - axis.p1.x, timberGridField.Center.y));
 							}
 							else
 							{
-								poly2Ex7.Translate(new Vector2(timberGridField.StudOffset + timberGridField.Center.x + frontViewAxis.p1.x, timberGridField.Center.y));
+								poly2Ex7.Translate(new Vector2(timberGridField.StudOffset + timberGridField.Center.x + axis.p1.x, timberGridField.Center.y));
 							}
 							poly2List14 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex7, poly2List, 0.005);
 							if ((poly2List14?.Count > 0) && poly2List14[0].IsValid)
@@ -821,11 +816,11 @@ namespace Cad.PlugIns.TimberConstruction
 									if (flag)
 									{
 										poly2Ex8.Scale(-1.0, 1.0);
-										poly2Ex8.Translate(new Vector2(0.0 - timberGridField.Center.x - frontViewAxis.p1.x, timberGridField.Center.y));
+										poly2Ex8.Translate(new Vector2(0.0 - timberGridField.Center.x - axis.p1.x, timberGridField.Center.y));
 									}
 									else
 									{
-										poly2Ex8.Translate(new Vector2(timberGridField.Center.x + frontViewAxis.p1.x, timberGridField.Center.y));
+										poly2Ex8.Translate(new Vector2(timberGridField.Center.x + axis.p1.x, timberGridField.Center.y));
 									}
 									poly2List14 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex8, poly2List, 0.005);
 									if (poly2List14 != null && poly2List14.Count > 0 && poly2List14[0].IsValid)
@@ -854,11 +849,11 @@ namespace Cad.PlugIns.TimberConstruction
 									if (flag)
 									{
 										poly2Ex9.Scale(-1.0, 1.0);
-										poly2Ex9.Translate(new Vector2(0.0 - timberGridField.Center.x - frontViewAxis.p1.x, timberGridField.Center.y));
+										poly2Ex9.Translate(new Vector2(0.0 - timberGridField.Center.x - axis.p1.x, timberGridField.Center.y));
 									}
 									else
 									{
-										poly2Ex9.Translate(new Vector2(timberGridField.Center.x + frontViewAxis.p1.x, timberGridField.Center.y));
+										poly2Ex9.Translate(new Vector2(timberGridField.Center.x + axis.p1.x, timberGridField.Center.y));
 									}
 									poly2List14 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2Ex9, poly2List);
 									if (poly2List14 != null && poly2List14.Count > 0 && poly2List14[0].IsValid)

@@ -9,26 +9,22 @@ using Cad.CyAEC.Elements.Roof;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Model;
 using Cad.CyCore;
-using Cad.CyCore.Base;
 using Cad.CyCore.Collections;
 using Cad.CyCore.Grids;
 using Cad.CyGUI.Base;
-using Cad.CyGUI.Extensions;
 using Cad.CyMath;
 using Cad.CyMath.Collections;
 using Cad.CyMath.Geo2D;
 using Cad.CyMath.Geo3D;
-using Cad.CyMath.Util;
-using Cad.PlugIns.TimberConstruction.Dialogs;
+using static Cad.CyMath.Util;
 using Cad.PlugIns.TimberConstruction.Elements;
 using Cad.PlugIns.TimberConstruction.Grid;
-using Cad.CyCore.Graphics2D;
 using Cad.CyCore.Measurement;
+using Cad.CySolid;
 using Cad.CySolid.Collections;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Cad.CyAEC.Elements.Wall;
-using Cad.CyCore.ViewMans.Wall;
 using Cad.CyUtil;
 
 namespace Cad.PlugIns.TimberConstruction {
@@ -53,9 +49,9 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			measureProperties.ExtensionLength = 0.05;
 			measureProperties.GuideLength = 0.1;
 
-			Rect3 frame = new Rect3(new Vector3(0, 0, 0), gt.RealWidth, height);
-			gt.Contour.Clear();
-			gt.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
+			Rect3 frame = new Rect3(new Vector3(0, 0, 0), timberFieldGrid.RealWidth, height);
+			timberFieldGrid.Contour.Clear();
+			timberFieldGrid.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
 
 			BBox3 frameBbox = frame.GetBBox();
 			
@@ -78,8 +74,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				measures.Add(measureItem);
 			}
 
-			for (int row = 0; row < gt.Rows.Count; row++) {
-				GridRowBase gridRow = gt.Rows[row] as GridRowBase;
+			for (int row = 0; row < timberFieldGrid.Rows.Count; row++) {
+				GridRowBase gridRow = timberFieldGrid.Rows[row] as GridRowBase;
 				for (int i = 0; i < gridRow.GridFields.Count; i++) {
 					var gridField = gridRow.GridFields[i] as TimberGridField;
 					if (gridField != null && gridField.State == FieldState.Open) {
@@ -90,7 +86,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 						double y2 = height - GetWoodDimension(TimberFramePartType.Rafter, true);
 
 						//Bottom measurement
-						if (row == gt.Rows.Count - 1) {
+						if (row == timberFieldGrid.Rows.Count - 1) {
 							double x2 = gridField.Center.x + gridField.Width / 2;
 
 							if (roofSlopeAligned == false) {
@@ -125,8 +121,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			if (wall != null) {
 				// When he is false the wall height becomes the frame height and a plain rectangle
 				// is built; otherwise the frame follows a purlin or the roof.
-				if (he == false) {
-					hb = wall.Height;
+				if (unevenTop == false) {
+					height = wall.Height;
 					ConstructRectangularFrame(wall);
 				} else {
 					bool addB = true;
@@ -160,13 +156,13 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			//find beam Purlin containing Roof
 			foreach (var beam in Application.ActiveDocument.FindBaseObjectsByType<BeamPurlin>()) {
 				//check if beam direction is parallel to wall CenterLine
-				if (beam.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ).GetLargestPoly().Contours[0].GetLongestEdge().IsParallelTo(hj)) {
+				if (beam.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ).GetLargestPoly().Contours[0].GetLongestEdge().IsParallelTo(axis)) {
 					var t = new Poly3ExList(beam.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ));
 
 					var wallContourPoints = GetRoundedVector2List(b.InnerPoly.Points);
 					var beamContourPoints = GetRoundedVector3List(t[0].Contours[0].Points);
 					//find overlap between wall and beam Purlin which are on top of each other
-					var contour = GetIntersection(wallContourPoints, beamContourPoints);
+					var contour = ConvertClipperPoint2PolyPoint(wallContourPoints, beamContourPoints);
 					if (contour.Points.Count > 0) {
 						var roofSurfacePlane = t[0].Contours[0].GetPolygonPlane();
 						roofSurfacePlane.Invert();
@@ -180,15 +176,15 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 						if (contour.Points.Cast<Vector2>().Any(vert => roofSurfacePlane.IsPointOnPlane(new Vector3(vert.x, vert.y, maxWallZ)) == -1) && contour.Points.Count > 2 && contour.Area > 0.001) {
 							BBox3 bbox = t.GetBBox();
 
-							hb = bbox.min.z;
+							height = bbox.min.z;
 
 							// A purlin below the upper level sets the frame height from its
 							// underside down to the lower level plus hn; otherwise the full wall
 							// height is used.
-							if (hb < b.UpperLevel)
-								hb -= b.LowerLevel + hn;
+							if (height < b.UpperLevel)
+								height -= b.LowerLevel + hn;
 							else
-								hb = b.Height;
+								height = b.Height;
 							ConstructRectangularFrame(b);
 							found = true;
 							break;
@@ -213,7 +209,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				// Roof solids are subtracted from copies of the wall solids so the largest
 				// remaining face gives the roof contour; the copies are disposed afterwards and
 				// b.Solids stay untouched.
-				SolidCollList roofList = hq(AECManager.GetEnvironment(b.Document), ObjectSearchScope.Global, default(eRoofSolidTyp), true, false, false);
+				SolidCollList roofList = GetRoofSolids(AECManager.GetEnvironment(b.Document), ObjectSearchScope.Global, default(eRoofSolidTyp), true, false, false);
 
 				solids.SubtractSolids(roofList);
 
@@ -232,7 +228,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				BaseObjectCollList list = new BaseObjectCollList();
 				// A roof belongs to the wall when the wall is among the objects clipped by that
 				// roof within the building scope; the first such roof wins, otherwise null.
-				hq(environment, ObjectSearchScope.Building, null, AECManager.ClipObjectType.UseParent, new BaseObjectCollList { re }, list);
+				FillCollectionWithObjects(environment, ObjectSearchScope.Building, null, AECManager.ClipObjectType.UseParent, new BaseObjectCollList { re }, list);
 				if (list.OfType<BaseWall>().Any(w => w.Equals(b))) {
 					return re;
 				}
@@ -242,22 +238,22 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 		}
 
 		void ConstructFromRoofSlope(BaseWall b, Poly3Ex roofSlopePlane) {
-			this.hc.Clear();
+			this.eventBeams.Clear();
 
-			hj = new Line3(b.CenterLine);
+			axis = new Line3(b.CenterLine);
 
-			this.hq(b, false, false);
+			this.CalculationBasis(b, false, false);
 
 			// Paint updates stay off during construction and are turned back on only if this call
 			// turned them off, so an outer caller's disabled state is kept.
 			bool collectionState = Application.ActiveDocument.DisableAllViewMans(ViewManEnableToggleFlags.Paint);
 
 			// Only the first grid row is framed; its fields are taken as columns.
-			if (this.gt.Rows[0].GridFields.Count > 0) {
+			if (this.timberFieldGrid.Rows[0].GridFields.Count > 0) {
 
-				Rect3 frame = new Rect3(new Vector3(0, 0, 0), gt.RealWidth, gt.RealHeight);
-				gt.Contour.Clear();
-				gt.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
+				Rect3 frame = new Rect3(new Vector3(0, 0, 0), timberFieldGrid.RealWidth, timberFieldGrid.RealHeight);
+				timberFieldGrid.Contour.Clear();
+				timberFieldGrid.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
 
 				double startPosition = 0;
 				double lastPositionFirstRow, lastPositionAllPartRow;
@@ -265,14 +261,14 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				Poly3 contour = roofSlopePlane.Contours[0];
 				//Rotate to Zero
 				Poly3 rotatedContour = new Poly3(contour);
-				rotatedContour.Rotate(hj.p1, Vector3.unitZ, -hj.Angle);
-				Line3 rotatedCenterLine = new Line3(hj);
+				rotatedContour.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
+				Line3 rotatedCenterLine = new Line3(axis);
 				rotatedCenterLine.Rotate(rotatedCenterLine.p1, Vector3.unitZ, -rotatedCenterLine.Angle);
 
 				// After rotation the wall runs along x; flattening every y onto the centre line
 				// start turns the contour into a profile in the x-z plane.
 				foreach (var p in rotatedContour.Points) {
-					p.y = hj.p1.y;
+					p.y = axis.p1.y;
 				}
 
 				//Draw Wall Profile Slice
@@ -303,65 +299,65 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				//Draw Roof Profile Slice
 
 				//delete if exist
-				if (hf?.Count > 0)
-					hf.ClearAndDispose();
+				if (topPlateSolids?.Count > 0)
+					topPlateSolids.ClearAndDispose();
 
-				hf = CreateEndCutters(rotatedCenterLine, hj);
+				topPlateSolids = CreateEndCutters(rotatedCenterLine, axis);
 
-				this.hq(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow, frameLines);
+				this.CreateFramePlates(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow, frameLines);
 
 				List<double> measurementsToDisplay = new List<double>();
-				if (gz.Count > 0) {
-					hq(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+				if (middleIntersectionBeams.Count > 0) {
+					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				if (b.intersectedWalls.Count > 0) {
-					hq(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					InsertJacks(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				//Draw each grid
-				for (int col = 0; col < this.gt.Rows[0].GridFields.Count; col++) {
-					var gridField = this.gt.Rows[0].GridFields[col] as TimberGridField;
+				for (int col = 0; col < this.timberFieldGrid.Rows[0].GridFields.Count; col++) {
+					var gridField = this.timberFieldGrid.Rows[0].GridFields[col] as TimberGridField;
 
 					// Absent fields get no framing; opening fields get sill, cripples and trimmer,
 					// and only closed fields get nogging when enabled.
 					if (gridField != null && gridField.State != FieldState.Absent) {
 
-						hq(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, new Poly3(contour), frameLines);
+						BuildStudsFromGridField(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, new Poly3(contour), frameLines);
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							hq(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
 
 							//Add Trimmer
-							hq(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
-							hq(gridField, col);
+							InsertGableRoofStud(gridField, col);
 					}
 				}
 			}
 
-			TrimBeam(b);
+			InsertBeams(b);
 			if (collectionState)
 				Application.ActiveDocument.EnableAllViewMans(true);
 		}
 
 		void ConstructFromRoofContour(BaseWall b, Poly3Ex c) {
-			this.hc.Clear();
+			this.eventBeams.Clear();
 
-			hj = new Line3(b.CenterLine);
+			axis = new Line3(b.CenterLine);
 
-			this.hq(b, false, false);
+			this.CalculationBasis(b, false, false);
 
 			bool collectionState = Application.ActiveDocument.DisableAllViewMans(ViewManEnableToggleFlags.Paint);
 
-			if (this.gt.Rows[0].GridFields.Count > 0) {
+			if (this.timberFieldGrid.Rows[0].GridFields.Count > 0) {
 
-				Rect3 frame = new Rect3(new Vector3(0, 0, 0), gt.RealWidth, gt.RealHeight);
-				gt.Contour.Clear();
-				gt.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
+				Rect3 frame = new Rect3(new Vector3(0, 0, 0), timberFieldGrid.RealWidth, timberFieldGrid.RealHeight);
+				timberFieldGrid.Contour.Clear();
+				timberFieldGrid.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
 
 				double startPosition = 0;
 				double lastPositionFirstRow, lastPositionAllPartRow;
@@ -369,16 +365,16 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				Poly3 contour = c.Contours[0];
 				//Rotate to Zero
 				Poly3 rotatedContour = new Poly3(contour);
-				rotatedContour.Rotate(hj.p1, Vector3.unitZ, -hj.Angle);
-				Line3 rotatedCenterLine = new Line3(hj);
+				rotatedContour.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
+				Line3 rotatedCenterLine = new Line3(axis);
 				rotatedCenterLine.Rotate(rotatedCenterLine.p1, Vector3.unitZ, -rotatedCenterLine.Angle);
-				Line3 rotatedBackwardCenterLine = new Line3(hj);
+				Line3 rotatedBackwardCenterLine = new Line3(axis);
 				// The backward line is turned by +Angle of the already rotated line, which is zero
 				// after rotation, so it keeps the original direction of the centre line.
 				rotatedBackwardCenterLine.Rotate(rotatedBackwardCenterLine.p1, Vector3.unitZ, rotatedCenterLine.Angle);
 
 				foreach (var p in rotatedContour.Points) {
-					p.y = hj.p1.y;
+					p.y = axis.p1.y;
 				}
 
 				//Draw Wall Profile Slice
@@ -428,45 +424,45 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				//Draw Roof Profile Slice
 
 				//delete if exist
-				if (hf?.Count > 0)
-					hf.ClearAndDispose();
+				if (topPlateSolids?.Count > 0)
+					topPlateSolids.ClearAndDispose();
 
-				hf = CreateEndCutters(rotatedCenterLine, hj);
+				topPlateSolids = CreateEndCutters(rotatedCenterLine, axis);
 
-				this.hr(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow, wallEdges);
+				this.CreateFramePlatesOnCenterLine(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow, wallEdges);
 
 				List<double> measurementsToDisplay = new List<double>();
-				if (gz.Count > 0) {
-					hq(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+				if (middleIntersectionBeams.Count > 0) {
+					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				if (b.intersectedWalls.Count > 0) {
-					hq(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					InsertJacks(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				//Draw each grid
-				for (int col = 0; col < this.gt.Rows[0].GridFields.Count; col++) {
-					var gridField = this.gt.Rows[0].GridFields[col] as TimberGridField;
+				for (int col = 0; col < this.timberFieldGrid.Rows[0].GridFields.Count; col++) {
+					var gridField = this.timberFieldGrid.Rows[0].GridFields[col] as TimberGridField;
 
 					if (gridField != null) {
 
-						hq(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, new Poly3(contour), roofEdges);
+						BuildStudsFromGridField(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, new Poly3(contour), roofEdges);
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							hq(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
 
 							//Add Trimmer
-							hq(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
-							hq(gridField, col);
+							InsertGableRoofStud(gridField, col);
 					}
 				}
 			}
 
-			TrimBeam(b);
+			InsertBeams(b);
 			if (collectionState)
 				Application.ActiveDocument.EnableAllViewMans(true);
 		}
@@ -596,11 +592,11 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 		}
 
 		void ConstructRectangularFrame(BaseWall b) {
-			hc.Clear();
+			eventBeams.Clear();
 
-			hj = new Line3(b.CenterLine);
+			axis = new Line3(b.CenterLine);
 
-			this.hq(b, false, false);
+			this.CalculationBasis(b, false, false);
 
 			// The wall may have no document yet, so the active document is used for toggling view
 			// managers and re-enabled on the same fallback.
@@ -609,50 +605,50 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			bool collectionState = doc.DisableAllViewMans(ViewManEnableToggleFlags.Paint);
 
 			//only if grid in the wall is not empty
-			if (this.gt.Rows[0].GridFields.Count > 0) {
+			if (this.timberFieldGrid.Rows[0].GridFields.Count > 0) {
 
-				Rect3 frame = new Rect3(new Vector3(0, 0, 0), gt.RealWidth, gt.RealHeight);
-				gt.Contour.Clear();
-				gt.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
+				Rect3 frame = new Rect3(new Vector3(0, 0, 0), timberFieldGrid.RealWidth, timberFieldGrid.RealHeight);
+				timberFieldGrid.Contour.Clear();
+				timberFieldGrid.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
 
 				double startPosition = 0;
 				double lastPositionFirstRow, lastPositionAllPartRow;
-				this.hq(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow);
+				this.CreatePlates(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow);
 
 				List<double> measurementsToDisplay = new List<double>();
-				if (gz.Count > 0) {
-					hq(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+				if (middleIntersectionBeams.Count > 0) {
+					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				if (b.intersectedWalls.Count > 0) {
-					hq(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					InsertJacks(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				//Draw each grid
-				for (int col = 0; col < this.gt.Rows[0].GridFields.Count; col++) {
-					var gridField = this.gt.Rows[0].GridFields[col] as TimberGridField;
+				for (int col = 0; col < this.timberFieldGrid.Rows[0].GridFields.Count; col++) {
+					var gridField = this.timberFieldGrid.Rows[0].GridFields[col] as TimberGridField;
 
 					// Fields with zero width are skipped here as well as absent ones so no
 					// zero-length members are created.
 					if (gridField != null && gridField.State != FieldState.Absent && gridField.Width > 0) {
 
-						hq(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, measurementsToDisplay);
+						InsertStud(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, measurementsToDisplay);
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							hq(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
 
 							//Add Trimmer
-							hq(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
-							hq(gridField, col);
+							InsertGableRoofStud(gridField, col);
 					}
 				}
 			}
 
-			TrimBeam(b);
+			InsertBeams(b);
 
 			if (collectionState) {
 				if (b.Document != null)

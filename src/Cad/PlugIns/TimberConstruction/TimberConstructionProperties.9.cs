@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Resources;
 using Cad.CyAEC;
-using Cad.CyAEC.Constructables;
 using Cad.CyAEC.Elements;
-using Cad.CyAEC.Elements.Doors;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Elements.Wall;
-using Cad.CyAEC.Elements.Windows;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
 using Cad.CyCore.Grids;
@@ -19,21 +16,13 @@ using Cad.CyUtil;
 using Cad.CyUtil.Configuration;
 using Cad.PlugIns.TimberConstruction.Grid;
 using Cad.PlugIns.TimberConstruction.Resources;
-using Cad.PlugIns.TimberConstruction.UserControls;
-using Cad.QuantitySurvey;
 using ClipperLib;
 
 using FenviVan.BatiAEC;
-using FenviVan.BatiAEC.Collections;
 using FenviVan.BatiAEC.Elements;
 using FenviVan.BatiAEC.Elements.Beams;
-using FenviVan.BatiAEC.Elements.Prefab;
-using FenviVan.BatiAEC.Services;
 
 using Cad.CyGUI;
-using Cad.PlugIns.RoofConstruction;
-using Cad.PlugIns.RoofConstruction.Resources;
-using Cad.PlugIns.RoofConstruction.Sections;
 
 namespace Cad.PlugIns.TimberConstruction
 {
@@ -94,9 +83,9 @@ namespace Cad.PlugIns.TimberConstruction
                 0.015,
                 0.015
             });
-            this.hd.x = value[0];
-            this.hd.y = value[1];
-            this.hd.z = value[2];
+            this.defaultOpeningDistances.x = value[0];
+            this.defaultOpeningDistances.y = value[1];
+            this.defaultOpeningDistances.z = value[2];
             Spacing = configCategory.GetValue<double>("Spacing", 0.625);
             double[] value2 = configCategory.GetValue<double[]>("sillPlateDimensions", new[]
             {
@@ -151,9 +140,9 @@ namespace Cad.PlugIns.TimberConstruction
             // Stored as three values in x, y, z order, matching the indices ReadDefaults reads.
             configCategory.SetValue("defaultOpeningDistances", new[]
             {
-                hd.x,
-                hd.y,
-                hd.z
+                defaultOpeningDistances.x,
+                defaultOpeningDistances.y,
+                defaultOpeningDistances.z
             });
             configCategory.SetValue("Spacing", Spacing);
             configCategory.SetValue("sillPlateDimensions", new[]

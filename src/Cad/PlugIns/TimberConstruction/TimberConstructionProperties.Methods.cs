@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cad.PlugIns.TimberConstruction.Grid;
-using Cad.PlugIns.TimberConstruction.SchemaManager;
 using Cad.CyAEC.Elements;
-using Cad.CyAEC.Elements.Flexure;
-using Cad.CyAEC.LoadRequests;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyMath.Collections;
 using Cad.CyAEC.Elements.Wall;
@@ -17,9 +14,7 @@ using Cad.CyCore.Grids;
 using Cad.CyGUI.Base;
 using Cad.CyGUI.Drawing;
 using Cad.CyUtil;
-using Cad.CyAEC.Elements.BeamsAndSlabs;
 using Cad.CyAEC.Model;
-using Cad.CyUtil.Contract;
 using FenviVan.BatiAEC.Elements.Beams;
 using FenviVan.BatiAEC.Elements.Roof;
 
@@ -52,31 +47,31 @@ namespace Cad.PlugIns.TimberConstruction
             }
 
             List <TimberGridField> openingField             = new List<TimberGridField>();
-            if (gv.Rows.Count > 0)
+            if (openingGrid.Rows.Count > 0)
             {
-                foreach(var gridField in gv.Rows[0].GridFields) openingField.Add(gridField as TimberGridField);
+                foreach(var gridField in openingGrid.Rows[0].GridFields) openingField.Add(gridField as TimberGridField);
             }
 
             // Vertical centre of the stud zone: half the usable wall height plus half the lower
             // plates minus half the upper plates. For example hb 2.5, lowerHeight 0.06,
             // secondLowerHeight 0, upperHeight 0.12 and no dormer offset gives 1.25 + 0.03 - 0.06
             // = 1.22.
-            double fieldBottom                              = ((hb - dormerWallBaseElevation) / 2) + lowerHeight / 2 + secondLowerHeight / 2 - upperHeight / 2;
+            double fieldBottom                              = ((height - dormerWallBaseElevation) / 2) + lowerHeight / 2 + secondLowerHeight / 2 - upperHeight / 2;
             // Clear stud height left once the plates and the dormer base offset are taken off;
             // with the numbers above this is 2.5 - 0.06 - 0.12 = 2.32.
-            double fieldHeight                              = hb - dormerWallBaseElevation - lowerHeight - secondLowerHeight - upperHeight;
-            List<BaseGridField> gridFields                  = gt.Rows[0].GridFields;
+            double fieldHeight                              = height - dormerWallBaseElevation - lowerHeight - secondLowerHeight - upperHeight;
+            List<BaseGridField> gridFields                  = timberFieldGrid.Rows[0].GridFields;
             double runPos = 0;
             Vector3 fieldCenter                             = null;
             double insideSpacingFields                      = 0;
             double fieldsWidthCurState                      = 0;
-            double distanceToSubRightWall                   = hj.Length;
+            double distanceToSubRightWall                   = axis.Length;
 
-            while (runPos < hj.Length)
+            while (runPos < axis.Length)
             {
                 // Free length between the end of the last placed field and the wall end, used
                 // further down for the right-end trim.
-                if (gridFields.Count > 0) distanceToSubRightWall = hj.Length - (gridFields[gridFields.Count - 1].Center.x + gridFields[gridFields.Count - 1].Width / 2);
+                if (gridFields.Count > 0) distanceToSubRightWall = axis.Length - (gridFields[gridFields.Count - 1].Center.x + gridFields[gridFields.Count - 1].Width / 2);
                 for (int j = 0; j < openingField.Count; j++)
                 {
                     // Always takes the first remaining opening; it is removed once handled, so the
@@ -99,11 +94,11 @@ namespace Cad.PlugIns.TimberConstruction
                             // between the two fields.
                             double leadingFieldWidth = cfLeftPoint - runPos - studWidth / 2;
                             fieldCenter = new Vector3(runPos + leadingFieldWidth / 2, fieldBottom, dormerWallBaseElevation);
-                            gridFields.Add(new TimberGridField(leadingFieldWidth, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                            gridFields.Add(new TimberGridField(leadingFieldWidth, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
                             openingFCenter = fieldCenter.x + leadingFieldWidth / 2;
                         }
                         fieldCenter                 = new Vector3(openingFCenter + (openingW / 2), fieldBottom,  dormerWallBaseElevation);
-                        TimberGridField openingF    = new TimberGridField(openingW, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd);
+                        TimberGridField openingF    = new TimberGridField(openingW, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances);
                         openingF.IsOpeningField     = true;
                         openingF.OpeningPoly.CopyValuesFrom(cf.OpeningPoly);
 
@@ -121,9 +116,9 @@ namespace Cad.PlugIns.TimberConstruction
                                 runPos = spoint + studWidth / 2;
                                 // At the wall end the last stud is clamped to half a stud before
                                 // the end instead of the opening edge.
-                                if (hj.Length < runPos + studWidth)
+                                if (axis.Length < runPos + studWidth)
                                 {
-                                    openingF.SpacingStuds.Add(hj.Length - studWidth / 2);
+                                    openingF.SpacingStuds.Add(axis.Length - studWidth / 2);
                                     break;
                                 }
                                 openingF.SpacingStuds.Add(spoint);
@@ -137,12 +132,12 @@ namespace Cad.PlugIns.TimberConstruction
 
                         // j is decremented so the loop index stays valid after removal.
                         openingField.Remove(openingField[j--]);
-                        gt.Rows[0].GridFields.Add(openingF);
-                        if (runPos >= hj.Length) break;
+                        timberFieldGrid.Rows[0].GridFields.Add(openingF);
+                        if (runPos >= axis.Length) break;
 
                         // Fills the rest of the Spacing step after the opening, but shortens it so
                         // it does not reach into the next opening.
-                        if (fieldCenter.x + openingF.Width / 2 < hj.Length - studWidth)
+                        if (fieldCenter.x + openingF.Width / 2 < axis.Length - studWidth)
                         {
                             double rightSideOpeningBorder = openingF.Center.x + openingW / 2;
                             // Part of the current spacing step not yet used by the last stud, e.g.
@@ -157,7 +152,7 @@ namespace Cad.PlugIns.TimberConstruction
                                 }
                             }
                             fieldCenter = new Vector3(openingF.Center.x + openingF.Width / 2 + spacingToRemainingArea / 2, fieldBottom, dormerWallBaseElevation);
-                            gt.Rows[0].GridFields.Add(new TimberGridField(spacingToRemainingArea , fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                            timberFieldGrid.Rows[0].GridFields.Add(new TimberGridField(spacingToRemainingArea , fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
                         }
                         // Resumes from the right edge of the field last added.
                         runPos = gridFields[gridFields.Count - 1].Center.x + gridFields[gridFields.Count - 1].Width / 2;
@@ -179,14 +174,14 @@ namespace Cad.PlugIns.TimberConstruction
                 }
                 // The final field takes whatever length remains when a full Spacing would
                 // overshoot the wall end.
-                double currentFieldSpacing  = runPos + Spacing < hj.Length ? Spacing : hj.Length - runPos;
+                double currentFieldSpacing  = runPos + Spacing < axis.Length ? Spacing : axis.Length - runPos;
                 fieldCenter                 = new Vector3(runPos + currentFieldSpacing / 2, fieldBottom,  dormerWallBaseElevation);
                 insideSpacingFields         = fieldCenter.x - Spacing / 2;
 
                 // When a field boundary falls within one stud width of a thin-wall position in hk,
                 // the previous field is stretched or shrunk so the boundary sits one stud before
                 // that position.
-                foreach (double thinWallArea in hk)
+                foreach (double thinWallArea in intersectionDistances)
                 {
                     double diff = thinWallArea - insideSpacingFields;
                     if (Util.Abs(diff) < studWidth)
@@ -195,18 +190,18 @@ namespace Cad.PlugIns.TimberConstruction
                         int cursettedF  = gridFields.Count - 1;
                         if(cursettedF > 0)
                         {
-                            gt.Rows[0].GridFields[cursettedF - 1].Center.x  +=  diff / 2;
-                            gt.Rows[0].GridFields[cursettedF - 1].Width     +=  diff;
-                            gt.Rows[0].GridFields[cursettedF - 1].GrossWidth+=  diff;
+                            timberFieldGrid.Rows[0].GridFields[cursettedF - 1].Center.x  +=  diff / 2;
+                            timberFieldGrid.Rows[0].GridFields[cursettedF - 1].Width     +=  diff;
+                            timberFieldGrid.Rows[0].GridFields[cursettedF - 1].GrossWidth+=  diff;
                             fieldsWidthCurState     -= diff;
                             fieldCenter.x           += diff;
                         }
                     }
                 }
 
-                gt.Rows[0].GridFields.Add(new TimberGridField(currentFieldSpacing, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                timberFieldGrid.Rows[0].GridFields.Add(new TimberGridField(currentFieldSpacing, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
                 runPos += currentFieldSpacing;
-                double runningPosDiff = hj.Length - runPos;
+                double runningPosDiff = axis.Length - runPos;
                 // Overshooting the wall end adds a closing field; it is never narrower than one
                 // stud, and the field before it gives up the difference.
                 if (runningPosDiff < -0.00001)
@@ -220,7 +215,7 @@ namespace Cad.PlugIns.TimberConstruction
                         gridFields[gridFields.Count - 1].GrossWidth -= diff;
                         newLSpacing = studWidth;
                     }
-                    gt.Rows[0].GridFields.Add(new TimberGridField(newLSpacing, fieldHeight, fieldCenter, gt.Rows[0].GridFields.Count, 0, hd));
+                    timberFieldGrid.Rows[0].GridFields.Add(new TimberGridField(newLSpacing, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
                 }
             }
         }
@@ -233,7 +228,7 @@ namespace Cad.PlugIns.TimberConstruction
         private void AdaptOpeningsToWallInnerPoly(BaseWall basewall, double dormerWallBaseElevation)
         {
             Document doc                        = basewall?.Document ?? Cad.CyCore.Application.ActiveDocument;
-            BaseRoof roof                       = GetCorrespondingRoof(basewall);
+            BaseRoof roof                       = FindRoofForWall(basewall);
 
             if (roof != null)
             {
@@ -277,18 +272,18 @@ namespace Cad.PlugIns.TimberConstruction
                                                 {
                                                     Vector2List v2List = GetRoundedVector2List(basewall.InnerPoly.Points);
                                                     Vector3List v3List = GetRoundedVector3List(c[0].Contours[0].Points);
-                                                    Poly2 opening = GetCombinedOpeningPoly(v2List, v3List);
+                                                    Poly2 opening = ConvertClipperPoint2PolyPoint(v2List, v3List);
                                                     if (opening.Points.Count > 0)
                                                     {
                                                         //adapt openingf
 
                                                         Vector3 fieldCenter = null;
                                                         // Rotates into wall-local axes so x runs along hj.
-                                                        opening.Rotate(new Vector2(hj.p1), -hj.Angle);
+                                                        opening.Rotate(new Vector2(axis.p1), -axis.Angle);
                                                         double openingWidth = Math.Abs(opening.Points[2].x - opening.Points[0].x);
-                                                        Vector3 fieldBottomLeftPoint = new Vector3(Math.Abs(opening.Points[2].x - hj.p1.x), 0, dormerWallBaseElevation);
-                                                        if (opening.Points[2].x < opening.Points[0].x) fieldBottomLeftPoint.x = opening.Points[2].x - hj.p1.x;
-                                                        else fieldBottomLeftPoint.x = opening.Points[0].x - hj.p1.x;
+                                                        Vector3 fieldBottomLeftPoint = new Vector3(Math.Abs(opening.Points[2].x - axis.p1.x), 0, dormerWallBaseElevation);
+                                                        if (opening.Points[2].x < opening.Points[0].x) fieldBottomLeftPoint.x = opening.Points[2].x - axis.p1.x;
+                                                        else fieldBottomLeftPoint.x = opening.Points[0].x - axis.p1.x;
                                                         fieldCenter = new Vector3(fieldBottomLeftPoint.x + openingWidth / 2, 0, dormerWallBaseElevation);
 
                                                         // The width is widened by a truss block so the
@@ -298,13 +293,13 @@ namespace Cad.PlugIns.TimberConstruction
                                                         // Any earlier dormer field at this centre is
                                                         // replaced, so repeated calls do not stack
                                                         // duplicates.
-                                                        TimberGridField toRemOpField = gy.FirstOrDefault(f => f.Center.IsNearEqual(fieldCenter));
-                                                        if (toRemOpField != null) gy.Remove(toRemOpField);
-                                                        TimberGridField openingf = new TimberGridField(openingWidth, basewall.Height, fieldCenter, 0, 0, hd);
+                                                        TimberGridField toRemOpField = differingSpacingList.FirstOrDefault(f => f.Center.IsNearEqual(fieldCenter));
+                                                        if (toRemOpField != null) differingSpacingList.Remove(toRemOpField);
+                                                        TimberGridField openingf = new TimberGridField(openingWidth, basewall.Height, fieldCenter, 0, 0, defaultOpeningDistances);
                                                         openingf.IsOpeningField = true;
                                                         openingf.OpeningPoly = new Poly2();
                                                         openingf.OpeningDistances = new OpeningDistance(DefaultOpeningDistances);
-                                                        gy.Add(openingf);
+                                                        differingSpacingList.Add(openingf);
                                                         closedForDormer = true;
                                                     }
                                                 }
@@ -324,48 +319,48 @@ namespace Cad.PlugIns.TimberConstruction
             // new ones added with default distances.
             var childOpenings = basewall.Children.OfType<BaseOpening>().ToList();
             List<TimberGridField> tgfToRem  = new List<TimberGridField>();
-            foreach (var openingFild in gx)
+            foreach (var openingFild in openingList)
             {
-                if(childOpenings.FirstOrDefault(o => o.OpeningGuid == openingFild.OpeningGuid) == null)
+                if(childOpenings.FirstOrDefault(o => o.ObjectGuid == openingFild.OpeningGuid) == null)
                 {
                     tgfToRem.Add(openingFild);
                 }
             }
-            foreach (var tfg in tgfToRem) gx.Remove(tfg);
+            foreach (var tfg in tgfToRem) openingList.Remove(tfg);
 
             foreach (BaseOpening baseOpening in childOpenings)
             {
-                if(gx.FirstOrDefault(o => o.OpeningGuid == baseOpening.ObjectGuid) == null)
+                if(openingList.FirstOrDefault(o => o.OpeningGuid == baseOpening.ObjectGuid) == null)
                 {
-                    TimberGridField tgf = new TimberGridField(0, 0, new Vector3(), 0, 0, hd);
+                    TimberGridField tgf = new TimberGridField(0, 0, new Vector3(), 0, 0, defaultOpeningDistances);
                     tgf.OpeningGuid = baseOpening.ObjectGuid;
-                    gx.Add(tgf);
+                    openingList.Add(tgf);
                 }
             }
 
             // hh collects the wall spans outside the openings that sit at the wall base, and is
             // rebuilt on every call.
-            hh.Clear();
+            previewLines.Clear();
 
-            gv.Rows.Clear();
+            openingGrid.Rows.Clear();
             if (childOpenings.Count > 0)
             {
-                gv.BorderLeft = hj.p1.x;
-                gv.BorderTop = hb;
-                gv.Rows.Clear();
-                gv.Rows.Add(new GridRowBase(GridOrientation.Horizontal, basewall, 0, hb));
+                openingGrid.BorderLeft = axis.p1.x;
+                openingGrid.BorderTop = height;
+                openingGrid.Rows.Clear();
+                openingGrid.Rows.Add(new GridRowBase(GridOrientation.Horizontal, basewall, 0, height));
 
-                var gridFields = gv.Rows[0].GridFields;
+                var gridFields = openingGrid.Rows[0].GridFields;
 
                 for (int i = 0; i < childOpenings.Count; i++)
                 {
                     var opening = childOpenings[i];
                     Vector3 openingPointInWall = new Vector3(new Vector2(opening.Transformation.Matrix.Origin), 0);
-                    Vector3 openingTransInnerWallVector = new Vector3((new Vector3(new Vector2(hj.p1), 0)).GetDistanceTo(openingPointInWall), opening.Transformation.Matrix.Origin.z, dormerWallBaseElevation);
+                    Vector3 openingTransInnerWallVector = new Vector3((new Vector3(new Vector2(axis.p1), 0)).GetDistanceTo(openingPointInWall), opening.Transformation.Matrix.Origin.z, dormerWallBaseElevation);
                     Poly2 openingPoly = opening.GetOpeningPoly2(BaseOpening.OpeningContourType.UserSpecified);
                     if (openingPoly != null)
                     {
-                        var tf = gx.FirstOrDefault(open => open.OpeningGuid == opening.ObjectGuid);
+                        var tf = openingList.FirstOrDefault(open => open.OpeningGuid == opening.ObjectGuid);
                         double gOW;
                         double dstLatOpen, dstUpOpen, dstLowOpen;
                         if (tf != null)
@@ -379,15 +374,15 @@ namespace Cad.PlugIns.TimberConstruction
                         }
                         else
                         {
-                            TimberGridField tff = new TimberGridField(0, 0, new Vector3(0, 0, dormerWallBaseElevation), 0, 0, hd);
-                            gx.Add(tff);
+                            TimberGridField tff = new TimberGridField(0, 0, new Vector3(0, 0, dormerWallBaseElevation), 0, 0, defaultOpeningDistances);
+                            openingList.Add(tff);
                             gOW = opening.Width + tff.OpeningDistances.LateralDistance * 2 + GetWoodDimension(TimberFramePartType.TrussBlock, true);
                             dstLatOpen = tff.OpeningDistances.LateralDistance;
                             dstUpOpen = tff.OpeningDistances.UpperDistance;
                             dstLowOpen = tff.OpeningDistances.LowerDistance;
                         }
 
-                        TimberGridField grossField = new TimberGridField(gOW, opening.Height, openingTransInnerWallVector, i, 0, hd);
+                        TimberGridField grossField = new TimberGridField(gOW, opening.Height, openingTransInnerWallVector, i, 0, defaultOpeningDistances);
 
                         openingPoly.Translate(openingTransInnerWallVector.x, openingTransInnerWallVector.y);
 
@@ -403,56 +398,56 @@ namespace Cad.PlugIns.TimberConstruction
                         // which reads them front to back.
                         gridFields.Sort((f1, f2) => { return f1.Center.x.CompareTo(f2.Center.x); });
 
-                        if (Math.Abs(openingPoly.GetPointMin(Util.AxisType.Y).y - hj.p1.z) < 0.00001)
+                        if (Math.Abs(openingPoly.GetPointMin(Util.AxisType.Y).y - axis.p1.z) < 0.00001)
                         {
                             Line2 sl = new Line2();
-                            sl.p1 = hh.Count > 0 ? new Vector2(hh[hh.Count - 1].p2) : new Vector2(0,0);
+                            sl.p1 = previewLines.Count > 0 ? new Vector2(previewLines[previewLines.Count - 1].p2) : new Vector2(0,0);
                             sl.p1.x = sl.p1.y;
                             // p2 holds the left and right outer edges of the opening, clearance
                             // included, as x and y.
                             sl.p2 = new Vector2(openingPoly.GetPointMin(Util.AxisType.X).x - dstLatOpen, openingPoly.GetPointMax(Util.AxisType.X).x + dstLatOpen);
-                            hh.Add(sl);
+                            previewLines.Add(sl);
                         }
                     }
                 }
                 // Drops a first span of negative length, where the first opening begins within the
                 // start clearance.
-                if (hh.Count >= 2 && hh[0].p2.x < hh[0].p1.x)
+                if (previewLines.Count >= 2 && previewLines[0].p2.x < previewLines[0].p1.x)
                 {
-                    hh[1].p1.x = hh[1].p1.y;
-                    hh.Remove(hh[0]);
+                    previewLines[1].p1.x = previewLines[1].p1.y;
+                    previewLines.Remove(previewLines[0]);
                 }
                 // Adds a closing span from the last opening to the wall end.
-                if (hh.Count > 0 && hh[hh.Count - 1].p2.y < hj.Length)
+                if (previewLines.Count > 0 && previewLines[previewLines.Count - 1].p2.y < axis.Length)
                 {
-                    Line3 copyHj = new Line3(hj);
-                    double distLeft = copyHj.CreateCollinearPoint(hh[hh.Count - 1].p2.y).GetDistanceTo(copyHj.p2);
+                    Line3 copyHj = new Line3(axis);
+                    double distLeft = copyHj.CreateCollinearPoint(previewLines[previewLines.Count - 1].p2.y).GetDistanceTo(copyHj.p2);
                     Line2 outLineFirst = new Line2();
-                    outLineFirst.p1 = new Vector2(hh[hh.Count - 1].p2.y, 0);
+                    outLineFirst.p1 = new Vector2(previewLines[previewLines.Count - 1].p2.y, 0);
                     outLineFirst.p2 = new Vector2(outLineFirst.p1.x + distLeft, 0);
-                    hh.Add(outLineFirst);
+                    previewLines.Add(outLineFirst);
                 }
             }
 
-            var gv1GridFields = gv.Rows.Count > 0 ? gv.Rows[0].GridFields : null;
-            if (gy.Count > 0)
+            var gv1GridFields = openingGrid.Rows.Count > 0 ? openingGrid.Rows[0].GridFields : null;
+            if (differingSpacingList.Count > 0)
             {
-                if (gv.Rows.Count == 0)
+                if (openingGrid.Rows.Count == 0)
                 {
-                    gv.BorderLeft = hj.p1.x;
-                    gv.BorderTop = hb;
-                    gv.Rows.Clear();
-                    gv.Rows.Add(new GridRowBase(GridOrientation.Horizontal, basewall, 0, hb));
-                    gv1GridFields = gv.Rows[0].GridFields;
+                    openingGrid.BorderLeft = axis.p1.x;
+                    openingGrid.BorderTop = height;
+                    openingGrid.Rows.Clear();
+                    openingGrid.Rows.Add(new GridRowBase(GridOrientation.Horizontal, basewall, 0, height));
+                    gv1GridFields = openingGrid.Rows[0].GridFields;
                 }
-                foreach (var item in gy)
+                foreach (var item in differingSpacingList)
                 {
                     item.State = FieldState.User;
                     gv1GridFields.Add(item);
                 }
             }
 
-            if (gv.Rows.Count > 0 && gv1GridFields.Count > 1)gv1GridFields.Sort((f1, f2) => { return f1.Center.x.CompareTo(f2.Center.x);});
+            if (openingGrid.Rows.Count > 0 && gv1GridFields.Count > 1)gv1GridFields.Sort((f1, f2) => { return f1.Center.x.CompareTo(f2.Center.x);});
             if (gv1GridFields != null)
                 for (int i = 1; i < gv1GridFields.Count; i++)
                 {

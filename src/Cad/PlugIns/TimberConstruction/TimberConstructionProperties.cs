@@ -3,7 +3,6 @@ using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Elements.Wall;
 using Cad.CyCore;
 using Cad.CyCore.Grids;
-using Cad.CyCore.Views;
 using Cad.CyGUI.Base;
 using Cad.CyMath;
 using Cad.CyMath.Collections;
@@ -55,23 +54,23 @@ namespace Cad.PlugIns.TimberConstruction
 			var baseWall = b;
 			// Half a stud width: the distance the axis end is moved past or short of the joint
 			// line in the preview pass.
-			double pos = GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0;
+			double pos = GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0;
 			fixingsOffsetValue = 0.0;
 			Document document = baseWall.Document ?? Application.ActiveDocument;
 			if (!fromParent)
 			{
 				TimberConstructionProperties firstOrDefault = baseWall.Properties.OfType<TimberConstructionProperties>().FirstOrDefault();
-				gz.Clear();
+				middleIntersectionBeams.Clear();
 				// The right end counts as free unless some joint is at the left or right end of
 				// the wall. Both checks accept left and right, so a left joint also resets the
 				// right end.
 				if (baseWall.intersectedWalls.OfType<IntersectionWall>().All((IntersectionWall x) => x.Location == IntersectionLocation.Left || x.Location == IntersectionLocation.Right || x.Location == IntersectionLocation.Inferior))
 				{
-					base.RightIntersection = IntersectionType.None;
+					RightIntersection = IntersectionType.None;
 				}
 				if (baseWall.intersectedWalls.OfType<IntersectionWall>().All((IntersectionWall x) => x.Location == IntersectionLocation.Right || x.Location == IntersectionLocation.Left || x.Location == IntersectionLocation.Inferior))
 				{
-					base.LeftIntersection = IntersectionType.None;
+					LeftIntersection = IntersectionType.None;
 				}
 				foreach (IntersectionWall item in baseWall.intersectedWalls.OfType<IntersectionWall>())
 				{
@@ -99,9 +98,9 @@ namespace Cad.PlugIns.TimberConstruction
 									{
 										// Reads from this wall's first timber properties, which
 										// are assumed to be present once the neighbour has them.
-										Vector3 p = axis.CreateCollinearPoint(axis.Length - firstOrDefault.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 - firstOrDefault.CenterLineOffset);
+										Vector3 p = axis.CreateCollinearPoint(axis.Length - firstOrDefault.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 - firstOrDefault.CenterLineOffset);
 										axis = new Line3(axis.p1, p);
-										base.RightIntersection = IntersectionType.Inferior;
+										RightIntersection = IntersectionType.Inferior;
 									}
 								}
 							}
@@ -136,7 +135,7 @@ namespace Cad.PlugIns.TimberConstruction
 										// lies.
 										if (firstOrDefault.RightIntersection == IntersectionType.Superior)
 										{
-											Vector3 p2 = (location == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length + firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length + firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 + firstOrDefault.CenterLineOffset);
+											Vector3 p2 = (location == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length + firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length + firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 + firstOrDefault.CenterLineOffset);
 											axis = new Line3(axis.p1, p2);
 											if (intersectionWall.Location == IntersectionLocation.Right)
 											{
@@ -145,7 +144,7 @@ namespace Cad.PlugIns.TimberConstruction
 										}
 										else
 										{
-											Vector3 p3 = (location == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length - firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length - firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 + firstOrDefault.CenterLineOffset);
+											Vector3 p3 = (location == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length - firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length - firstOrDefault2.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 + firstOrDefault.CenterLineOffset);
 											axis = new Line3(axis.p1, p3);
 											if (intersectionWall.Location == IntersectionLocation.Right)
 											{
@@ -178,12 +177,12 @@ namespace Cad.PlugIns.TimberConstruction
 								SetNearestEndPointOfLine(intersectionResult3, 0.5);
 								if (firstOrDefault != null)
 								{
-									base.LeftIntersection = IntersectionType.Inferior;
+									LeftIntersection = IntersectionType.Inferior;
 									// Swapping the points turns the left end into p2, so the same
 									// shortening from p2 can be used; the second swap restores the
 									// direction.
 									axis.SwapPoints();
-									Vector3 p4 = axis.CreateCollinearPoint(axis.Length - firstOrDefault.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 - firstOrDefault.CenterLineOffset);
+									Vector3 p4 = axis.CreateCollinearPoint(axis.Length - firstOrDefault.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 - firstOrDefault.CenterLineOffset);
 									axis = new Line3(axis.p1, p4);
 									axis.SwapPoints();
 								}
@@ -233,7 +232,7 @@ namespace Cad.PlugIns.TimberConstruction
 									if (firstOrDefault.LeftIntersection == IntersectionType.Superior)
 									{
 										axis.SwapPoints();
-										Vector3 p5 = (location2 == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length + firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length + firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 + firstOrDefault.CenterLineOffset);
+										Vector3 p5 = (location2 == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length + firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length + firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 + firstOrDefault.CenterLineOffset);
 										axis = new Line3(axis.p1, p5);
 										axis.SwapPoints();
 										if (intersectionWall2.Location == IntersectionLocation.Left)
@@ -244,7 +243,7 @@ namespace Cad.PlugIns.TimberConstruction
 									else
 									{
 										axis.SwapPoints();
-										Vector3 p6 = (location2 == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length - firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length - firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, setBack: false) / 2.0 + firstOrDefault.CenterLineOffset);
+										Vector3 p6 = (location2 == Util.VectorSide.LeftHandSide) ? axis.CreateCollinearPoint(axis.Length - firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 - firstOrDefault.CenterLineOffset) : axis.CreateCollinearPoint(axis.Length - firstOrDefault3.GetWoodDimension(TimberFramePartType.StudX, retrieveWidth: true) / 2.0 + firstOrDefault.CenterLineOffset);
 										axis = new Line3(axis.p1, p6);
 										axis.SwapPoints();
 										if (intersectionWall2.Location == IntersectionLocation.Left)
@@ -284,9 +283,9 @@ namespace Cad.PlugIns.TimberConstruction
 								// Rotating by minus the wall angle turns the offset into wall
 								// coordinates, so x is the distance along the wall.
 								vector.Rotate(Vector3.zeroVector, Vector3.unitZ, 0.0 - baseWall.CenterLine.Angle);
-								if (!gz.Any((double _) => Util.NearEqual(Math.Abs(vector.x), _)))
+								if (!middleIntersectionBeams.Any((double _) => Util.NearEqual(Math.Abs(vector.x), _)))
 								{
-									gz.Add(Math.Abs(vector.x));
+									middleIntersectionBeams.Add(Math.Abs(vector.x));
 								}
 								IntersectionWall intersectionWall3 = baseWall4.intersectedWalls.OfType<IntersectionWall>().FirstOrDefault((IntersectionWall x) => x.WallGuid.Hash == b.Guid.Hash);
 								if (intersectionWall3 != null)
@@ -308,11 +307,11 @@ namespace Cad.PlugIns.TimberConstruction
 			}
 			if (baseWall.intersectedWalls.OfType<IntersectionWall>().All((IntersectionWall x) => x.Location == IntersectionLocation.Right || x.Location == IntersectionLocation.Inferior))
 			{
-				base.RightIntersection = IntersectionType.None;
+				RightIntersection = IntersectionType.None;
 			}
 			if (baseWall.intersectedWalls.OfType<IntersectionWall>().All((IntersectionWall x) => x.Location == IntersectionLocation.Left || x.Location == IntersectionLocation.Inferior))
 			{
-				base.LeftIntersection = IntersectionType.None;
+				LeftIntersection = IntersectionType.None;
 			}
 			foreach (IntersectionWall item3 in baseWall.intersectedWalls.OfType<IntersectionWall>())
 			{
@@ -344,9 +343,9 @@ namespace Cad.PlugIns.TimberConstruction
 				}
 				if (item3.Location == IntersectionLocation.Right && configProps != null)
 				{
-					if (base.RightIntersection == IntersectionType.None)
+					if (RightIntersection == IntersectionType.None)
 					{
-						base.RightIntersection = IntersectionType.Superior;
+						RightIntersection = IntersectionType.Superior;
 					}
 					double num7 = 0.0;
 					for (int k = 0; k < baseWall5.LayoutProps.Layers.Count; k++)
@@ -383,7 +382,7 @@ namespace Cad.PlugIns.TimberConstruction
 						}
 						axis.p2.CopyValuesFrom(intersectionResult6.Intersection3);
 					}
-					if (base.RightIntersection == IntersectionType.Superior)
+					if (RightIntersection == IntersectionType.Superior)
 					{
 						axis.Extend(0.0, pos);
 						if (intersectionWall4.Location == IntersectionLocation.Right)
@@ -412,9 +411,9 @@ namespace Cad.PlugIns.TimberConstruction
 				{
 					continue;
 				}
-				if (base.LeftIntersection == IntersectionType.None)
+				if (LeftIntersection == IntersectionType.None)
 				{
-					base.LeftIntersection = IntersectionType.Inferior;
+					LeftIntersection = IntersectionType.Inferior;
 				}
 				double num9 = 0.0;
 				for (int l = 0; l < baseWall5.LayoutProps.Layers.Count; l++)
@@ -441,17 +440,17 @@ namespace Cad.PlugIns.TimberConstruction
 				if (intersectionResult7.IsIntersecting)
 				{
 					axis.p1.CopyValuesFrom(intersectionResult7.Intersection3);
-					axis.Extend((base.LeftIntersection == IntersectionType.Superior) ? pos : (0.0 - pos), 0.0);
+					axis.Extend((LeftIntersection == IntersectionType.Superior) ? pos : (0.0 - pos), 0.0);
 				}
 				if (intersectionWall4.Location == IntersectionLocation.Left)
 				{
 					// The neighbour's end at this joint gets the opposite overlap type to this
 					// wall's left end.
-					configProps.LeftIntersection = ((base.LeftIntersection == IntersectionType.Inferior) ? IntersectionType.Superior : IntersectionType.Inferior);
+					configProps.LeftIntersection = ((LeftIntersection == IntersectionType.Inferior) ? IntersectionType.Superior : IntersectionType.Inferior);
 				}
 				if (intersectionWall4.Location == IntersectionLocation.Right)
 				{
-					configProps.RightIntersection = ((base.RightIntersection == IntersectionType.Inferior) ? IntersectionType.Superior : IntersectionType.Inferior);
+					configProps.RightIntersection = ((RightIntersection == IntersectionType.Inferior) ? IntersectionType.Superior : IntersectionType.Inferior);
 				}
 			}
 		}
@@ -511,7 +510,7 @@ namespace Cad.PlugIns.TimberConstruction
 				flag = true;
 			}
 			double num = 0.0;
-			if (hp.Count == 0)
+			if (userFieldSizes.Count == 0)
 			{
 				// With no user field sizes the count is fractional here and rounded up below.
 				// Example: 3000 / 625 = 4.8, which becomes 5.
@@ -526,7 +525,7 @@ namespace Cad.PlugIns.TimberConstruction
 				// no user sizes give 5 steps to 125 and a sixth to -500, so 6 fields.
 				while (num3 >= 0.0)
 				{
-					UserFieldSize userFieldSize = hp.Find((UserFieldSize _) => _.Index == index);
+					UserFieldSize userFieldSize = userFieldSizes.Find((UserFieldSize _) => _.Index == index);
 					if (userFieldSize != null)
 					{
 						num3 -= userFieldSize.Length;
@@ -547,18 +546,18 @@ namespace Cad.PlugIns.TimberConstruction
 			// Clear field height left between the plates. With the same numbers, 2500 - 60 - 120 -
 			// 0 = 2320.
 			double num7 = height - bottomPlateHeight - topPlateHeight - heightOffset;
-			double woodDimension = GetWoodDimension(TimberFramePartType.StudY, setBack: true);
+			double woodDimension = GetWoodDimension(TimberFramePartType.StudY, retrieveWidth: false);
 			num = Math.Ceiling(num);
 			for (int i = 0; i < num; i++)
 			{
-				UserFieldSize userFieldSize2 = hp.Find((UserFieldSize _) => _.Index == i);
+				UserFieldSize userFieldSize2 = userFieldSizes.Find((UserFieldSize _) => _.Index == i);
 				double num8 = (userFieldSize2 != null) ? userFieldSize2.Length : Spacing;
 				// Each field after the first starts at the right edge of the field added just
 				// before it, so fields must be added to the first row in index order.
-				Vector3 center = new Vector3(((i == 0) ? (num8 / 2.0) : (gu.Rows[0].GridFields[i - 1].Right + num8 / 2.0)) - num4, num6, posZ);
+				Vector3 center = new Vector3(((i == 0) ? (num8 / 2.0) : (previewTimberFieldGrid.Rows[0].GridFields[i - 1].Right + num8 / 2.0)) - num4, num6, posZ);
 				double num9 = center.x - num8 / 2.0;
-				TimberGridField timberGridField = new TimberGridField(num8, num7, center, i, 0, hd);
-				foreach (double item in hk)
+				TimberGridField timberGridField = new TimberGridField(num8, num7, center, i, 0, defaultOpeningDistances);
+				foreach (double item in intersectionDistances)
 				{
 					// Distance from this field's left edge to the left face of a user-set stud.
 					// When that stud lies within one stud width of the edge, the field's stud is
@@ -578,7 +577,7 @@ namespace Cad.PlugIns.TimberConstruction
 					}
 				}
 				timberGridField.State = FieldState.Generated;
-				gu.Rows[0].GridFields.Add(timberGridField);
+				previewTimberFieldGrid.Rows[0].GridFields.Add(timberGridField);
 				// Two fields before the counted end the remainder of the axis is handled here and
 				// the loop stops, so the last counted field is never built from the spacing.
 				if (i == (int)num - 2)
@@ -589,7 +588,7 @@ namespace Cad.PlugIns.TimberConstruction
 					// A wall that overlaps its neighbour on the right with no opening needs room
 					// for two studs plus the stud depth at the end. The field is narrowed by the
 					// shortfall so the closing field gets that room.
-					if (!flag && base.RightIntersection == IntersectionType.Superior)
+					if (!flag && RightIntersection == IntersectionType.Superior)
 					{
 						woodDimension = 2.0 * studWidth + StudDimensions.y;
 						double num12 = -(num11 - woodDimension);
@@ -601,35 +600,35 @@ namespace Cad.PlugIns.TimberConstruction
 							num11 += num12;
 						}
 					}
-					GetWoodDimension(TimberFramePartType.StudY, setBack: false);
+					GetWoodDimension(TimberFramePartType.StudY, retrieveWidth: false);
 					if (num11 > 0.0)
 					{
 						// A remainder of at least two stud widths becomes its own closing field.
 						if (num11 >= studWidth * 2.0)
 						{
 							center = new Vector3(((i == 0) ? (num11 / 2.0) : (timberGridField.Right + num11 / 2.0)) - num4, num6, posZ);
-							timberGridField = new TimberGridField(num11 + num4, num7, center, i + 1, 0, hd);
+							timberGridField = new TimberGridField(num11 + num4, num7, center, i + 1, 0, defaultOpeningDistances);
 							timberGridField.State = FieldState.Generated;
-							gu.Rows[0].GridFields.Add(timberGridField);
+							previewTimberFieldGrid.Rows[0].GridFields.Add(timberGridField);
 						}
 						else
 						{
 							// A shorter remainder is too narrow for a field. The previous field is
 							// narrowed and a closing field of two stud widths, plus the stud depth
 							// on an overlapping end, is placed flush with the axis end.
-							double num13 = (base.RightIntersection == IntersectionType.Superior) ? GetWoodDimension(TimberFramePartType.StudY, setBack: false) : 0.0;
+							double num13 = (RightIntersection == IntersectionType.Superior) ? GetWoodDimension(TimberFramePartType.StudY, retrieveWidth: false) : 0.0;
 							double num14 = studWidth * 2.0 - num11;
-							if (base.RightIntersection == IntersectionType.Superior)
+							if (RightIntersection == IntersectionType.Superior)
 							{
 								num14 += num13;
 							}
-							gu.Rows[0].GridFields[i].Center.x -= num14 / 2.0;
-							gu.Rows[0].GridFields[i].Width -= num14;
-							gu.Rows[0].GridFields[i].GrossWidth -= num14;
+							previewTimberFieldGrid.Rows[0].GridFields[i].Center.x -= num14 / 2.0;
+							previewTimberFieldGrid.Rows[0].GridFields[i].Width -= num14;
+							previewTimberFieldGrid.Rows[0].GridFields[i].GrossWidth -= num14;
 							center = new Vector3(axis.Length - studWidth * 2.0 / 2.0 - num13 / 2.0, num6, posZ);
-							timberGridField = new TimberGridField(num13 + studWidth * 2.0, num7, center, i + 1, 0, hd);
+							timberGridField = new TimberGridField(num13 + studWidth * 2.0, num7, center, i + 1, 0, defaultOpeningDistances);
 							timberGridField.State = FieldState.Generated;
-							gu.Rows[0].GridFields.Add(timberGridField);
+							previewTimberFieldGrid.Rows[0].GridFields.Add(timberGridField);
 						}
 					}
 					else

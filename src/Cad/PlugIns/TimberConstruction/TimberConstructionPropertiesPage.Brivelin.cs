@@ -584,6 +584,7 @@ namespace Cad.PlugIns.TimberConstruction
             this.frvFrontView.Name = "frvFrontView";
             this.frvFrontView.ViewMap = null;
             this.frvFrontView.ViewName = "FrontViewForm";
+            this.frvFrontView.MouseUp += new System.Windows.Forms.MouseEventHandler(this.FrontView_MouseLeftButtonUp);
             // 
             // TimberConstructionPropertiesPage
             // 

@@ -7,7 +7,6 @@ using Cad.CyAEC.Elements.Layer;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Elements.Wall;
 using Cad.CyCore;
-using Cad.CyCore.Graphics2D;
 using Cad.CyCore.V2D;
 using Cad.CyGUI.Base;
 using Cad.CyGUI.Controls;
@@ -27,6 +26,11 @@ namespace Cad.PlugIns.TimberConstruction
 	{
 		private DefaultFrontViewObject frontViewObject;
 		private BaseLayoutProperties layoutProperties;
+
+		public TimberConstructionPropertiesPage()
+		{
+			InitializeComponent();
+		}
 
 		protected override void Dispose(bool disposing)
 		{
@@ -94,10 +98,8 @@ namespace Cad.PlugIns.TimberConstruction
 			        }
 			        else
 			        {
-			            // When no layer is load-bearing, the first layer's name is added a second
-			            // time and index 0 is selected. This assumes the layout has at least one
-			            // layer.
-			            cbLayers.Items.Add(layoutProperties.Layers[0].Name);
+			            // When no layer is load-bearing, index 0 is selected. This assumes the
+			            // layout has at least one layer.
 			            cbLayers.SelectedIndex = 0;
 			            numLayerThickness.Value = layoutProperties.Layers[0].Width;
 			        }
@@ -345,7 +347,6 @@ namespace Cad.PlugIns.TimberConstruction
 			        }
 			        else
 			        {
-			            cbLayers.Items.Add(layoutProperties.Layers[0].Name);
 			            cbLayers.SelectedIndex = 0;
 			            constructionProperties.LayerIndex = cbLayers.SelectedIndex;
 			            numLayerThickness.Value = layoutProperties.Layers[0].Width;
@@ -608,14 +609,14 @@ namespace Cad.PlugIns.TimberConstruction
                         // nothing to do here
                         break;
                     case IntersectionLocation.Left:
-                        constructionProperties.LeftIntersection = (cbIntersection.SelectedIndex == 0) ? IntersectionType.Superior : IntersectionType.Deferred;
+                        constructionProperties.LeftIntersection = (cbIntersection.SelectedIndex == 0) ? IntersectionType.Superior : IntersectionType.Inferior;
 
                         SetIntersectionLocationForNeighbor(parentWall, constructionProperties.LeftIntersection, parentWall.CenterLine.p1);
 
                         UpdateDialogData(true);
                         break;
                     case IntersectionLocation.Right:
-                        constructionProperties.RightIntersection = (cbIntersection.SelectedIndex == 0) ? IntersectionType.Superior : IntersectionType.Deferred;
+                        constructionProperties.RightIntersection = (cbIntersection.SelectedIndex == 0) ? IntersectionType.Superior : IntersectionType.Inferior;
 
                         SetIntersectionLocationForNeighbor(parentWall, constructionProperties.RightIntersection, parentWall.CenterLine.p2);
 
@@ -745,12 +746,12 @@ namespace Cad.PlugIns.TimberConstruction
                         // point matches the changed end gets the opposite junction type on that
                         // side, so the two walls never both run through or both stop at a shared
                         // corner. Example: this wall set to Superior at p1 makes a neighbour
-                        // ending at that point Deferred on its right side.
+                        // ending at that point Inferior on its right side.
                         if (point == wall.CenterLine.p2)
                         {
                             // der neuen connection einen wert geben
                             previewItem.ConstructionProperties.RightIntersection = (connectionType == IntersectionType.Superior)
-                                ? IntersectionType.Deferred : IntersectionType.Superior;
+                                ? IntersectionType.Inferior : IntersectionType.Superior;
                             // Only entries marked dirty are written back to their walls when the
                             // dialog finishes, so each change to a copy must set this flag or it
                             // is dropped.
@@ -761,7 +762,7 @@ namespace Cad.PlugIns.TimberConstruction
                         {
                             // der neuen connection einen wert geben
                             previewItem.ConstructionProperties.LeftIntersection = (connectionType == IntersectionType.Superior)
-                                ? IntersectionType.Deferred : IntersectionType.Superior;
+                                ? IntersectionType.Inferior : IntersectionType.Superior;
                             previewItem.Dirty = true;
                         }
                     }

@@ -406,6 +406,75 @@ namespace Cad.PlugIns.TimberConstruction.Export
             return number * unit.DefaultDescription.Factor;
 
         }
+
+        /// <summary>
+        /// Adds a TimberWall for every wall of the story that holds wooden beams. Beams of the same
+        /// type and size make one TimberReportBeam, so twelve equal studs give one line with Amount 12.
+        /// </summary>
+        private void GetTimberWallData(CyAEC.Model.BStory story, Story currentStory)
+        {
+            foreach (CyAEC.Elements.BaseWall wall in story.GetObjects(false).OfType<CyAEC.Elements.BaseWall>())
+            {
+                List<CyAEC.Elements.BaseWoodenBeam> beams = wall.Children.OfType<CyAEC.Elements.BaseWoodenBeam>().ToList();
+                if (beams.Count == 0)
+                    continue;
+
+                TimberConstructionProperties properties = wall.Properties.OfType<TimberConstructionProperties>().FirstOrDefault();
+                TimberWall timberWall = new TimberWall();
+                timberWall.Name = wall.Props.ObjectName;
+                timberWall.WallPicture = new System.Drawing.Bitmap(wall.LayoutProps.CreatePreviewImage(100, 100));
+                timberWall.WallArea = CheckUnit(Math.Abs(wall.GetWallSideFacePolys(wall.WallSides[0].IsOutside() ? 0 : 2).Area), UnitType.Area);
+                // The frame stands in the layer at LayerIndex; its fields between the studs hold the insulation.
+                if (properties != null && properties.LayerIndex > -1 && properties.LayerIndex < wall.LayoutProps.Layers.Count)
+                    timberWall.WallIsolation = CheckUnit(wall.LayoutProps.Layers[properties.LayerIndex].Width, UnitType.Length);
+
+                // Width lies in the wall face, depth across the wall and height along the beam.
+                foreach (CyAEC.Elements.BaseWoodenBeam beam in beams)
+                {
+                    timberWall.WoodVolume += CheckUnit(beam.BeamProps.Width * beam.BeamProps.Depth * beam.BeamProps.Height, UnitType.Volume);
+                    timberWall.WoodArea += CheckUnit(beam.BeamProps.Width * beam.BeamProps.Height, UnitType.Area);
+                }
+
+                foreach (CyAEC.Elements.BaseOpening opening in wall.Children.OfType<CyAEC.Elements.BaseOpening>())
+                {
+                    // The frame keeps the distances of the opening's field (or the defaults) around
+                    // the opening; opening and distances together are its chemise.
+                    Grid.OpeningDistance distances = properties?.OpeningList?.FirstOrDefault(field => field.OpeningGuid == opening.ObjectGuid)?.OpeningDistances
+                        ?? (properties != null ? new Grid.OpeningDistance(properties.DefaultOpeningDistances) : null);
+                    double chemiseWidth = opening.Width + 2.0 * (distances?.LateralDistance ?? 0.0);
+                    double chemiseHeight = opening.Height + (distances?.UpperDistance ?? 0.0) + (distances?.LowerDistance ?? 0.0);
+                    timberWall.OpeningChemise += CheckUnit(chemiseWidth * chemiseHeight, UnitType.Area);
+                    if (opening.IsDoor)
+                        continue;
+
+                    timberWall.WindowsArea += CheckUnit(opening.Width * opening.Height, UnitType.Area);
+                    timberWall.WindowsAreaWithChemise += CheckUnit(chemiseWidth * chemiseHeight, UnitType.Area);
+                    timberWall.WindowsSillChemise += CheckUnit(chemiseWidth * wall.Thickness, UnitType.Area);
+                }
+
+                // Sizes are rounded to a tenth of a millimetre so that equal beams fall into one
+                // group; the type names hold a {0} for a count, which the Amount column gives.
+                timberWall.WallBeams = beams
+                    .GroupBy(beam => new
+                    {
+                        Name = string.Format(beam.GetTypeName(TypeNameCase.Singular), string.Empty).Trim(),
+                        Length = Math.Round(beam.BeamProps.Height, 4),
+                        Width = Math.Round(beam.BeamProps.Width, 4),
+                        Depth = Math.Round(beam.BeamProps.Depth, 4)
+                    })
+                    .Select(group => new TimberReportBeam
+                    {
+                        Name = group.Key.Name,
+                        Amount = group.Count(),
+                        Length = CheckUnit(group.Key.Length, UnitType.Length),
+                        Width = CheckUnit(group.Key.Width, UnitType.Length),
+                        Depth = CheckUnit(group.Key.Depth, UnitType.Length)
+                    })
+                    .ToList();
+
+                currentStory.TimberWalls.Add(timberWall);
+            }
+        }
         #endregion
 
     }

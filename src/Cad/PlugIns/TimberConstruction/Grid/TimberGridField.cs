@@ -159,7 +159,7 @@ namespace Cad.PlugIns.TimberConstruction.Grid
             destination.IsLastOpeningIsLower = IsLastOpeningIsLower;
             destination.lowerOpeningWidth = lowerOpeningWidth;
             destination.openingWidth = openingWidth;
-            destination.lowerOpeningWidth = lowerOpeningWidth;
+            destination.isLastOpeningHigher = isLastOpeningHigher;
             destination.minStudPosYUpper = minStudPosYUpper;
             destination.minStudPosYLower = minStudPosYLower;
             // New collections are created so that later edits to the copy's lists, polygon or

@@ -13,20 +13,10 @@ using Cad.CyAEC.Elements;
 using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyAEC.Elements.Wall;
 using Cad.CyAEC.Model;
-using Cad.CyCore.BoundingVolumes;
 using Cad.CyCore.Collections;
-using Cad.CyCore.Document;
-using Cad.CyCore.EcuVmap;
-using Cad.CyCore.Folder;
-using Cad.CyVisu.OpenGL;
 using Cad.CyPlugIn;
 using Cad.CyUtil;
-using Cad.CyGUI;
 using Cad.CyGUI.Base;
-using Cad.CyPlugIn.Controls;
-using Cad.CyPlugIn.Enums;
-using Cad.CyPlugIn.Menu;
-using Cad.CyPlugIn.Toolbars;
 
 namespace Cad.PlugIns.TimberConstruction.Tools
 {
@@ -426,7 +416,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                                 var props = wall.Properties.OfType<TimberConstructionProperties>().First();
                                 // Compute runs with IsTimberConstruction off before the room-box
                                 // beams are collected.
-                                props.Compute();
+                                props.Compute(false);
 
                                 //delete the Beams
                                 var parts = wall.Children.OfType<BaseWoodenBeam>().Where(part => part.BeamProps.TimberFramePartType == TimberFramePartType.RoomBox).ToList();

@@ -9,7 +9,6 @@ using Cad.CyAEC.Materials;
 using Cad.CyAEC.Model;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
-using Cad.CyGUI;
 using Cad.CyGUI.Base;
 using Cad.PlugIns.TimberConstruction.Resources;
 

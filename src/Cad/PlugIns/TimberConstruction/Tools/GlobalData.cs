@@ -6,7 +6,6 @@ using Cad.CyGUI.Base;
 using Cad.CyUtil;
 using Cad.PlugIns.TimberConstruction.Resources;
 using Cad.PlugIns.TimberConstruction.Tools;
-using ItemListSearchOptions = Cad.QuantitySurvey.Excel.ItemListSearchOptions;
 
 namespace Cad.PlugIns.TimberConstruction.Tools
 {

@@ -4,7 +4,6 @@ using Cad.CyAEC.Elements.TimberConstruction;
 using Cad.CyCore;
 using Cad.CyCore.Cursors;
 using Cad.CyCore.Tools;
-using Cad.CyCore.Undo;
 using Cad.CyGUI.Base;
 using Cad.CyMath;
 using Cad.CyMath.Geo3D;
@@ -31,7 +30,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 			InsertType = insertType;
 			// The points may leave the working plane, as vertical beams need to change height.
 			restrictToWorkingPlane = false;
-			beamProps = (AddtionalWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(TimberAdditionalBeam), (int)BaseProperties.BaseObjectSubTypeList.BasicWooden);
+			beamProps = (AddtionalWoodenBeamProperties)CyCore.Application.BaseProps.FindBaseProperties(typeof(TimberAdditionalBeam), (int)BaseProperties.BaseObjectSubTypeList.BasicWooden);
 
 			if (beamProps == null)
 			{

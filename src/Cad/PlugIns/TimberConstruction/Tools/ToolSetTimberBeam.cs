@@ -13,10 +13,8 @@ using Cad.CyMath.Collections;
 using Cad.CyMath.Geo2D;
 using Cad.CyMath.Geo3D;
 using Cad.CyAEC.Elements;
-using Cad.CyAEC.Graphs;
 using Cad.CyAEC.Elements.Wall;
 using Cad.PlugIns.TimberConstruction.Resources;
-using Cad.CyCore.Undo;
 using Application = Cad.CyCore.Application;
 using Cursor = Cad.CyCore.Cursors.Cursor;
 

@@ -1,7 +1,4 @@
-using System;
-using Brivelin.CyMath;
-
-namespace Brivelin.PlugIns.TimberConstruction
+namespace Cad.PlugIns.TimberConstruction
 {
     /// <summary>
     /// Per-wall record; Dirty marks that this wall's framing preview must be recalculated from its

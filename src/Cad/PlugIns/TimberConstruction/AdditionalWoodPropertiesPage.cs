@@ -1,19 +1,18 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Brivelin.CyGUI.Base;
-using Brivelin.CyGUI.Drawing;
-using Brivelin.CyGUI.Controls;
-using Brivelin.CyMath;
-using Brivelin.CyCore.Graphics3D;
-using Brivelin.CyAEC.Elements;
-using Brivelin.CyAEC.Materials;
-using Brivelin.CyCore;
-using Brivelin.CyAEC.Elements.TimberConstruction;
+using Cad.CyGUI.Base;
+using Cad.CyGUI.Drawing;
+using Cad.CyGUI.Controls;
+using Cad.CyCore.Graphics3D;
+using Cad.CyAEC.Elements;
+using Cad.CyAEC.Materials;
+using Cad.CyCore;
+using Cad.CyAEC.Elements.TimberConstruction;
 
-using Brivelin.PlugIns.TimberConstruction.Elements;
+using Cad.PlugIns.TimberConstruction.Elements;
 
-namespace Brivelin.PlugIns.TimberConstruction
+namespace Cad.PlugIns.TimberConstruction
 {
     /// <summary>
     /// Property page for an extra timber member: material, line style, texture placement and
@@ -37,6 +36,11 @@ namespace Brivelin.PlugIns.TimberConstruction
         private GroupBox grpDimensions;
         private Panel pnlDimensions;
         private CheckBox chkDefault;
+
+        public AdditionalWoodPropertiesPage()
+        {
+            InitializeComponent();
+        }
 
         protected override void Dispose( bool disposing )
         {
@@ -144,14 +148,14 @@ namespace Brivelin.PlugIns.TimberConstruction
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AdditionalWoodPropertiesPage));
             this.lblLineProperties = new System.Windows.Forms.Label();
-            this.prvLineProperties = new Brivelin.CyGUI.Drawing.LinePropertiesPreview();
+            this.prvLineProperties = new Cad.CyGUI.Drawing.LinePropertiesPreview();
             this.grpRepresentation = new System.Windows.Forms.GroupBox();
-            this.textureTransformSelector = new Brivelin.CyCore.Graphics3D.TextureTransformSelector();
-            this.aecMaterialSelector = new Brivelin.CyAEC.Materials.AECMaterialSelector();
+            this.textureTransformSelector = new Cad.CyCore.Graphics3D.TextureTransformSelector();
+            this.aecMaterialSelector = new Cad.CyAEC.Materials.AECMaterialSelector();
             this.lblWidth = new System.Windows.Forms.Label();
             this.lblDepth = new System.Windows.Forms.Label();
-            this.edtWidth = new Brivelin.CyGUI.Controls.NumericEditor();
-            this.edtDepth = new Brivelin.CyGUI.Controls.NumericEditor();
+            this.edtWidth = new Cad.CyGUI.Controls.NumericEditor();
+            this.edtDepth = new Cad.CyGUI.Controls.NumericEditor();
             this.grpDimensions = new System.Windows.Forms.GroupBox();
             this.pnlDimensions = new System.Windows.Forms.Panel();
             this.chkDefault = new System.Windows.Forms.CheckBox();
@@ -174,7 +178,7 @@ namespace Brivelin.PlugIns.TimberConstruction
             this.prvLineProperties.Cursor = System.Windows.Forms.Cursors.Hand;
             resources.ApplyResources(this.prvLineProperties, "prvLineProperties");
             this.prvLineProperties.Name = "prvLineProperties";
-            this.prvLineProperties.PropertiesChanged += new Brivelin.CyGUI.Drawing.PropertiesChangedEventHandler(this.prvLineProperties_PropertiesChanged);
+            this.prvLineProperties.PropertiesChanged += new Cad.CyGUI.Drawing.PropertiesChangedEventHandler(this.prvLineProperties_PropertiesChanged);
             // 
             // grpRepresentation
             // 
@@ -213,14 +217,14 @@ namespace Brivelin.PlugIns.TimberConstruction
             this.edtWidth.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.edtWidth, "edtWidth");
             this.edtWidth.Name = "edtWidth";
-            this.edtWidth.ValueType = Brivelin.CyGUI.Controls.NumericValueType.Length;
+            this.edtWidth.ValueType = Cad.CyGUI.Controls.NumericValueType.Length;
             // 
             // edtDepth
             // 
             this.edtDepth.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.edtDepth, "edtDepth");
             this.edtDepth.Name = "edtDepth";
-            this.edtDepth.ValueType = Brivelin.CyGUI.Controls.NumericValueType.Length;
+            this.edtDepth.ValueType = Cad.CyGUI.Controls.NumericValueType.Length;
             // 
             // grpDimensions
             // 
