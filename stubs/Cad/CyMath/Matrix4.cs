@@ -31,10 +31,11 @@ namespace Cad.CyMath
         }
 
         // Rotation by angle about the axis through center (right hand rule).
+        // As in the host, a positive angle turns clockwise looking down the axis.
         public static Matrix4 CreateRotation(Vector3 center, Vector3 axis, double angle)
         {
             Vector3 k = axis.Normalized();
-            double c = Math.Cos(angle), s = Math.Sin(angle), t = 1 - c;
+            double c = Math.Cos(angle), s = -Math.Sin(angle), t = 1 - c;
             var r = new Matrix4();
             r.m[0, 0] = t * k.x * k.x + c; r.m[0, 1] = t * k.x * k.y - s * k.z; r.m[0, 2] = t * k.x * k.z + s * k.y;
             r.m[1, 0] = t * k.x * k.y + s * k.z; r.m[1, 1] = t * k.y * k.y + c; r.m[1, 2] = t * k.y * k.z - s * k.x;

@@ -32,9 +32,10 @@ namespace Cad.CyMath
 
         public void CopyValuesFrom(Vector2 v) { x = v.x; y = v.y; }
 
+        // As in the host, a positive angle turns clockwise.
         public void Rotate(Vector2 center, double angle)
         {
-            double c = Math.Cos(angle), s = Math.Sin(angle), dx = x - center.x, dy = y - center.y;
+            double c = Math.Cos(angle), s = -Math.Sin(angle), dx = x - center.x, dy = y - center.y;
             x = center.x + c * dx - s * dy;
             y = center.y + s * dx + c * dy;
         }

@@ -49,10 +49,11 @@ namespace Cad.CyMath
         }
 
         // Turns the point about the axis through center by angle (right hand rule).
+        // As in the host, a positive angle turns clockwise looking down the axis.
         public void Rotate(Vector3 center, Vector3 axis, double angle)
         {
             Vector3 k = axis.Normalized(), v = this - center;
-            double c = Math.Cos(angle), s = Math.Sin(angle);
+            double c = Math.Cos(angle), s = -Math.Sin(angle);
             Vector3 r = v * c + (k * v) * s + k * (k.Dot(v) * (1 - c));
             CopyValuesFrom(center + r);
         }
