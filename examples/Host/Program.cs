@@ -32,7 +32,7 @@ namespace Host
             plugIn.Initialize(host);
 
             var window = new MainWindow(host, document);
-            window.CommandExecuted += (sender, e) => DocumentFile.Print(document, Console.Out);
+            window.CommandExecuted += (sender, e) => DocumentFile.Print(((MainWindow)sender).Document, Console.Out);
             DocumentFile.Print(document, Console.Out);
             System.Windows.Forms.Application.Run(window);
             return 0;

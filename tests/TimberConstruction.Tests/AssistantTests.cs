@@ -1,9 +1,12 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyCore;
 using Cad.CyGUI.Base;
+using Cad.CyGUI.Controls;
 using Cad.PlugIns.TimberConstruction.Elements;
 using Xunit;
 using Xunit.Abstractions;
@@ -31,19 +34,163 @@ namespace Cad.PlugIns.TimberConstruction.Tests
             }, () => window.RunTool(TestHost.Tool("CmdAssistant")));
         }
 
+        /// <summary>Sets a control of the wood page as a user does.</summary>
+        internal static void Set(CyWizardPage woodPage, string control, object value)
+        {
+            Control found = woodPage.Controls.Find(control, true).Single();
+            if (found is NumericEditor editor)
+                editor.Value = (double)value;
+            else
+                ((CheckBox)found).Checked = (bool)value;
+        }
+
+        /// <summary>"Kind x z length" of each beam, e.g. "Stud 0.955 0.06 2.38" (x and z of its origin, in m).</summary>
+        private static string[] Describe(BaseWall wall) =>
+            wall.Children.OfType<BaseWoodenBeam>().Select(b => string.Format(CultureInfo.InvariantCulture, "{0} {1:0.####} {2:0.####} {3:0.####}",
+                b.GetType().Name.Replace("Timber", "").Replace("Beam", ""), b.Transformation.Matrix.Origin.x, b.Transformation.Matrix.Origin.z, b.BeamProps.Height)).ToArray();
+
+        /// <summary>Frames every wall of the document with the wood page set by <paramref name="onWoodPage"/>; the first wall's beams.</summary>
+        private static string[] FrameFirstWall(string text, Action<CyWizardPage> onWoodPage = null)
+        {
+            using (var window = TestHost.Open(text, out Document document))
+            {
+                RunAssistant(window, null, onWoodPage);
+                return Describe(TestHost.Walls(document)[0]);
+            }
+        }
+
+        // A lone wall 3 m long and 2.5 m high along x; its timber layer is the first one, as the wizard preselects.
+        private const string Wall = "wall 0 0 3 0 2.5 0.3 Exterior Plaster:0.015,Timber:0.16,Insulation:0.1,Render:0.025\n";
+
+        private static bool IsExterior(string type) => type.Contains("Exterior");
+
         [Fact]
         public void AssistantFramesOnlyTheChosenWallType()
         {
             using (var window = TestHost.Open(TestHost.House, out Document document))
             {
-                RunAssistant(window, type => type.Contains("Exterior"));
+                RunAssistant(window, IsExterior, page => Set(page, "numSpacing", 0.5));
                 var sw = new StringWriter();
                 global::Host.DocumentFile.Print(document, sw);
                 output.WriteLine(sw.ToString());
                 var walls = TestHost.Walls(document);
                 Assert.All(walls.Take(4), w => Assert.NotEmpty(w.Children.OfType<BaseWoodenBeam>()));
                 Assert.Empty(walls[4].Children.OfType<BaseWoodenBeam>());
+                // Wall 1's frame runs from 0.1725 to 9.8875 (see the corner test): 18 fields of the 0.5 spacing, the 19th
+                // narrowed to 0.435 so the last field keeps 0.28 for two studs and the depth of the superior end.
+                var studs = walls[0].Children.OfType<TimberStudBeam>().ToList();
+                var expected = Enumerable.Range(0, 19).Select(i => 0.2025 + 0.5 * i).Concat(new[] { 9.6375, 9.8575 });
+                Assert.Equal(expected.Select(x => Math.Round(x, 4)), studs.Where(s => Math.Abs(s.Transformation.Matrix.Origin.y - 0.1425) < 1e-6)
+                    .Select(s => Math.Round(s.Transformation.Matrix.Origin.x, 4)));
+                Assert.Equal(22, studs.Count);
             }
+        }
+
+        [Fact]
+        public void CornerWallsMeetOneSuperiorTheOtherInferior()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                RunAssistant(window, IsExterior);
+                var walls = TestHost.Walls(document);
+                var props = walls.Take(4).Select(w => w.Properties.OfType<TimberConstructionProperties>().Single()).ToList();
+                // Each wall takes over the corner at its end and gives way at its start, so every corner has one of each.
+                Assert.All(props, p => Assert.Equal(IntersectionType.Inferior, p.LeftIntersection));
+                Assert.All(props, p => Assert.Equal(IntersectionType.Superior, p.RightIntersection));
+                // Wall 1 (0,0 -> 10,0): the inferior start stops half a stud and the layer offset (0.1425) short of wall 4's
+                // centre line, the superior end reaches past wall 2's by half a stud less that offset.
+                Assert.Contains("Bottom 5.03 0 9.715", Describe(walls[0]));
+                // Only the superior end gets a jack stud, turned across the wall beside the end stud.
+                var jack = walls[0].Children.OfType<TimberStudBeam>().Single(s => Math.Abs(s.Transformation.Matrix.Origin.y - 0.1425) > 1e-6);
+                Assert.Equal(9.7475, jack.Transformation.Matrix.Origin.x, 4);
+                Assert.Equal(0.0925, jack.Transformation.Matrix.Origin.y, 4);
+            }
+        }
+
+        [Fact]
+        public void RunningAgainReplacesTheBeams()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                RunAssistant(window, IsExterior);
+                var before = TestHost.Walls(document).Select(Describe).ToList();
+                var oldBeams = document.FindBaseObjectsByType<BaseWoodenBeam>(false, null).ToList();
+                RunAssistant(window, IsExterior);
+                Assert.Equal(before, TestHost.Walls(document).Select(Describe).ToList());
+                var beams = document.FindBaseObjectsByType<BaseWoodenBeam>(false, null).ToList();
+                Assert.Equal(oldBeams.Count, beams.Count);
+                Assert.Empty(beams.Intersect(oldBeams));
+            }
+        }
+
+        [Fact]
+        public void AWallMeetingInTheMiddleGetsAStudThereAndUnchosenWallsKeepTheirBeams()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                var walls = TestHost.Walls(document);
+                RunAssistant(window, type => type.Contains("Interior"));
+                var interiorBeams = walls[4].Children.OfType<BaseWoodenBeam>().ToList();
+                Assert.NotEmpty(interiorBeams);
+                RunAssistant(window, IsExterior);
+                Assert.Equal(interiorBeams, walls[4].Children.OfType<BaseWoodenBeam>());
+                // The framed interior wall meets walls 1 and 3 with its ends at x = 5: a full stud stands on their centre line.
+                Assert.Contains("Stud 5 0.06 2.48", Describe(walls[0]));
+                Assert.Contains("Stud 5 0.06 2.48", Describe(walls[2]));
+                Assert.DoesNotContain("Stud 5 0.06 2.48", Describe(walls[1]));
+            }
+        }
+
+        [Theory]
+        [InlineData("window 1 1.0 1.0 0.9 1.2", new[] { "Bottom 1.5 0 3" }, new[] { "Replacement 1.5 0.825 1.03", "Stud 1.28 0.06 0.765", "Stud 1.905 0.06 0.765" })]
+        [InlineData("door 1 1.0 1.0 0 2.1", new[] { "Bottom 0.4925 0 0.985", "Bottom 2.5075 0 0.985" }, new string[0])]
+        public void AnOpeningHasStudsBesideItALintelAboveAndASillPieceUnlessItIsADoor(string opening, string[] bottomPlates, string[] below)
+        {
+            var beams = FrameFirstWall(Wall + opening);
+            // The opening (1.0 .. 2.0, 0.015 clear on each side) lies between two full studs.
+            Assert.Contains("Stud 0.955 0.06 2.38", beams);
+            Assert.Contains("Stud 2.045 0.06 2.38", beams);
+            Assert.Equal(bottomPlates, beams.Where(b => b.StartsWith("Bottom")));
+            // Above: the lintel 0.015 over the opening top (2.1), cripples up to the top plate where the spacing falls.
+            var above = new[] { "Replacement 1.5 2.115 1.03", "Stud 1.28 2.175 0.265", "Stud 1.905 2.175 0.265" };
+            Assert.Equal(above.Concat(below).OrderBy(b => b), beams.Where(b => b.StartsWith("Replacement") || b.StartsWith("Stud") && !b.EndsWith(" 2.38")).OrderBy(b => b));
+        }
+
+        [Fact]
+        public void StudsAboveAnOpeningAtTheWallStartStopUnderTheTopPlate()
+        {
+            var beams = FrameFirstWall(Wall + "window 1 0.0 0.6 0.9 1.2", page => Set(page, "numTopPlateWidth", 0.1));
+            Assert.Contains("Stud 0.03 2.175 0.225", beams);
+            Assert.All(beams.Where(b => b.StartsWith("Stud")), b => Assert.True(double.Parse(b.Split(' ')[2], CultureInfo.InvariantCulture) + double.Parse(b.Split(' ')[3], CultureInfo.InvariantCulture) <= 2.4 + 1e-9, b));
+        }
+
+        [Theory]
+        [InlineData(false, false)]
+        [InlineData(true, true)]
+        public void SillPlateAndNoggingFollowTheWoodPage(bool sillPlate, bool nogging)
+        {
+            var beams = FrameFirstWall(Wall, page =>
+            {
+                Set(page, "cboSillPlate", sillPlate);
+                Set(page, "chkUseNogging", nogging);
+            });
+            double bottom = sillPlate ? 0.06 : 0;
+            Assert.Equal(sillPlate ? new[] { "Sill 1.5 0 3" } : new string[0], beams.Where(b => b.StartsWith("Sill")));
+            Assert.Contains(FormattableString.Invariant($"Bottom 1.5 {bottom} 3"), beams);
+            // Studs at the spacing (0.625) and at the end stand on the bottom plate and reach the top plate (2.44).
+            Assert.Equal(new[] { 0.03, 0.655, 1.28, 1.905, 2.53, 2.97 }.Select(x => FormattableString.Invariant($"Stud {x} {bottom + 0.06} {2.38 - bottom}")),
+                beams.Where(b => b.StartsWith("Stud")));
+            // One nogging per field between its studs, alternately above and below the field's middle (1.28).
+            var noggings = new[] { "Nogging 0.3425 1.31 0.565", "Nogging 0.9675 1.25 0.565", "Nogging 1.5925 1.31 0.565", "Nogging 2.2175 1.25 0.565", "Nogging 2.75 1.31 0.38" };
+            Assert.Equal(nogging ? noggings : new string[0], beams.Where(b => b.StartsWith("Nogging")));
+        }
+
+        [Fact]
+        public void AWallShorterThanOneSpacingGetsPlatesAndItsFirstStud()
+        {
+            // The wall is one field wider than it is long; the code places the first field's stud only.
+            var beams = FrameFirstWall("wall 0 0 0.4 0 2.5 0.3 Exterior Plaster:0.015,Timber:0.16,Insulation:0.1,Render:0.025");
+            Assert.Equal(new[] { "Bottom 0.2 0 0.4", "Top 0.2 2.44 0.4", "Stud 0.03 0.06 2.38" }, beams);
         }
     }
 }

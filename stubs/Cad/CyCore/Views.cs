@@ -327,6 +327,8 @@ namespace Cad.CyCore
         public virtual void OnMouseMove(object sender, MouseEventArgs e)
         {
             CursorPoint = DCtoWC(e.Location);
+            // Snapped before the tool hears of the move, so the tool reads the snap under the mouse.
+            ActiveTool?.SnapInfo.Snap(this, e.Location);
             ActiveTool?.OnMouseMove(sender, e, this);
             ViewForm?.Invalidate();
         }

@@ -33,5 +33,5 @@ namespace Cad.CyMath
         }
     }
 
-    public enum PlaneType { plXY, plYZ }
+    public enum PlaneType { plXY, plXZ }
 }

@@ -39,13 +39,14 @@ namespace Cad.CyMath
 
         public void CopyValuesFrom(Vector3 v) { x = v.x; y = v.y; z = v.z; }
 
+        // Whether the point lies within the segment's span: its foot on the line falls between a and b, however far from it.
         public bool OnLineSegment(Vector3 a, Vector3 b, double tolerance = Util.Epsilon)
         {
             Vector3 d = b - a;
             double l2 = d.Dot(d);
             if (l2 < 1e-24) return NearEqual(a, tolerance);
             double t = (this - a).Dot(d) / l2;
-            return t >= -tolerance && t <= 1 + tolerance && GetDistanceTo(a + d * t) <= tolerance;
+            return t >= -tolerance && t <= 1 + tolerance;
         }
 
         // Turns the point about the axis through center by angle (right hand rule).

@@ -39,12 +39,19 @@ namespace Cad.CyPlugIn
             statusStrip.Items.Add(status);
             Controls.Add(statusStrip);
             viewTabs.SelectedIndexChanged += (sender, e) => Application.DocManager.ActiveView = viewTabs.SelectedTab?.Tag as IView;
+            Activated += (sender, e) =>
+            {
+                Application.DocManager.ActiveDocument = document;
+                Application.DocManager.ActiveView = viewTabs.SelectedTab?.Tag as IView;
+            };
 
             TopView = ViewForm.Create(document, document.Environment.CurrentBuilding?.CurrentStory?.Foil, new ViewManTopView(document));
             OnToolStackChanged(this, EventArgs.Empty);
         }
 
         public ViewForm TopView { get; }
+
+        public Document Document => document;
 
         // Raised after a tool or menu entry handler ran, after a tool of the document ended and after a click a running tool took.
         public event EventHandler CommandExecuted;
@@ -121,11 +128,19 @@ namespace Cad.CyPlugIn
             ToolStripMenuItem edit = new ToolStripMenuItem("Edit");
             edit.DropDownItems.Add("Properties...", null, (sender, e) =>
                 document.ToolStack.Push(new PropertiesTool(document, Application.DocManager.ActiveView?.ActiveFoil, ""), true));
+            edit.DropDownItems.Add("Change wall...", null, (sender, e) =>
+                document.ToolStack.Push(new ChangeWallTool(document, Application.DocManager.ActiveView?.ActiveFoil, ""), true));
+            edit.DropDownItems.Add("Delete", null, (sender, e) =>
+                document.ToolStack.Push(new DeleteTool(document, Application.DocManager.ActiveView?.ActiveFoil, ""), true));
             edit.DropDownItems.Add("End tool", null, (sender, e) => document.ToolStack.ActiveTool?.Finish(true));
             menu.Items.Add(edit);
             ToolStripMenuItem view = new ToolStripMenuItem("View");
             view.DropDownItems.Add("Show all", null, (sender, e) => Application.DocManager.ActiveView?.ViewMap?.ShowAll());
             menu.Items.Add(view);
+            ToolStripMenuItem file = new ToolStripMenuItem("File");
+            file.DropDownItems.Add("Save...", null, (sender, e) => SaveDocument());
+            file.DropDownItems.Add("Open...", null, (sender, e) => OpenDocument());
+            menu.Items.Add(file);
             foreach (IGrouping<MenuCategories, PlugInMenuEntry> category in host.MenuEntries.GroupBy(m => m.Category))
             {
                 ToolStripMenuItem item = new ToolStripMenuItem(category.Key.ToString());
@@ -134,6 +149,29 @@ namespace Cad.CyPlugIn
                 menu.Items.Add(item);
             }
             return menu;
+        }
+
+        private const string DocumentFilter = "Documents (*.bin)|*.bin|All files (*.*)|*.*";
+
+        private void SaveDocument()
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog { Filter = DocumentFilter })
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    document.Save(dialog.FileName);
+        }
+
+        // The opened document gets a main window of its own, whose commands tell the same listeners.
+        private void OpenDocument()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog { Filter = DocumentFilter })
+            {
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                MainWindow window = new MainWindow(host, Document.Open(dialog.FileName));
+                window.CommandExecuted += CommandExecuted;
+                window.Show();
+                CommandExecuted?.Invoke(window, EventArgs.Empty);
+            }
         }
 
         private ToolStrip CreateRibbonBar()

@@ -248,6 +248,7 @@ namespace Cad.PlugIns.TimberConstruction
             resources.ApplyResources(this.chkDefault, "chkDefault");
             this.chkDefault.Name = "chkDefault";
             this.chkDefault.UseVisualStyleBackColor = true;
+            this.chkDefault.CheckedChanged += new System.EventHandler(this.OnNonVisualParamChanged);
             // 
             // AdditionalWoodPropertiesPage
             // 

@@ -225,7 +225,7 @@ namespace Cad.PlugIns.TimberConstruction
                     strippedVertical.SwapPoints();
                 topAngle = strippedVertical.GetAngleTo(PlaneType.plXY);
 
-                double sillAngle = this.axis.GetAngleTo(PlaneType.plYZ);
+                double sillAngle = this.axis.GetAngleTo(PlaneType.plXZ);
 
                 Vector3 p1 = new Vector3(strippedVertical.p1);
                 Line3 line2 = new Line3(strippedVertical);

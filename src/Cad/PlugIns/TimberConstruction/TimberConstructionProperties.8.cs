@@ -368,10 +368,10 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				rotatedContour.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
 				Line3 rotatedCenterLine = new Line3(axis);
 				rotatedCenterLine.Rotate(rotatedCenterLine.p1, Vector3.unitZ, -rotatedCenterLine.Angle);
-				Line3 rotatedBackwardCenterLine = new Line3(axis);
-				// The backward line is turned by +Angle of the already rotated line, which is zero
-				// after rotation, so it keeps the original direction of the centre line.
-				rotatedBackwardCenterLine.Rotate(rotatedBackwardCenterLine.p1, Vector3.unitZ, rotatedCenterLine.Angle);
+				Line3 rotatedBackwardCenterLine = new Line3(rotatedCenterLine);
+				// The rotated line is turned back by the wall angle, so it lies on the centre line
+				// again.
+				rotatedBackwardCenterLine.Rotate(rotatedBackwardCenterLine.p1, Vector3.unitZ, axis.Angle);
 
 				foreach (var p in rotatedContour.Points) {
 					p.y = axis.p1.y;

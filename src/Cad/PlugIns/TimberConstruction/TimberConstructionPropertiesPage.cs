@@ -128,7 +128,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 			                if (null != timberConstructionPropertie)
 			                {
-                                constructionProperties.PreviewIntersections.Add(new PreviewIntersection(intersection.WallGuid, timberConstructionPropertie, false));
+                                constructionProperties.PreviewIntersections.Add(new PreviewIntersection(intersection.WallGuid, (TimberConstructionProperties) timberConstructionPropertie.Clone(), false));
 			                }
 			            }
 

@@ -194,12 +194,14 @@ namespace Cad.CyAEC.Elements
             return solid;
         }
 
+        // The roofs of the wall's building.
+        private IEnumerable<BaseRoof> Roofs() => Document == null ? Enumerable.Empty<BaseRoof>()
+            : AECManager.GetEnvironment(Document).GetObjects(ObjectSearchScope.Building, this, typeof(BaseRoof), false).OfType<BaseRoof>();
+
         // Cuts the solid by every roof of the wall's building.
         private void ClipByRoofs(Solid solid)
         {
-            if (Document == null)
-                return;
-            foreach (BaseRoof roof in AECManager.GetEnvironment(Document).GetObjects(ObjectSearchScope.Building, this, typeof(BaseRoof), false))
+            foreach (BaseRoof roof in Roofs())
             {
                 Solid cutter = roof.GetRoofSolid(eRoofSolidTyp.Clipping, 0.0, true);
                 if (cutter != null)
@@ -224,6 +226,10 @@ namespace Cad.CyAEC.Elements
                 foreach (Vector3 p in face[0].Points)
                     if (!anchorPoints.Any(a => a.NearEqual(p)))
                         anchorPoints.Add(p);
+            // Once roofs have cut the wall, what the plug-ins added to it follows the cut.
+            if (Roofs().Any())
+                foreach (IAdditionalWallProperty property in Properties.OfType<IAdditionalWallProperty>().ToList())
+                    property.AfterWallClipped();
         }
 
         // Polygons of a face (index into WallSides) after the roofs cut it. For the long faces, layerIndex moves the face

@@ -20,8 +20,10 @@ namespace Cad.CyAEC.Elements
         {
             transformation = new Transform3D(transform3D);
             Foil = baseWall?.Foil;
-            Properties.Add(beamProperties);
-            OnReconstructSolidGeometry();
+            // The beam keeps its own copy, so a tool may hand the same properties to every beam it inserts.
+            Properties.Add((BaseWoodenBeamProperties)beamProperties.Clone());
+            // Not the override: a beam type that shapes its own solid does so in its constructor, once its data is set.
+            base.OnReconstructSolidGeometry();
         }
 
         protected BaseWoodenBeam(BaseWoodenBeam source) : base(source)

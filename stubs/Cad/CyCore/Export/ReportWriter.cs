@@ -78,12 +78,15 @@ namespace Cad.CyCore.Export
 
         public ReportData Props { get; }
 
+        // Shows the file dialog; a caller without a user (a test) answers it here in place of the user.
+        public static Func<SaveFileDialog, DialogResult> ShowFileDialog = dialog => dialog.ShowDialog(Application.MDIWindow);
+
         // Asks for the file to write; false when the user gives none.
         protected bool GetExportFile()
         {
             using (SaveFileDialog dialog = new SaveFileDialog { Filter = "Text (*.txt)|*.txt|All files (*.*)|*.*", FileName = Props.ExportFile })
             {
-                if (dialog.ShowDialog(Application.MDIWindow) != DialogResult.OK || string.IsNullOrEmpty(dialog.FileName))
+                if (ShowFileDialog(dialog) != DialogResult.OK || string.IsNullOrEmpty(dialog.FileName))
                     return false;
                 Props.ExportFile = dialog.FileName;
                 return true;

@@ -45,14 +45,14 @@ namespace Cad.CyCore.Measurement
         public double Offset { get; }
         public int Level { get; }
 
-        // Draws the dimension line moved by Offset to the left of P1->P2, its extension lines and the length.
+        // Draws the dimension line moved by Offset to the right of P1->P2 (a negative Offset to the left), its extension lines and the length.
         public void Draw(Graphics graphics, Func<Vector2, PointF> toDevice)
         {
             Vector2 a = new Vector2(P1), b = new Vector2(P2);
             Vector2 d = b - a;
             if (d.Length < 1e-9)
                 return;
-            Vector2 n = new Vector2(-d.y, d.x).Normalized();
+            Vector2 n = new Vector2(d.y, -d.x).Normalized();
             Vector2 a2 = a + n * Offset, b2 = b + n * Offset;
             Vector2 ext = n * (Offset < 0 ? -Properties.ExtensionLength : Properties.ExtensionLength);
             using (Pen pen = new Pen(Color.DimGray))

@@ -26,6 +26,8 @@ namespace Cad.CyCore.Tools
             for (int i = 0; i < copies.Count; i++)
                 copies[i].CopyValuesTo(obj.Properties[i]);
             obj.Document?.Modify(obj, BaseObjectEventDescription.PropertiesEdited);
+            // The edit changed the object as well: it is rebuilt and its children hear ObjectModified, as after any change.
+            obj.Document?.Modify(obj);
             return result;
         }
     }

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Cad.CyCore;
+using Application = Cad.CyCore.Application;
 
 namespace Cad.CyGUI.Base
 {
@@ -12,6 +14,8 @@ namespace Cad.CyGUI.Base
         private readonly TreeView pageTree;
         private readonly Panel pagePanel;
         private readonly List<CyUserDialogPage> pages = new List<CyUserDialogPage>();
+        private readonly Button defaultsButton;
+        private CyDialogDataList dataList = new CyDialogDataList();
 
         public CyDialogPageContainer()
         {
@@ -22,6 +26,9 @@ namespace Cad.CyGUI.Base
             pagePanel.BringToFront();
             pageTree.AfterSelect += (sender, e) => ShowPage((CyUserDialogPage)e.Node.Tag);
             Text = "Properties";
+            defaultsButton = new Button { Name = "defaultsButton", Text = "Save as default", AutoSize = true, Visible = false };
+            defaultsButton.Click += (sender, e) => SaveAsDefaults();
+            buttonPanel.Controls.Add(defaultsButton);
         }
 
         // Top-level pages; each page holds its own child pages in its PageNodes.
@@ -32,6 +39,8 @@ namespace Cad.CyGUI.Base
 
         public DialogResult ShowDialog(IWin32Window owner, CyDialogDataList dataList)
         {
+            this.dataList = dataList;
+            defaultsButton.Visible = dataList.Any(d => d is ICyDialogDefaultsProvider);
             foreach (CyDialogData data in dataList)
             {
                 data.DialogDataList = dataList;
@@ -60,6 +69,20 @@ namespace Cad.CyGUI.Base
                 if (e.Cancel)
                     return;
                 page.FinishDialogPage(this, e);
+            }
+        }
+
+        // Takes the pages' values into their data (not finishing them) and writes the data that keep defaults as the defaults; the registered
+        // properties of that type read them, so properties made from them later start with these values.
+        public void SaveAsDefaults()
+        {
+            if (pages.Any(p => p.RetrieveDialogData() == UpdateDialogDataResult.Error))
+                return;
+            foreach (CyDialogData data in dataList.Where(d => d is ICyDialogDefaultsProvider))
+            {
+                ((ICyDialogDefaultsProvider)data).WriteDefaults(new CyDialogDefaultsEventArgs(data, false));
+                foreach (BaseProperties registered in Application.BaseProps.Where(p => p.GetType() == data.GetType()))
+                    ((ICyDialogDefaultsProvider)registered).ReadDefaults(new CyDialogDefaultsEventArgs(registered, false));
             }
         }
 

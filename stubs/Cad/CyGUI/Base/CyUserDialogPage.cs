@@ -47,6 +47,8 @@ namespace Cad.CyGUI.Base
 
         internal void FinishDialogPage(object sender, CyFinishDialogEventArgs e) { OnFinishingDialogPage(sender, e); }
 
+        internal UpdateDialogDataResult RetrieveDialogData() => UpdateDialogData(true);
+
         void ISupportInitialize.BeginInit() { }
 
         void ISupportInitialize.EndInit() { }

@@ -21,11 +21,24 @@ namespace Cad.CyGUI.Controls
 
     public class ImageComboBox : ComboBox
     {
-        protected override void OnMeasureItem(MeasureItemEventArgs e)
+        // Mono drops down only the first of items that vary in height, so the rows share one height: that of the
+        // tallest image, taken when a click opens the list.
+        public new DrawMode DrawMode
         {
-            Image image = e.Index >= 0 ? (Items[e.Index] as ImageComboBoxItem)?.Image : null;
-            e.ItemHeight = System.Math.Max(Font.Height, image?.Height ?? 0) + 2;
-            base.OnMeasureItem(e);
+            get { return base.DrawMode; }
+            set { base.DrawMode = value == DrawMode.OwnerDrawVariable ? DrawMode.OwnerDrawFixed : value; }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (DrawMode == DrawMode.OwnerDrawFixed)
+            {
+                int height = Font.Height;
+                foreach (object item in Items)
+                    height = System.Math.Max(height, (item as ImageComboBoxItem)?.Image?.Height ?? 0);
+                ItemHeight = height + 2;
+            }
+            base.OnMouseDown(e);
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)

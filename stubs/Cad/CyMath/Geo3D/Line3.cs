@@ -62,7 +62,7 @@ namespace Cad.CyMath.Geo3D
         public double GetAngleTo(PlaneType plane)
         {
             Vector3 d = GetDirection(true);
-            return Math.Asin(Math.Max(-1, Math.Min(1, plane == PlaneType.plXY ? d.z : d.x)));
+            return Math.Asin(Math.Max(-1, Math.Min(1, plane == PlaneType.plXY ? d.z : d.y)));
         }
 
         // Distance of the point to the line in the XY plane, positive on the right hand side.
@@ -80,7 +80,7 @@ namespace Cad.CyMath.Geo3D
 
         public Line3 CreateParallelEx(double distance, Plane plane) => CreateParallel(distance, plane);
 
-        // Meeting point of the endless lines. Lines that pass each other meet at the point of this line nearest the other.
+        // Meeting point of the endless lines. Lines that pass each other meet at the point of the other line nearest this one.
         public IntersectionResult IntersectionNew(Line3 l) => Intersect(l, false);
 
         // Like IntersectionNew, but IsIntersecting only when the point lies within both segments.
@@ -93,7 +93,7 @@ namespace Cad.CyMath.Geo3D
             var result = new IntersectionResult();
             if (a < 1e-24 || c < 1e-24 || den <= 1e-12 * a * c) return result;
             double s = (b * e - c * d) / den, t = (a * e - b * d) / den;
-            result.Intersection3 = p1 + d1 * s;
+            result.Intersection3 = l.p1 + d2 * t;
             result.Intersection2 = new Vector2(result.Intersection3);
             double tol = Util.Epsilon;
             result.IsIntersecting = !segments || (s * Math.Sqrt(a) >= -tol && (s - 1) * Math.Sqrt(a) <= tol && t * Math.Sqrt(c) >= -tol && (t - 1) * Math.Sqrt(c) <= tol);

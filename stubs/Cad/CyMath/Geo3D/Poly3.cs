@@ -115,7 +115,7 @@ namespace Cad.CyMath.Geo3D
             for (int i = 0; i < Points.Count && Points.Count > 3; i++)
             {
                 Vector3 a = Points[(i + Points.Count - 1) % Points.Count], b = Points[i], c = Points[(i + 1) % Points.Count];
-                if (b.OnLineSegment(a, c)) Points.RemoveAt(i--);
+                if (b.OnLineSegment(a, c) && ((c - a) * (b - a)).Length <= Util.Epsilon * (c - a).Length) Points.RemoveAt(i--);
             }
         }
     }

@@ -49,10 +49,11 @@ namespace Cad.PlugIns.TimberConstruction.Elements
         private AddtionalWoodenBeamProperties(AddtionalWoodenBeamProperties source) : base(source)
         {
             // Line properties and texture transform are copied, not shared, so editing the clone
-            // leaves the source untouched.
+            // leaves the source untouched; contour, centre line, distances and field index follow.
             lineProps = new LineProperties(source.lineProps);
             texTransform = new Transform3D(source.texTransform);
             transforms.Add(texTransform);
+            source.OnCopyValuesTo(this);
         }
 
         public AddtionalWoodenBeamProperties(SerializationInfo info, StreamingContext context) : base(info, context)

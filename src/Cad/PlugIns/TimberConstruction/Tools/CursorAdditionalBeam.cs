@@ -14,7 +14,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 {
 	/// <summary>
 	/// Rubber-band cursor for the extra beam: after the first point it draws the beam outline,
-	/// clipped to the wooden beam under the start point.
+	/// clipped to the field between the wooden beams that holds the start point.
 	/// </summary>
 	public class CursorAdditionalBeam : Cursor
 	{
@@ -138,12 +138,12 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 								var poly = obj as V2DPolygon;
 								if (poly != null && poly.Poly.ContourCount > 0)
 								{
-									// Each wooden beam that touches the outline clips it, and the
-									// piece holding the start point becomes the new outline.
+									// Each wooden beam that touches the outline cuts it away, and
+									// the piece holding the start point becomes the new outline.
 									if (boundPoly.IsAnyPointInside(poly.Poly[0]) ||
 									    boundPoly.IsIntersecting(poly.Poly[0]))
 									{
-										var clippedPolyList = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, boundPoly, poly.Poly[0]);
+										var clippedPolyList = Poly2Clipper.Clip(Poly2Clipper.OperationType.Difference, boundPoly, poly.Poly[0]);
 										if (clippedPolyList != null && clippedPolyList.Count > 0)
 										{
 											foreach (Poly2 cpoly in clippedPolyList)

@@ -9,17 +9,19 @@ namespace Cad.CyAEC.Elements.TimberConstruction
 {
     // Parts of a timber frame. Names of one value are the same kind of beam: studs (standing, the default subtype), sill
     // plates, bottom plates, top plates, noggings and lintels (lying along the wall); the others are parts of added beams.
+    // The program sizes the studs of the front view by Noggings, and the plate that studs above an opening and the field
+    // measures stop under by SolePlate and Rafter: that is the top plate.
     public enum TimberFramePartType
     {
-        StudBeam = 0, Stud = 0, StudX = 0, StudY = 0, CommonStud = 0, EndStud = 0, CornerPost = 0, TrussBlock = 0, Header = 0,
+        StudBeam = 0, Stud = 0, StudX = 0, StudY = 0, CommonStud = 0, EndStud = 0, CornerPost = 0, TrussBlock = 0, Header = 0, Noggings = 0,
         SillBeam = 1, SillPlate = 1, HorizontalMember = 1, SillWallPlate = 1, Sill = 1, BOTTOM_SILL = 1,
-        BottomBeam = 2, BottomPlate = 2, LinearFrame = 2, SolePlate = 2,
-        TopBeam = 3, TopPlate = 3, ConnectingPiece = 3, SideWallPlate = 3,
-        NoggingBeam = 4, Nogging = 4, Noggings = 4, GableEndStud = 4,
+        BottomBeam = 2, BottomPlate = 2, LinearFrame = 2,
+        TopBeam = 3, TopPlate = 3, ConnectingPiece = 3, SideWallPlate = 3, SolePlate = 3, Rafter = 3,
+        NoggingBeam = 4, Nogging = 4, GableEndStud = 4,
         ReplacementBeam = 5, Lintel = 5,
         AdditionalBeam = 6, Additional = 6,
         Post = 7, PerpendicularJoint = 8, ParallelJointVertical = 9, ParallelJointHorizontal = 10, WindBracingFrame = 11,
-        WindBracingBoarding = 12, HorizontalBracingPrefab = 13, LathBatten = 14, Rafter = 15, RoomBox = 16
+        WindBracingBoarding = 12, HorizontalBracingPrefab = 13, LathBatten = 14, RoomBox = 16
     }
 
     // Subtypes of the timber construction properties registered for walls.

@@ -3,5 +3,7 @@ namespace Cad.CyAEC.Elements.Wall
 {
     public interface IAdditionalWallProperty
     {
+        // Called by the wall after roofs have cut it.
+        void AfterWallClipped();
     }
 }

@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using Cad.CyAEC.Elements;
+using Cad.CyCore;
+using Xunit;
+
+namespace Cad.PlugIns.TimberConstruction.Tests
+{
+    public class RemovalTests
+    {
+        /// <summary>Runs "Remove construction", ticking only the listed wall types <paramref name="chosen"/> accepts; returns the listed types.</summary>
+        private static string[] RunRemoval(Cad.CyPlugIn.MainWindow window, Func<string, bool> chosen)
+        {
+            string[] listed = null;
+            TestHost.WithDialog(dialog =>
+            {
+                var grid = dialog.Controls.Find("dgvWallTypes", true).OfType<System.Windows.Forms.DataGridView>().Single();
+                listed = grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()).ToArray();
+                foreach (System.Windows.Forms.DataGridViewRow row in grid.Rows)
+                    row.Cells[0].Value = chosen(row.Cells[1].Value.ToString());
+                dialog.FinishDialog();
+            }, () => window.RunTool(TestHost.Tool("CmdAssistantRemove")));
+            return listed;
+        }
+
+        private static TimberConstructionProperties Timber(BaseWall wall) => wall.Properties.OfType<TimberConstructionProperties>().Single();
+
+        [Fact]
+        public void RemovalTakesTheFrameOffTheTickedWallTypes()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                AssistantTests.RunAssistant(window);
+                var listed = RunRemoval(window, type => true);
+                Assert.Equal(2, listed.Length);
+                var walls = TestHost.Walls(document);
+                Assert.All(walls, w => Assert.Empty(w.Children.OfType<BaseWoodenBeam>()));
+                Assert.All(walls, w => Assert.False(Timber(w).IsTimberConstruction));
+                Assert.Empty(document.FindBaseObjectsByType<BaseWoodenBeam>());
+            }
+        }
+
+        [Fact]
+        public void RemovalKeepsTheFrameOfTypesNotTicked()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                AssistantTests.RunAssistant(window);
+                var walls = TestHost.Walls(document);
+                var interiorBeams = walls[4].Children.OfType<BaseWoodenBeam>().ToList();
+                RunRemoval(window, type => type.Contains("Exterior"));
+                Assert.All(walls.Take(4), w => Assert.Empty(w.Children.OfType<BaseWoodenBeam>()));
+                Assert.NotEmpty(interiorBeams);
+                Assert.Equal(interiorBeams, walls[4].Children.OfType<BaseWoodenBeam>());
+                Assert.True(Timber(walls[4]).IsTimberConstruction);
+                // A second run lists only the type still framed.
+                var listed = RunRemoval(window, type => false);
+                Assert.Single(listed);
+                Assert.Contains("Interior", listed[0]);
+            }
+        }
+    }
+}
