@@ -1,10 +1,12 @@
 // Stands in for the host's section object: a vertical cut along a straight line, looking to one side up to a depth.
 using System;
+using System.Runtime.Serialization;
 using Cad.CyMath;
 using Cad.CyMath.Geo3D;
 
 namespace Cad.CyCore.Sections
 {
+    [Serializable]
     public class BSection : BaseObject
     {
         // start, end: the section line; side: a point on the side the section looks to, its distance is the depth.
@@ -30,6 +32,23 @@ namespace Cad.CyCore.Sections
             Line = new Line3(source.Line);
             Normal = new Vector3(source.Normal);
             Depth = source.Depth;
+        }
+
+        private BSection(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+            Name = info.GetString("Name");
+            Line = (Line3)info.GetValue("Line", typeof(Line3));
+            Normal = (Vector3)info.GetValue("Normal", typeof(Vector3));
+            Depth = info.GetDouble("Depth");
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("Name", Name);
+            info.AddValue("Line", Line);
+            info.AddValue("Normal", Normal);
+            info.AddValue("Depth", Depth);
         }
 
         public string Name { get; set; }
