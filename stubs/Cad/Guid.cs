@@ -17,14 +17,8 @@ namespace Cad
         // The identifying value; two guids name the same object when their hashes are equal.
         public System.Guid Hash => value;
 
-        public static implicit operator System.Guid(Guid g) => g.value;
-        public static implicit operator Guid(System.Guid g) => new Guid(g);
         public static bool operator ==(Guid a, Guid b) => a.value == b.value;
         public static bool operator !=(Guid a, Guid b) => a.value != b.value;
-        public static bool operator ==(Guid a, System.Guid b) => a.value == b;
-        public static bool operator !=(Guid a, System.Guid b) => a.value != b;
-        public static bool operator ==(System.Guid a, Guid b) => a == b.value;
-        public static bool operator !=(System.Guid a, Guid b) => a != b.value;
         public bool Equals(Guid other) => value == other.value;
         public override bool Equals(object obj) => obj is Guid g && g.value == value || obj is System.Guid h && h == value;
         public override int GetHashCode() => value.GetHashCode();

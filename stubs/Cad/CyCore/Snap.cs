@@ -35,7 +35,7 @@ namespace Cad.CyCore
 
         public List<SnapData> SnapDataList { get; } = new List<SnapData>();
 
-        public int Tolerance { get; set; } = 8;
+        public int Tolerance { get; } = 8;
 
         public SnapData GetSnapData(SnapData.SnapType type) => SnapDataList.FirstOrDefault(d => d.Type == type);
 

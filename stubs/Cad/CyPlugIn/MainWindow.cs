@@ -1,6 +1,5 @@
 // Stands in for the host's main window: the registered ribbon groups, category tools and menu entries as buttons and menu items, and a tab per view of the document.
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;

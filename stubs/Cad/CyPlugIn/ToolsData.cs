@@ -12,9 +12,9 @@ namespace Cad.CyPlugIn
 
     public delegate void MenuEntryEventHandler(IView view, string entryText);
 
-    public enum ApplicationRibbonTabs { Start, AEC, View }
+    public enum ApplicationRibbonTabs { AEC }
 
-    public enum MenuCategories { File, Edit, View, AEC, Extras }
+    public enum MenuCategories { AEC }
 
     public enum SubMenuCategories { None }
 

@@ -10,8 +10,6 @@ namespace Cad.CySolid.Collections
     {
         public SolidCollList() { }
 
-        public SolidCollList(IEnumerable<Solid> items) : base(items) { }
-
         public void ClearAndDispose()
         {
             foreach (Solid solid in this)

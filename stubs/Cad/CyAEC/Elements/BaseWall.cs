@@ -155,7 +155,7 @@ namespace Cad.CyAEC.Elements
         }
 
         // The long side the user picked to look at the wall from, if any.
-        public Line2 SelectedSegment { get; set; }
+        public Line2 SelectedSegment { get; }
 
         // The wall's box before roofs cut it.
         public Solid HullSolid => hullSolid;

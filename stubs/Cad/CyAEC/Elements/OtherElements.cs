@@ -9,7 +9,7 @@ namespace Cad.CyAEC.Elements
         protected BaseCeiling(Document document) : base(document) { }
 
         // Outline in the plan.
-        public Poly2 Contour { get; protected set; } = new Poly2();
+        public Poly2 Contour { get; } = new Poly2();
     }
 
     public abstract class BaseFloor : BaseObject

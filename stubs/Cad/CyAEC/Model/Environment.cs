@@ -118,6 +118,6 @@ namespace Cad.CyAEC.Model
     public class StoryProperties : NodeProperties
     {
         // Thickness of the cladding on gables of this story.
-        public double CladdingThicknessPreset { get; set; }
+        public double CladdingThicknessPreset { get; }
     }
 }

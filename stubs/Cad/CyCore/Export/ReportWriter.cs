@@ -9,7 +9,7 @@ using Cad.CyGUI.Base;
 
 namespace Cad.CyCore.Export
 {
-    public enum ExportMode { Db, Text }
+    public enum ExportMode { Db }
 
     public enum ExportError { None, InvalidArguments, MissingExportFile, WriteFailed }
 

@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 
 namespace Cad.CyCore.Grids
 {
-    public enum LineStyle { Continuous, None }
+    public enum LineStyle { Continuous }
 
     public enum PenStyle { Solid, Dashed, Dotted, DashDot }
 

@@ -1,5 +1,4 @@
 // Stands in for the host's licensing: the licence component contract and a licence server that always refuses.
-using System;
 
 namespace Cad.CyCore.Licensing
 {

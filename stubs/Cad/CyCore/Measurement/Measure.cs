@@ -5,7 +5,7 @@ using Cad.CyMath;
 
 namespace Cad.CyCore.Measurement
 {
-    public enum MeasureType { Simple, Detailed }
+    public enum MeasureType { Detailed }
 
     public class TextData
     {

@@ -13,7 +13,7 @@ namespace Cad.CyCore
 {
     public class Document
     {
-        public enum UndoMode { Default, Transparent, None }
+        public enum UndoMode { Default, Transparent }
 
         private readonly BaseObjectCollList objects = new BaseObjectCollList();
         private bool viewMansEnabled = true;

@@ -1,7 +1,6 @@
 // Stands in for the host's plug-in contract: the plug-in interface, the host interface it is given, and the wrong-host error.
 using System;
 using System.Windows.Forms;
-using Cad.CyCore.Tools;
 using Cad.CyPlugIn;
 
 namespace Cad.CyCore.PlugIn

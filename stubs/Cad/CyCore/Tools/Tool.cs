@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Cad.CyCore.Cursors;
 using Cad.CyCore.Sections;
 using Cad.CyCore.V2D;
 using Cad.CyMath;

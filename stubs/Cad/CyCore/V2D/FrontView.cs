@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Cad.CyCore.Measurement;
 using Cad.CyMath;
-using Cad.CyMath.Geo2D;
 using Cad.CyMath.Interface.Math.Geometry;
 
 namespace Cad.CyCore.V2D

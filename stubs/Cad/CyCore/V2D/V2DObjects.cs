@@ -13,7 +13,6 @@ namespace Cad.CyCore.V2D
     [Flags]
     public enum V2DObjectBehaviorFlags
     {
-        None = 0,
         HasFill = 1,
         HasBorder = 2,
         Border = 4,

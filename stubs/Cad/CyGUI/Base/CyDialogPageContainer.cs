@@ -1,5 +1,4 @@
 // Stands in for the host's properties dialog: a tree of the pages its data objects add, one page shown, OK/Cancel.
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;

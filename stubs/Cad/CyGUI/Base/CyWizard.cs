@@ -1,5 +1,4 @@
 // Stands in for the host's wizard: shows the pages its data objects add, one at a time, with Back/Next/Finish/Cancel.
-using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -28,8 +27,6 @@ namespace Cad.CyGUI.Base
             buttonPanel.Controls.Add(nextButton);
             buttonPanel.Controls.Add(backButton);
         }
-
-        public IReadOnlyList<CyWizardPage> Pages => pages;
 
         public CyWizardPage CurrentPage => current < 0 ? null : pages[current];
 

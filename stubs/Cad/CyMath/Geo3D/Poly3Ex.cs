@@ -10,7 +10,6 @@ namespace Cad.CyMath.Geo3D
     {
         public List<Poly3> Contours { get; } = new List<Poly3>();
 
-        public Poly3Ex() { }
         public Poly3Ex(Poly3 p) { Contours.Add(new Poly3(p)); }
         public Poly3Ex(Poly3Ex p) { Contours.AddRange(p.Contours.Select(c => new Poly3(c))); }
 

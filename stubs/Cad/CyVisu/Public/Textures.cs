@@ -25,6 +25,6 @@ namespace Cad.CyVisu.Public
 
         public string Name { get; }
 
-        public ITexture BaseTexture { get; set; }
+        public ITexture BaseTexture { get; }
     }
 }

@@ -38,8 +38,6 @@ namespace Infragistics.Win.UltraWinEditors
             }
         }
 
-        public object Value => checkedIndex >= 0 && checkedIndex < Items.Count ? Items[checkedIndex].DataValue : null;
-
         internal void BuildButtons()
         {
             Controls.Clear();

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinTabControl
 {
-    public enum ViewStyle { Standard, Office2007 }
+    public enum ViewStyle { Office2007 }
 
     public class UltraTabPageControl : Panel { }
 

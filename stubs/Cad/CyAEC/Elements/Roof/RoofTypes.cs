@@ -12,8 +12,8 @@ namespace Cad.CyAEC.Elements.Roof
     {
         protected BaseDormer(Document document) : base(document) { }
 
-        public BaseWallProperties LeftWallProps { get; set; }
+        public BaseWallProperties LeftWallProps { get; }
 
-        public BaseWallProperties RightWallProps { get; set; }
+        public BaseWallProperties RightWallProps { get; }
     }
 }
