@@ -443,12 +443,13 @@ namespace Cad.PlugIns.TimberConstruction.Export
                         ?? (properties != null ? new Grid.OpeningDistance(properties.DefaultOpeningDistances) : null);
                     double chemiseWidth = opening.Width + 2.0 * (distances?.LateralDistance ?? 0.0);
                     double chemiseHeight = opening.Height + (distances?.UpperDistance ?? 0.0) + (distances?.LowerDistance ?? 0.0);
-                    timberWall.OpeningChemise += CheckUnit(chemiseWidth * chemiseHeight, UnitType.Area);
+                    double chemiseArea = CheckUnit(chemiseWidth * chemiseHeight, UnitType.Area);
+                    timberWall.OpeningChemise += chemiseArea;
                     if (opening.IsDoor)
                         continue;
 
                     timberWall.WindowsArea += CheckUnit(opening.Width * opening.Height, UnitType.Area);
-                    timberWall.WindowsAreaWithChemise += CheckUnit(chemiseWidth * chemiseHeight, UnitType.Area);
+                    timberWall.WindowsAreaWithChemise += chemiseArea;
                     timberWall.WindowsSillChemise += CheckUnit(chemiseWidth * wall.Thickness, UnitType.Area);
                 }
 
