@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Cad.CyAEC.Elements;
@@ -18,23 +17,6 @@ namespace Cad.PlugIns.TimberConstruction.Tests
 {
     public class AdditionalBeamTests
     {
-        /// <summary>Draws the view, moves the mouse to the point, draws again and clicks there, as the view does for a user.</summary>
-        internal static void Click(ViewForm view, Vector3 point)
-        {
-            Point at = view.ViewMap.WCtoDC(point);
-            Paint(view);
-            view.ViewMap.OnMouseMove(view, new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
-            Paint(view);
-            view.ViewMap.OnMouseDown(view, new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
-        }
-
-        private static void Paint(ViewForm view)
-        {
-            using (var bitmap = new Bitmap(Math.Max(view.Width, 1), Math.Max(view.Height, 1)))
-            using (var graphics = Graphics.FromImage(bitmap))
-                view.ViewMap.Paint(graphics);
-        }
-
         /// <summary>
         /// Frames the exterior walls, opens the section of the front wall, runs the insert command, picks the wall by its stud
         /// at x 1.453 and clicks the beams' points (x along the wall, z up); returns the wall, its section view and the insert tool.
@@ -43,13 +25,13 @@ namespace Cad.PlugIns.TimberConstruction.Tests
         {
             AssistantTests.RunAssistant(window, type => type.Contains("Exterior"));
             window.RunTool(TestHost.Tool("CmdCreateWallSectionView"));
-            Click(window.TopView, new Vector3(3, 0.05, 0));
+            TestHost.Click(window.TopView, new Vector3(3, 0.05, 0));
             var section = (ViewForm)Application.DocManager.ActiveView;
             window.RunTool(TestHost.Tool(command));
-            Click(section, new Vector3(1.453, 0, 1.2));
+            TestHost.Click(section, new Vector3(1.453, 0, 1.2));
             var tool = (ToolTwoPoints)document.ToolStack.ActiveTool;
             foreach (Vector3 point in points)
-                Click(section, point);
+                TestHost.Click(section, point);
             return (TestHost.Walls(document)[0], section, tool);
         }
 
@@ -168,7 +150,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                     width.Value = 0.2;
                     depth.Value = 0.08;
                     container.FinishDialog();
-                }, () => Click(section, new Vector3(3.65, 0, 1.0)));
+                }, () => TestHost.Click(section, new Vector3(3.65, 0, 1.0)));
 
                 Assert.Equal(0.2, beam.BeamProps.Width);
                 Assert.Equal(0.08, beam.BeamProps.Depth);

@@ -17,21 +17,19 @@ namespace Cad.PlugIns.TimberConstruction.Tests
     {
         private const string Wall = "wall 0 0 6 0 2.6 0.3 Exterior Plaster:0.015,Timber:0.16,Insulation:0.1,Render:0.025\n";
 
-        private static TimberConstructionProperties Timber(BaseWall wall) => wall.Properties.OfType<TimberConstructionProperties>().Single();
-
         private static double TopPlateLength(BaseWall wall) => wall.Children.OfType<TimberTopBeam>().Single().BeamProps.Height;
 
         /// <summary>Inserts a horizontal additional beam into the wall's timber layer the way ToolAdditionalWood.Insert does.</summary>
         private static TimberAdditionalBeam InsertAdditionalBeam(Document document, BaseWall wall, double x1, double x2, double z)
         {
-            double y = Timber(wall).CenterLineOffset, h = 0.06;
+            double y = TestHost.Timber(wall).CenterLineOffset, h = 0.06;
             var contour = new Poly3 { Closed = true };
             contour.Points.AddRange(new[] { new Vector3(x1, y, z - h / 2), new Vector3(x2, y, z - h / 2), new Vector3(x2, y, z + h / 2), new Vector3(x1, y, z + h / 2) });
             var transform = new Transform3D();
             transform.Transform(contour.GetPolygonPlane().CreateInverseMatrix().Inverse());
             var beam = new TimberAdditionalBeam(document, new AddtionalWoodenBeamProperties(true) { Height = x2 - x1 }, transform, wall, contour, new Line3(new Vector3(x1, y, z), new Vector3(x2, y, z)));
             document.Insert(beam, wall.Foil, "");
-            Timber(wall).BlockChanges = true;
+            TestHost.Timber(wall).BlockChanges = true;
             wall.AddChildElement(beam, false);
             return beam;
         }
@@ -58,7 +56,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 Assert.Equal(2, wall.Children.OfType<TimberReplacementBeam>().Count());
 
                 document.Remove(wall.Children.OfType<TimberStudBeam>().First());
-                Assert.True(Timber(wall).BlockChanges);
+                Assert.True(TestHost.Timber(wall).BlockChanges);
                 Assert.All(wall.Children.OfType<BaseWoodenBeam>(), b => Assert.False(b.Exclude));
                 var beams = wall.Children.OfType<BaseWoodenBeam>().ToList();
                 wall.CenterLine = new Line3(new Vector3(0, 0, 0), new Vector3(6, 0, 0));
@@ -76,13 +74,13 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 AssistantTests.RunAssistant(window);
                 var wall = TestHost.Walls(document)[0];
                 var added = InsertAdditionalBeam(document, wall, 0.7, 1.25, 1.2);
-                Timber(wall).OpeningList[0].OpeningDistances.LateralDistance = 0.05;
+                TestHost.Timber(wall).OpeningList[0].OpeningDistances.LateralDistance = 0.05;
                 string path = Path.GetTempFileName();
                 try
                 {
                     document.Save(path);
                     var opened = TestHost.Walls(Document.Open(path))[0];
-                    TimberConstructionProperties before = Timber(wall), after = Timber(opened);
+                    TimberConstructionProperties before = TestHost.Timber(wall), after = TestHost.Timber(opened);
                     Assert.Equal(new object[] { true, true, before.Spacing, before.StudDimensions.x, before.LayerIndex },
                         new object[] { after.IsTimberConstruction, after.BlockChanges, after.Spacing, after.StudDimensions.x, after.LayerIndex });
                     Assert.Equal(0.05, after.OpeningList.Single().OpeningDistances.LateralDistance);
@@ -118,10 +116,10 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                         container.SaveAsDefaults();
                         container.DialogResult = System.Windows.Forms.DialogResult.Cancel;
                     }, () => PropertiesDialog.Show(walls[0]));
-                    Assert.Equal(0.625, Timber(walls[0]).Spacing);
+                    Assert.Equal(0.625, TestHost.Timber(walls[0]).Spacing);
 
                     AssistantTests.RunAssistant(window, type => type.Contains("Interior"));
-                    Assert.Equal(0.5, Timber(walls[4]).Spacing);
+                    Assert.Equal(0.5, TestHost.Timber(walls[4]).Spacing);
                     var y = walls[4].Children.OfType<TimberStudBeam>().Select(s => s.Transformation.Matrix.Origin.y).OrderBy(v => v).ToList();
                     Assert.Equal(0.5, y[2] - y[1], 6);
                 }

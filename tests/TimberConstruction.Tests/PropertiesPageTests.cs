@@ -43,8 +43,6 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0) });
         }
 
-        private static TimberConstructionProperties Timber(BaseWall wall) => wall.Properties.OfType<TimberConstructionProperties>().Single();
-
         [Fact]
         public void SpacingChangedOnThePageMovesTheStuds()
         {
@@ -57,7 +55,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                     Find<NumericEditor>(page, "numSpacing").Value = 0.5;
                     dialog.FinishDialog();
                 });
-                Assert.Equal(0.5, Timber(wall).Spacing);
+                Assert.Equal(0.5, TestHost.Timber(wall).Spacing);
                 double[] studs = wall.Children.OfType<TimberStudBeam>().Select(b => b.Transformation.Matrix.Origin.x).OrderBy(x => x).ToArray();
                 Assert.InRange(studs[1] - studs[0], 0.499, 0.501);
                 Assert.InRange(studs[2] - studs[1], 0.499, 0.501);
@@ -71,7 +69,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
             {
                 AssistantTests.RunAssistant(window);
                 var walls = TestHost.Walls(document);
-                var neighbour = Timber(walls[1]);
+                var neighbour = TestHost.Timber(walls[1]);
                 var neighbourLeft = neighbour.LeftIntersection;
                 EditProperties(window, walls[0], (dialog, page) =>
                 {
@@ -85,7 +83,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                     Assert.DoesNotContain(data.PreviewIntersections, p => p.WallGuid != walls[1].Guid && p.Dirty);
                     dialog.DialogResult = DialogResult.Cancel;
                 });
-                Assert.Same(neighbour, Timber(walls[1]));
+                Assert.Same(neighbour, TestHost.Timber(walls[1]));
                 Assert.Equal(neighbourLeft, neighbour.LeftIntersection);
             }
         }

@@ -23,8 +23,6 @@ namespace Cad.PlugIns.TimberConstruction.Tests
             return listed;
         }
 
-        private static TimberConstructionProperties Timber(BaseWall wall) => wall.Properties.OfType<TimberConstructionProperties>().Single();
-
         [Fact]
         public void RemovalTakesTheFrameOffTheTickedWallTypes()
         {
@@ -35,7 +33,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 Assert.Equal(2, listed.Length);
                 var walls = TestHost.Walls(document);
                 Assert.All(walls, w => Assert.Empty(w.Children.OfType<BaseWoodenBeam>()));
-                Assert.All(walls, w => Assert.False(Timber(w).IsTimberConstruction));
+                Assert.All(walls, w => Assert.False(TestHost.Timber(w).IsTimberConstruction));
                 Assert.Empty(document.FindBaseObjectsByType<BaseWoodenBeam>());
             }
         }
@@ -52,7 +50,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 Assert.All(walls.Take(4), w => Assert.Empty(w.Children.OfType<BaseWoodenBeam>()));
                 Assert.NotEmpty(interiorBeams);
                 Assert.Equal(interiorBeams, walls[4].Children.OfType<BaseWoodenBeam>());
-                Assert.True(Timber(walls[4]).IsTimberConstruction);
+                Assert.True(TestHost.Timber(walls[4]).IsTimberConstruction);
                 // A second run lists only the type still framed.
                 var listed = RunRemoval(window, type => false);
                 Assert.Single(listed);

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Drawing;
+using System.Windows.Forms;
+using Cad.CyMath;
 using Cad.CyAEC.Elements;
 using Cad.CyCore;
 using Cad.CyGUI.Base;
@@ -57,6 +60,25 @@ wall 5 0.15 5 7.85 2.6 0.125 Interior Board:0.0125,Timber:0.1,Board:0.0125
             finally { CyDialog.DialogShown -= handler; }
         }
 
+        /// <summary>Draws the view, moves the mouse to the point, draws again and clicks there, as the view does for a user.</summary>
+        public static void Click(ViewForm view, Vector3 point)
+        {
+            Point at = view.ViewMap.WCtoDC(point);
+            Paint(view);
+            view.ViewMap.OnMouseMove(view, new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+            Paint(view);
+            view.ViewMap.OnMouseDown(view, new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+        }
+
+        private static void Paint(ViewForm view)
+        {
+            using (var bitmap = new Bitmap(Math.Max(view.Width, 1), Math.Max(view.Height, 1)))
+            using (var graphics = Graphics.FromImage(bitmap))
+                view.ViewMap.Paint(graphics);
+        }
+
         public static BaseWall[] Walls(Document document) => document.FindBaseObjectsByType<BaseWall>(false, null).ToArray();
+
+        public static TimberConstructionProperties Timber(BaseWall wall) => wall.Properties.OfType<TimberConstructionProperties>().Single();
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyCore;
 using Cad.CyCore.Sections;
@@ -11,13 +10,11 @@ namespace Cad.PlugIns.TimberConstruction.Tests
 {
     public class WallViewTests
     {
-        /// <summary>Shows the whole top view, moves the mouse to the point and clicks there, as the view hands a click on.</summary>
+        /// <summary>Shows the whole top view, then clicks there as the view hands a click on.</summary>
         private static void Click(ViewForm view, Vector3 point)
         {
             view.ViewMap.ShowAll();
-            var at = view.ViewMap.WCtoDC(point);
-            view.ViewMap.OnMouseMove(view, new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
-            view.ViewMap.OnMouseDown(view, new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+            TestHost.Click(view, point);
         }
 
         [Fact]
