@@ -113,12 +113,16 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 var beams = wall.Children.OfType<TimberAdditionalBeam>().OrderBy(b => b.Contour.Points[0].x).ToArray();
                 Assert.Equal(2, beams.Length);
                 var timber = wall.Properties.OfType<TimberConstructionProperties>().Single();
+                double left = beams[0].Contour.Points.Min(p => p.x), right = beams[0].Contour.Points.Max(p => p.x);
 
                 timber.Spacing = 0.9;
                 timber.BuildGrid();
 
                 // The second beam's middle now lies in the fourth field.
                 Assert.Equal(new[] { beams[0] }, wall.Children.OfType<TimberAdditionalBeam>());
+                // The first field grew by 0.275 to the right: the kept beam keeps its distances to both field edges.
+                Assert.Equal(left, beams[0].Contour.Points.Min(p => p.x), 6);
+                Assert.Equal(right + 0.275, beams[0].Contour.Points.Max(p => p.x), 6);
                 Assert.Equal(new[] { beams[0] }, document.FindBaseObjectsByType<TimberAdditionalBeam>());
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyCore;
@@ -19,19 +20,33 @@ namespace Cad.PlugIns.TimberConstruction.Tests
 
         public AssistantTests(ITestOutputHelper output) { this.output = output; }
 
-        /// <summary>Runs the assistant with its pages as they open, ticking only the wall types <paramref name="chosen"/> accepts.</summary>
-        internal static void RunAssistant(Cad.CyPlugIn.MainWindow window, Func<string, bool> chosen = null, Action<CyWizardPage> onWoodPage = null)
+        /// <summary>
+        /// Runs the assistant with its pages as they open, ticking only the wall types <paramref name="chosen"/> accepts;
+        /// <paramref name="onTypes"/> works the wall type grid first.
+        /// </summary>
+        internal static void RunAssistant(Cad.CyPlugIn.MainWindow window, Func<string, bool> chosen = null, Action<CyWizardPage> onWoodPage = null, Action<DataGridView> onTypes = null)
         {
             TestHost.WithDialog(dialog =>
             {
                 var wizard = (CyWizard)dialog;
                 var grid = wizard.CurrentPage.Controls.Find("dgvWallTypes", true).OfType<System.Windows.Forms.DataGridView>().Single();
+                onTypes?.Invoke(grid);
                 foreach (System.Windows.Forms.DataGridViewRow row in grid.Rows)
                     row.Cells[0].Value = chosen == null || chosen(row.Cells[1].Value.ToString());
                 wizard.Next();
                 onWoodPage?.Invoke(wizard.CurrentPage);
                 wizard.FinishDialog();
             }, () => window.RunTool(TestHost.Tool("CmdAssistant")));
+        }
+
+        /// <summary>Picks the second layer in the first row's layer combo, then moves the mouse out of the second row's layer cell.</summary>
+        internal static void PickLayerThenLeaveTheNextRow(DataGridView grid)
+        {
+            grid.CurrentCell = grid[3, 0];
+            grid.BeginEdit(true);
+            ((ComboBox)grid.EditingControl).SelectedIndex = 1;
+            grid.EndEdit();
+            typeof(DataGridView).GetMethod("OnCellMouseLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellEventArgs(3, 1) });
         }
 
         /// <summary>Sets a control of the wood page as a user does.</summary>
@@ -191,6 +206,53 @@ namespace Cad.PlugIns.TimberConstruction.Tests
             // The wall is one field wider than it is long; the code places the first field's stud only.
             var beams = FrameFirstWall("wall 0 0 0.4 0 2.5 0.3 Exterior Plaster:0.015,Timber:0.16,Insulation:0.1,Render:0.025");
             Assert.Equal(new[] { "Bottom 0.2 0 0.4", "Top 0.2 2.44 0.4", "Stud 0.03 0.06 2.38" }, beams);
+        }
+
+        [Fact]
+        public void AnOpeningInTheLastFieldGetsItsLintelsAndTheEndStud()
+        {
+            // The window (2.6 .. 2.8) lies inside the last field (2.5 .. 3.0).
+            var beams = FrameFirstWall(Wall + "window 1 2.6 0.2 0.9 1.2");
+            Assert.Contains("Replacement 2.73 2.115 0.23", beams);
+            Assert.Contains("Replacement 2.73 0.825 0.23", beams);
+            Assert.Contains("Stud 2.875 0.06 2.38", beams);
+            Assert.Contains("Stud 2.97 0.06 2.38", beams);
+        }
+
+        [Fact]
+        public void TheWallTypeGridCannotBeSortedAwayFromItsTypes()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                // Two clicks on the wall type header would sort the rows Interior, Exterior.
+                RunAssistant(window, IsExterior, onTypes: grid =>
+                {
+                    for (int click = 0; click < 2; click++)
+                        typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(1, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+                });
+                var walls = TestHost.Walls(document);
+                Assert.All(walls.Take(4), w => Assert.NotEmpty(w.Children.OfType<BaseWoodenBeam>()));
+                Assert.Empty(walls[4].Children.OfType<BaseWoodenBeam>());
+            }
+        }
+
+        [Fact]
+        public void ALayerPickedInOneRowLeavesTheOtherRowsLayerAndATypeMatchingNoWallLeavesTheOthersFramed()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                RunAssistant(window, onTypes: PickLayerThenLeaveTheNextRow);
+                Assert.All(TestHost.Walls(document), w => Assert.NotEmpty(w.Children.OfType<BaseWoodenBeam>()));
+            }
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                // A layer thickness typed in that no layer has: the exterior type matches no wall.
+                RunAssistant(window, onTypes: grid => grid[4, 0].Value = "0.5");
+                var walls = TestHost.Walls(document);
+                Assert.All(walls.Take(4), w => Assert.Empty(w.Children.OfType<BaseWoodenBeam>()));
+                Assert.NotEmpty(walls[4].Children.OfType<BaseWoodenBeam>());
+            }
         }
     }
 }

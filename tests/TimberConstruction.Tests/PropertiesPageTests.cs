@@ -73,6 +73,9 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 var neighbourLeft = neighbour.LeftIntersection;
                 EditProperties(window, walls[0], (dialog, page) =>
                 {
+                    // Wall 4 ends at wall 1's start, where wall 1 is inferior: the preview keeps wall 4 superior there.
+                    Assert.Equal(IntersectionType.Superior, ((TimberConstructionProperties)page.Data).PreviewIntersections
+                        .Single(p => p.WallGuid == walls[3].Guid).ConstructionProperties.RightIntersection);
                     ClickPreview(page, IntersectionLocation.Right);
                     Find<ImageComboBox>(page, "cbIntersection").SelectedIndex = 1;
                     var data = (TimberConstructionProperties)page.Data;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyCore;
 using Xunit;
@@ -9,7 +10,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
     public class RemovalTests
     {
         /// <summary>Runs "Remove construction", ticking only the listed wall types <paramref name="chosen"/> accepts; returns the listed types.</summary>
-        private static string[] RunRemoval(Cad.CyPlugIn.MainWindow window, Func<string, bool> chosen)
+        private static string[] RunRemoval(Cad.CyPlugIn.MainWindow window, Func<string, bool> chosen, Action<DataGridView> onTypes = null)
         {
             string[] listed = null;
             TestHost.WithDialog(dialog =>
@@ -18,6 +19,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 listed = grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()).ToArray();
                 foreach (System.Windows.Forms.DataGridViewRow row in grid.Rows)
                     row.Cells[0].Value = chosen(row.Cells[1].Value.ToString());
+                onTypes?.Invoke(grid);
                 dialog.FinishDialog();
             }, () => window.RunTool(TestHost.Tool("CmdAssistantRemove")));
             return listed;
@@ -55,6 +57,26 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 var listed = RunRemoval(window, type => false);
                 Assert.Single(listed);
                 Assert.Contains("Interior", listed[0]);
+            }
+        }
+
+        [Fact]
+        public void ALayerPickedInOneRowLeavesTheOtherRowsLayerAndATypeMatchingNoWallLeavesTheOthersRemoved()
+        {
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                AssistantTests.RunAssistant(window);
+                RunRemoval(window, type => true, AssistantTests.PickLayerThenLeaveTheNextRow);
+                Assert.Empty(document.FindBaseObjectsByType<BaseWoodenBeam>());
+            }
+            using (var window = TestHost.Open(TestHost.House, out Document document))
+            {
+                AssistantTests.RunAssistant(window);
+                // A layer thickness typed in that no layer has: the exterior type matches no wall.
+                RunRemoval(window, type => true, grid => grid[4, 0].Value = "0.5");
+                var walls = TestHost.Walls(document);
+                Assert.All(walls.Take(4), w => Assert.NotEmpty(w.Children.OfType<BaseWoodenBeam>()));
+                Assert.Empty(walls[4].Children.OfType<BaseWoodenBeam>());
             }
         }
     }

@@ -147,6 +147,19 @@ namespace Cad.PlugIns.TimberConstruction
 										break;
 									}
 								}
+								// An opening inside the last column has no following column, so
+								// the opening field and the rest beyond it are closed here.
+								if (j == column.Count - 1)
+								{
+									bottomRow.Add(newColumn);
+									if (rightPos - nextGridRightPos > 0.000)
+									{
+										bottomCenter = new Vector3(nextGridRightPos + (rightPos - nextGridRightPos) / 2, linearFrameHeight, zOffset);
+										newColumn = new TimberGridField(rightPos - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
+										((TimberGridField)newColumn).State = FieldState.Unclosedframework;
+										bottomRow.Add(newColumn);
+									}
+								}
 								// Moves j past the columns merged above; the outer loop's j++ then
 								// lands on the first column not yet used.
 								j += currentGrid - 1;
@@ -389,9 +402,12 @@ namespace Cad.PlugIns.TimberConstruction
 											bottomRow.Add(newColumn);
 								
 											bottomCenter = new Vector3(nextGridRightPos + (nextColumnRight - nextGridRightPos) / 2, linearFrameHeight, zOffset);
-											newColumn = new TimberGridField(nextColumnRight - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
-											((TimberGridField)newColumn).State = FieldState.Unclosedframework;
-											bottomRow.Add(newColumn);
+											if (nextColumnRight - nextGridRightPos > 0.000)
+											{
+												newColumn = new TimberGridField(nextColumnRight - nextGridRightPos, linearFrameThickness, bottomCenter, j, 0, defaultOpeningDistances);
+												((TimberGridField)newColumn).State = FieldState.Unclosedframework;
+												bottomRow.Add(newColumn);
+											}
 										}
 									}
 									else
@@ -633,10 +649,9 @@ namespace Cad.PlugIns.TimberConstruction
 				}
 
 				sillBoard = CreateProperties(TimberFramePartType.ConnectingPiece, out framingThickness, axis.Length);
-				// Unlike the single-piece branch, hn is not added to this top plate's height.
 				Transform3D transform1 = new Transform3D();
 				transform1.MoveTo(axis.p1.MidPoint(axis.p2) +
-				                  new Vector3(0, CenterLineOffset, height - framingThickness));
+				                  new Vector3(0, CenterLineOffset, height - framingThickness + hn));
 				
 				transform1.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 				eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform1));

@@ -308,7 +308,7 @@ namespace Cad.PlugIns.TimberConstruction
                         transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                         this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
 
-                        baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight + this.hn;
+                        baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight;
                         transform = new Transform3D();
                         transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight + this.hn) + this.axis.p1);
                     }
@@ -576,10 +576,9 @@ namespace Cad.PlugIns.TimberConstruction
                 transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                 this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
 
-                // There is no lower piece when the opening's minimum Y is at or below zero. Note
-                // that this test uses the raw Y value rather than one taken relative to
-                // LowerLevel.
-                if (gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y <= 0.0)
+                // There is no lower piece when the opening's minimum Y is at or below the wall's
+                // lower level.
+                if (gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - baseWall.LowerLevel <= 0.0)
                 {
                     continue;
                 }

@@ -348,7 +348,7 @@ namespace Cad.PlugIns.TimberConstruction
                     if (baseWall.WallSides[tempIndex].IsOutside() && ws.Location == WallFaceLocation.Top)
                         upperSidedIndex = tempIndex;
 
-                    if (!baseWall.WallSides[upperSidedIndex].IsOutside() && ws.Location == WallFaceLocation.Bottom)
+                    if (!baseWall.WallSides[tempIndex].IsOutside() && ws.Location == WallFaceLocation.Bottom)
                         lowerSidedIndex = tempIndex;
 
                     tempIndex++;

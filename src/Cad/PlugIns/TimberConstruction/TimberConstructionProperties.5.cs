@@ -362,8 +362,8 @@ namespace Cad.PlugIns.TimberConstruction
         /// <inheritdoc />
         public void AfterWallClipped()
         {
-            //if element isn't timber construction element return
-            if (!this.IsTimberConstruction)
+            //if element isn't timber construction element of a wall return
+            if (!this.IsTimberConstruction || !(Parent is BaseWall))
             {
                 return;
             }
@@ -471,6 +471,7 @@ namespace Cad.PlugIns.TimberConstruction
                     rect.Points.Add(new Vector2(pMin.x - 10.0, baseYPoint));
                     rect.Closed = true;
 
+                    clippedPlane.Dispose();
                     clippedPlane = new Solid();
 
                     clippedPlane.Sweep(new Poly3(rect), new Vector3(0.0, 0.0, wall.Thickness + 1.0));
@@ -485,6 +486,7 @@ namespace Cad.PlugIns.TimberConstruction
 
                     roofSolid2.Dispose();
 
+                    clippedPlaneTri.Dispose();
                     clippedPlaneTri = new Solid(clippedPlane);
 
                     // The second strip is moved by the board height less the sill width, e.g.
@@ -535,12 +537,14 @@ namespace Cad.PlugIns.TimberConstruction
                     solidCollList.Add(clippedPlaneTri);
 
 
-                    // Each beam leaves the view before clipping and comes back in the dormer step
-                    // further on.
+                    // Each beam leaves the view before clipping and comes back after it, or in the
+                    // dormer step further on.
                     bottomPlate.Document.ViewManRemove(bottomPlate);
                     // Clip the bottomPlates against it
                     bottomPlate.ClipAgainstSolids(new SolidCollList { wallCoverNotClipped });
                     bottomPlate.ClipAgainstSolids(new SolidCollList { clippedPlane });
+                    if (!wall.IsDormerWall)
+                        bottomPlate.Document.ViewManInsert(bottomPlate);
                 }
             }
 
@@ -559,10 +563,12 @@ namespace Cad.PlugIns.TimberConstruction
                             Solid solidStudClone = new Solid(solidStud);
                             operationList.Add(solidStudClone);
                             Solid stud = Solid.Intersection(solidStudClone, solidWall);
+                            solidStudClone.Dispose();
                             if (stud.IntegrityTest && stud.Volume() > 0.00001)
                             {
                                 replacementSolidList.Add(stud);
                             }
+                            else stud.Dispose();
                         }
                     // Old solids are disposed before the trimmed ones take their place, so each
                     // beam ends with only the pieces inside the wall.
@@ -581,11 +587,14 @@ namespace Cad.PlugIns.TimberConstruction
                     {
                         foreach (Solid solidWall in wall.Solids)
                         {
-                            Solid stud = Solid.Intersection(new Solid(solidTop), solidWall);
+                            Solid solidTopClone = new Solid(solidTop);
+                            Solid stud = Solid.Intersection(solidTopClone, solidWall);
+                            solidTopClone.Dispose();
                             if (stud.IntegrityTest && stud.Volume() > 0.00001)
                             {
                                 replacementSolidList.Add(stud);
                             }
+                            else stud.Dispose();
                         }
                     }
                     currentTopPlate.Solids.ClearAndDispose();
@@ -601,11 +610,14 @@ namespace Cad.PlugIns.TimberConstruction
                     {
                         foreach (Solid solidWall in wall.Solids)
                         {
-                            Solid stud = Solid.Intersection(new Solid(solidBottom), solidWall);
+                            Solid solidBottomClone = new Solid(solidBottom);
+                            Solid stud = Solid.Intersection(solidBottomClone, solidWall);
+                            solidBottomClone.Dispose();
                             if (stud.IntegrityTest && stud.Volume() > 0.00001)
                             {
                                 replacementSolidList.Add(stud);
                             }
+                            else stud.Dispose();
                         }
                     }
                     curremtBottomPlate.Solids.ClearAndDispose();

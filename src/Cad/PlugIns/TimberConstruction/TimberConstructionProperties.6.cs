@@ -35,9 +35,8 @@ namespace Cad.PlugIns.TimberConstruction
         /// <param name="subType">type of library object</param>
         public TimberConstructionProperties(Type baseObjectType, int subType) : base(baseObjectType, subType)
         {
-            // Starts with one identity transform so the list is never empty before
-            // CreateDefaultMaterials runs.
-            gw = new Transform3DList {new Transform3D()};
+            // Starts empty; CreateDefaultMaterials adds the transform paired with its material.
+            gw = new Transform3DList();
             CreateDefaultMaterials();
         }
 
@@ -391,7 +390,7 @@ namespace Cad.PlugIns.TimberConstruction
                     if (wall == null || !wall.IsDormerWall || clip)
                     {
                             RemoveWoodenBeams(false);
-                            unevenTop = wall.IsDormerWall || IsClippedAgainstRoof();
+                            unevenTop = wall?.IsDormerWall == true || IsClippedAgainstRoof();
                             BuildGrid();
                             RebuildFrame();
                         
@@ -425,7 +424,9 @@ namespace Cad.PlugIns.TimberConstruction
                     //iterate through timberAdditionalBeams and clip them against the solids of all additional beams
                     var simulateWoodenProperty = Application.ActiveDocument.DisableAllViewMans(ViewManEnableToggleFlags.ViewManFilterTimber);
                     Application.ActiveDocument.ViewManRemove(wall);
-                    // Keeps Compute calls triggered during clipping from rebuilding the grid.
+                    // Keeps Compute calls triggered during clipping from rebuilding the grid; the
+                    // flag is set back afterwards.
+                    bool blockChanges = BlockChanges;
                     BlockChanges = true;
                     var woodSolidCollList = new SolidCollList();
                     // Solids are cloned first, so every beam is clipped against the unmodified
@@ -443,6 +444,7 @@ namespace Cad.PlugIns.TimberConstruction
                         additionalBeam.ClipAgainstSolids(woodSolidCollList);
                     }
                     woodSolidCollList.ClearAndDispose();
+                    BlockChanges = blockChanges;
                     Application.ActiveDocument.ViewManInsert(wall);
                     if (simulateWoodenProperty)
                         Application.ActiveDocument.EnableAllViewMans();
@@ -546,9 +548,9 @@ namespace Cad.PlugIns.TimberConstruction
                     wallSideMods.Add(new Poly2Ex(newPolyEx));
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                //ignored
+                Logging.Log(this, ex);
             }
             return wallSideMods;
         }

@@ -250,8 +250,8 @@ namespace Cad.PlugIns.TimberConstruction
 				for (int k = num5; k < poly.Points.Count; k++)
 				{
 					Line2 edge = poly.GetEdge(k, true);
-					// Edges with a slope below 99999 count as not vertical.
-					if (edge.Slope < 99999.0)
+					// Edges with a slope below 99999 either way count as not vertical.
+					if (Util.Abs(edge.Slope) < 99999.0)
 					{
 						line2List.Add(poly.GetEdge(k, true));
 					}
@@ -277,7 +277,7 @@ namespace Cad.PlugIns.TimberConstruction
 				for (int l = 0; l < num5; l++)
 				{
 					Line2 edge2 = poly.GetEdge(l, true);
-					if (edge2.Slope < 99999.0)
+					if (Util.Abs(edge2.Slope) < 99999.0)
 					{
 						line2List.Add(poly.GetEdge(l, true));
 					}
@@ -380,7 +380,7 @@ namespace Cad.PlugIns.TimberConstruction
 				foreach (Poly2 item5 in poly2List6)
 				{
 					Poly2List poly2List9 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, item5, poly6);
-					if (poly2List9 != null)
+					if (poly2List9 != null && poly2List9.Count > 0)
 					{
 						item5.CopyValuesFrom(poly2List9[0]);
 					}
@@ -743,8 +743,8 @@ namespace Cad.PlugIns.TimberConstruction
 							else if (!timberGridField.IsOpeningField || !(timberGridField.OpeningPoly?.Points.Count > 0))
 							{
 								poly12.AddPoint(new Vector2(0.0 - timberGridField.Width / 2.0 + woodDimension7 + 0.005, 0.0 - timberGridField.Height / 2.0 - (UseSillPlate ? 0.0 : GetWoodDimension(TimberFramePartType.SillWallPlate, true))));
-								poly12.AddPoint(new Vector2(0.0 + timberGridField.Width / 2.0 + 0.005, 0.0 - timberGridField.Height / 2.0 - (UseSillPlate ? 0.0 : GetWoodDimension(TimberFramePartType.SillWallPlate, true))));
-								poly12.AddPoint(new Vector2(0.0 + timberGridField.Width / 2.0 + 0.005, 0.0 + timberGridField.Height / 2.0));
+								poly12.AddPoint(new Vector2(0.0 + timberGridField.Width / 2.0 - 0.005, 0.0 - timberGridField.Height / 2.0 - (UseSillPlate ? 0.0 : GetWoodDimension(TimberFramePartType.SillWallPlate, true))));
+								poly12.AddPoint(new Vector2(0.0 + timberGridField.Width / 2.0 - 0.005, 0.0 + timberGridField.Height / 2.0));
 								poly12.AddPoint(new Vector2(0.0 - timberGridField.Width / 2.0 + woodDimension7 + 0.005, 0.0 + timberGridField.Height / 2.0));
 							}
 						}

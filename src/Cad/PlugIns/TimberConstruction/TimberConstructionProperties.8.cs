@@ -444,7 +444,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				for (int col = 0; col < this.timberFieldGrid.Rows[0].GridFields.Count; col++) {
 					var gridField = this.timberFieldGrid.Rows[0].GridFields[col] as TimberGridField;
 
-					if (gridField != null) {
+					if (gridField != null && gridField.State != FieldState.Absent) {
 
 						BuildStudsFromGridField(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, new Poly3(contour), roofEdges);
 

@@ -158,6 +158,8 @@ namespace Cad.PlugIns.TimberConstruction
                         runPos = gridFields[gridFields.Count - 1].Center.x + gridFields[gridFields.Count - 1].Width / 2;
                     }
                 }
+                // An opening that reached the wall end ends the fields too.
+                if (runPos >= axis.Length) break;
                 double inSteelDim = GetWoodDimension(TimberFramePartType.TrussBlock, false);
                 // For a Superior right intersection the last field is narrowed so two studs and a
                 // truss block fit before the wall end.
@@ -168,7 +170,7 @@ namespace Cad.PlugIns.TimberConstruction
                     {
                         gridFields[gridFields.Count - 1].Center.x -= diff / 2;
                         gridFields[gridFields.Count - 1].Width -= diff;
-                        gridFields[gridFields.Count - 1].GrossWidth -= diff / 2;
+                        gridFields[gridFields.Count - 1].GrossWidth -= diff;
                         runPos -= diff;
                     }
                 }
@@ -263,6 +265,7 @@ namespace Cad.PlugIns.TimberConstruction
                                     {
                                         foreach (var purlin in doc.FindBaseObjectsByType<BeamPurlin>(false).Where(o => true))
                                         {
+                                            if(closedForDormer) break;
                                             Poly3ExList c = purlin.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ);
                                             if (c.Count > 0)
                                             {

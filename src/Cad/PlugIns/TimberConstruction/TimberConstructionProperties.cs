@@ -450,7 +450,7 @@ namespace Cad.PlugIns.TimberConstruction
 				}
 				if (intersectionWall4.Location == IntersectionLocation.Right)
 				{
-					configProps.RightIntersection = ((RightIntersection == IntersectionType.Inferior) ? IntersectionType.Superior : IntersectionType.Inferior);
+					configProps.RightIntersection = ((LeftIntersection == IntersectionType.Inferior) ? IntersectionType.Superior : IntersectionType.Inferior);
 				}
 			}
 		}

@@ -327,9 +327,8 @@ namespace Cad.PlugIns.TimberConstruction
 			        }
 
 			        // A layer index stored from an earlier visit wins over the load-bearing
-			        // default. The stored index must still be valid for the current layout, or the
-			        // selection fails.
-			        if (constructionProperties.LayerIndex > -1)
+			        // default while it is still valid for the current layout.
+			        if (constructionProperties.LayerIndex > -1 && constructionProperties.LayerIndex < layoutProperties.Layers.Count)
 			        {
 			            cbLayers.SelectedIndex = constructionProperties.LayerIndex;
 			            numLayerThickness.Value = layoutProperties.Layers[constructionProperties.LayerIndex].Width;
@@ -419,11 +418,11 @@ namespace Cad.PlugIns.TimberConstruction
 
                 BaseLayoutProperties layout = constructionProperties.GetDialogDataByType(typeof(BaseLayoutProperties)) as BaseLayoutProperties;
 
-                if (null != layout)
+                if (null != layout && cbLayers.SelectedIndex > -1)
                 {
-                    // This handler also fires while the combo is being filled. UpdateDialogData
-                    // returns early at that stage, but the thickness lookup here still runs. It
-                    // assumes a selected index is set.
+                    // This handler also fires while the combo is being cleared and filled.
+                    // UpdateDialogData returns early at that stage, but the thickness lookup here
+                    // still runs once an index is set.
                     numLayerThickness.Value = layout.Layers[cbLayers.SelectedIndex].Width;
 
                     UpdateDialogData(true);

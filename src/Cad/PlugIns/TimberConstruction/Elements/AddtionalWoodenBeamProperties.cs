@@ -256,13 +256,15 @@ namespace Cad.PlugIns.TimberConstruction.Elements
                     if (Math.Abs(centerLine.Slope) < 0.00001)
                     {
                         localBeamLine.p1.x -= deltaLeft;
-                        localBeamLine.p2.x -= deltaRight;
+                        localBeamLine.p2.x += deltaRight;
                     }
 
                     double beamHeight = timberProperties.GetWoodDimension(TimberFramePartType.AdditionalBeam, true);
                     Poly3 beamOutline = new Poly3();
-                    Line3 rotatedCenterLine = new Line3(centerLine);
-                    rotatedCenterLine.Rotate(centerLine.p1, Vector3.unitZ, centerLine.Angle);
+                    // The stretched beam line, shifted back so the outline below is turned like the
+                    // wall about its start.
+                    Line3 rotatedCenterLine = new Line3(localBeamLine);
+                    rotatedCenterLine.Translate(localWallLine.p1.x, localWallLine.p1.z, 0);
                     double beamWidth = timberProperties.GetWoodDimension(TimberFramePartType.AdditionalBeam, false);
                     // The outline is a rectangle on the beam's near face in a vertical plane,
                     // height beamHeight, with y offset by half the beam width.

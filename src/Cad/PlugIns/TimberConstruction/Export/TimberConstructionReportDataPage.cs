@@ -324,10 +324,9 @@ namespace Cad.PlugIns.TimberConstruction.Export
                     break;
                 case (ItemListSearchOptions.CurrentStory): /// Collects the TimberQuantities of the actual Story.
 
-                    // The building entry is added before the current storey is checked. If only
-                    // other storeys hold beams, the report shows the building with no storeys.
-                    if (environment.CurrentBuilding.GetObjects(false).OfType<CyAEC.Elements.BaseWoodenBeam>().Any())
-                    {///Checks if Building has Timbers.
+                    // The building entry is added only when the current storey holds beams.
+                    if (environment.CurrentBuilding.CurrentStory.GetObjects(false).OfType<CyAEC.Elements.BaseWoodenBeam>().Any())
+                    {///Checks if Story has Timbers.
                         ChosenBuilding currentBuilding = new ChosenBuilding();
                         currentBuilding.Name = environment.CurrentBuilding.Props.ObjectName;
                         currentBuilding.Stories = new List<Story>();

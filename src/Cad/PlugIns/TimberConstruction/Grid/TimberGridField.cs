@@ -102,9 +102,10 @@ namespace Cad.PlugIns.TimberConstruction.Grid
             }
             catch
             {
-                // Whatever failed, this list is replaced by an empty one, even if it had already
-                // been read. So it is never null after loading.
-                additionalBeams     = new BaseList<Guid>();
+                // Lists not read before the failure start empty, so they are never null after
+                // loading; lists already read keep their values.
+                if (spacingStuds == null) spacingStuds = new BaseList<Double>();
+                if (additionalBeams == null) additionalBeams = new BaseList<Guid>();
             }
         }
 

@@ -166,7 +166,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                             {
                                 for (int j = 0; j < item.LayerNameList.Count; j++)
                                 {
-                                    if (item.LayerNameList[j] == chosenWallType.LayerName && Math.Abs(item.LayerThicknessList[j] - chosenWallType.LayerThickness) < 0.00001)
+                                    if ((item.LayerNameList[j] ?? Strings.strUnknown) == chosenWallType.LayerName && Math.Abs(item.LayerThicknessList[j] - chosenWallType.LayerThickness) < 0.00001)
                                     {
                                         index = j;
                                         found =true;
@@ -198,7 +198,8 @@ namespace Cad.PlugIns.TimberConstruction.Tools
         {
             dgvWallTypes.Rows.Clear();
             // The list is rebuilt on every call, so grid rows and TimberWallTypes stay in step by
-            // index.
+            // index. The old preview images are released with it.
+            foreach (var timberWall in varData.TimberWallTypes) timberWall.LayerImage?.Dispose();
             varData.TimberWallTypes.Clear();
 
             BEnvironment environment = AECManager.GetEnvironment(CyCore.Application.ActiveDocument);
@@ -301,8 +302,8 @@ namespace Cad.PlugIns.TimberConstruction.Tools
         #region ••••••• dgvWallTypes_EditingControlShowing(...) ••••••
         private void dgvWallTypes_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
-            // Keeps the last editing control shown; it stays set after editing ends, so later
-            // events read a stale combo.
+            // Keeps the last editing control shown; it stays set after editing ends, so it is
+            // read only for the cell being edited.
             _cmbLayers = e.Control as ComboBox;
         }
         #endregion
@@ -336,7 +337,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 
             // Unlike CellEndEdit, row 0 is excluded here, so the first row's thickness is
             // refreshed only when an edit ends.
-            if (e.ColumnIndex == 3 && e.RowIndex > 0 && _cmbLayers != null && varData.TimberWallTypes.Count > 0)
+            if (e.ColumnIndex == 3 && e.RowIndex > 0 && _cmbLayers != null && varData.TimberWallTypes.Count > 0 && dgvWallTypes.IsCurrentCellInEditMode && e.RowIndex == dgvWallTypes.CurrentCellAddress.Y)
             {
                 ((DataGridViewTextBoxCell)dgvWallTypes[e.ColumnIndex + 1, e.RowIndex]).Value = varData.TimberWallTypes[e.RowIndex].LayerThicknessList[_cmbLayers.SelectedIndex];
             }
@@ -447,28 +448,31 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             // 
             resources.ApplyResources(this.clmWallType, "clmWallType");
             this.clmWallType.Name = "clmWallType";
+            this.clmWallType.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // clmWallThickness
             // 
             resources.ApplyResources(this.clmWallThickness, "clmWallThickness");
             this.clmWallThickness.Name = "clmWallThickness";
+            this.clmWallThickness.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // clmLayers
             resources.ApplyResources(this.clmLayers, "clmLayers");
             this.clmLayers.Name = "clmLayers";
             this.clmLayers.Resizable = DataGridViewTriState.True;
-            this.clmLayers.SortMode = DataGridViewColumnSortMode.Automatic;
+            this.clmLayers.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // ColumnLayerThickness
             resources.ApplyResources(this.ColumnLayerThickness, "ColumnLayerThickness");
             this.ColumnLayerThickness.Name = "ColumnLayerThickness";
+            this.ColumnLayerThickness.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // clmLayerImage
             resources.ApplyResources(clmLayerImage, "clmLayerImage");
             clmLayerImage.Name = "clmLayerImage";
             clmLayerImage.ReadOnly = true;
             clmLayerImage.Resizable = DataGridViewTriState.True;
-            clmLayerImage.SortMode = DataGridViewColumnSortMode.Automatic; 
+            clmLayerImage.SortMode = DataGridViewColumnSortMode.NotSortable; 
             // lblActivateWalls
             resources.ApplyResources(lblActivateWalls, "lblActivateWalls");
             lblActivateWalls.Name = "lblActivateWalls";

@@ -198,6 +198,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             
             // Rows and data are cleared together so that row indices keep matching list indices.
             dgvWallTypes.Rows.Clear();//clear rows before update
+            foreach (var wt in data.TimberWallTypes) wt.LayerImage?.Dispose();//release their preview images
             data.TimberWallTypes.Clear();//clear wall types before fill them again
 
             var env = AECManager.GetEnvironment(Cad.CyCore.Application.ActiveDocument);
@@ -317,8 +318,9 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             if (data == null)
                 return;
 
-            // Row 0 is excluded here, while the end-edit handler has no such limit.
-            if (e.ColumnIndex == 3 && e.RowIndex>0 && this.editingComboBox != null && data.TimberWallTypes.Count>0)
+            // Row 0 is excluded here, while the end-edit handler has no such limit. Only the row
+            // whose layer cell is being edited takes the editor's index.
+            if (e.ColumnIndex == 3 && e.RowIndex>0 && this.editingComboBox != null && data.TimberWallTypes.Count>0 && dgvWallTypes.IsCurrentCellInEditMode && e.RowIndex == dgvWallTypes.CurrentCellAddress.Y)
             {
                 ((DataGridViewTextBoxCell)dgvWallTypes[e.ColumnIndex + 1, e.RowIndex]).Value = data.TimberWallTypes[e.RowIndex].LayerThicknessList[(this.editingComboBox.SelectedIndex)];
             }
@@ -353,7 +355,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                     ChosenWallType chosenWallType = data.ChosenWallTypes[ii];
                     // Walls must match type, thickness and the width of the chosen layer within
                     // 0.00001. The index check comes first, so the layer indexer stays in range.
-                    List<BaseWall> wallsOfType = wallList.Where(a => a.Props.WallType == chosenWallType.WallType && Math.Abs(chosenWallType.Thickness-a.Thickness)<0.00001 && chosenWallType.LayerIndex< a.LayoutProps.Layers.Count && Math.Abs(chosenWallType.LayerThickness-a.LayoutProps.Layers[chosenWallType.LayerIndex].Width)< 0.00001).ToList();
+                    List<BaseWall> wallsOfType = wallList.Where(a => a.Props.WallType == chosenWallType.WallType && Math.Abs(chosenWallType.Thickness-a.Thickness)<0.00001 && chosenWallType.LayerIndex > -1 && chosenWallType.LayerIndex< a.LayoutProps.Layers.Count && Math.Abs(chosenWallType.LayerThickness-a.LayoutProps.Layers[chosenWallType.LayerIndex].Width)< 0.00001).ToList();
                     if (wallsOfType.Count > 0)
                     {
                         //put Values into Properties
@@ -573,23 +575,26 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             // 
             resources.ApplyResources(this.clmWallType, "clmWallType");
             this.clmWallType.Name = "clmWallType";
+            this.clmWallType.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // clmWallThickness
             // 
             resources.ApplyResources(this.clmWallThickness, "clmWallThickness");
             this.clmWallThickness.Name = "clmWallThickness";
+            this.clmWallThickness.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // clmLayers
             // 
             resources.ApplyResources(this.clmLayers, "clmLayers");
             this.clmLayers.Name = "clmLayers";
             this.clmLayers.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.clmLayers.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clmLayers.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // ColumnLayerThickness
             // 
             resources.ApplyResources(this.ColumnLayerThickness, "ColumnLayerThickness");
             this.ColumnLayerThickness.Name = "ColumnLayerThickness";
+            this.ColumnLayerThickness.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // clmLayerImage
             // 
@@ -597,7 +602,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             this.clmLayerImage.Name = "clmLayerImage";
             this.clmLayerImage.ReadOnly = true;
             this.clmLayerImage.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.clmLayerImage.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clmLayerImage.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // lblActivateWalls
             // 

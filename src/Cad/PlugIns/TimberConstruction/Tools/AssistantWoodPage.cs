@@ -10,6 +10,7 @@ using Cad.CyAEC.Model;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
 using Cad.CyGUI.Base;
+using Cad.CyUtil;
 using Cad.PlugIns.TimberConstruction.Resources;
 
 namespace Cad.PlugIns.TimberConstruction.Tools
@@ -223,12 +224,13 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                 {
                     ChosenWallType chosenWallType = globalData.ChosenWallTypes[i];
 
-                    // A wall matches a chosen type only if its wall type agrees and both its total
-                    // thickness and the chosen layer's width are within 0.00001 of the stored
-                    // values. Exact comparison of these doubles would miss walls because of
-                    // rounding.
+                    // A wall matches a chosen type only if its wall type agrees, it has the chosen
+                    // layer, and both its total thickness and that layer's width are within 0.00001
+                    // of the stored values. Exact comparison of these doubles would miss walls
+                    // because of rounding.
                     List<BaseWall> wallsByType = walls.Where(x => x.Props.WallType == chosenWallType.WallType &&
                                                                   Math.Abs(chosenWallType.Thickness -  x.Thickness) < 0.00001 &&
+                                                                  chosenWallType.LayerIndex > -1 && chosenWallType.LayerIndex < x.LayoutProps.Layers.Count &&
                                                                   Math.Abs(chosenWallType.LayerThickness - x.LayoutProps.Layers[chosenWallType.LayerIndex].Width) < 0.00001).ToList();
 
                     if (wallsByType.Count > 0)
@@ -302,7 +304,10 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Logging.Log(this, ex);
+            }
             finally
             {
                 // Closing the dialog and repainting every view run whether or not an exception

@@ -31,8 +31,8 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 		{
 			P2 = new Vector3(point);
 
-			// Nothing is drawn in top views; only section views show the beam outline.
-			if (viewMap.ViewMan is ViewManTopView)
+			// Nothing is drawn outside section views; only they show the beam outline.
+			if (!(viewMap.ViewMan is ViewManSection))
 				return;
 
 
@@ -162,17 +162,20 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 					}
 
 					this.lineWidth = 2;
+					System.Drawing.Color rubberColor = this.lineColor;
 					this.lineColor = System.Drawing.Color.Green;
 					// Insert reads DrawPoly later, so it must hold the clipped outline in world
 					// coordinates.
 					DrawPoly = viewman.ViewManCtoWC(boundPoly);
+					using (GdiXorDrawing outline = new GdiXorDrawing(graphics, lineWidth, lineColor))
 					for (int i = 0; i < DrawPoly.Points.Count; i++)
 					{
 						System.Drawing.Point c1 = viewMap.WCtoDC(DrawPoly.Points[i]);
 						System.Drawing.Point c2 =
 							viewMap.WCtoDC((i < DrawPoly.Points.Count - 1 ? DrawPoly.Points[i + 1] : DrawPoly.Points[0]));
-						drawing.DrawLine(c1, c2);
+						outline.DrawLine(c1, c2);
 					}
+					this.lineColor = rubberColor;
 				}
 
 				// The width is reset after the preview so later drawing starts at 1 again.

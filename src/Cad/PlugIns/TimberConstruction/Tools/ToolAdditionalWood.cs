@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyAEC.Elements.TimberConstruction;
@@ -7,6 +8,7 @@ using Cad.CyCore.Tools;
 using Cad.CyGUI.Base;
 using Cad.CyMath;
 using Cad.CyMath.Geo3D;
+using Cad.CyUtil;
 using Cad.PlugIns.TimberConstruction.Elements;
 using Cad.PlugIns.TimberConstruction.Resources;
 
@@ -165,8 +167,10 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 
 				this.baseWall.AddChildElement(beam, false);
 			}
-			catch
-			{ }
+			catch (Exception ex)
+			{
+				Logging.Log(this, ex);
+			}
 			finally
 			{
 				if (undoEnable)
