@@ -168,9 +168,6 @@ namespace Brivelin.PlugIns.TimberConstruction
 					}
 					else
 					{
-						// On this fallback, layer 0's name is added a second time after the loop,
-						// so the list then holds one more entry than the layout has layers.
-						cbLayers.Items.Add(_baseLayoutProperties.Layers[0].Name);
 						cbLayers.SelectedIndex = 0;
 						numLayerThickness.Value = _baseLayoutProperties.Layers[0].Width;
 					}
@@ -188,7 +185,7 @@ namespace Brivelin.PlugIns.TimberConstruction
 							var iWall = Application.ActiveDocument.FindBaseObjectByGuid(intersection.WallGuid) as BaseWall;
 							var iProps = iWall?.Properties.OfType<TimberConstructionProperties>().FirstOrDefault();
 							if (iProps != null)
-								dialogData.PreviewIntersections.Add(new PreviewIntersection(intersection.WallGuid, iProps));
+								dialogData.PreviewIntersections.Add(new PreviewIntersection(intersection.WallGuid, (TimberConstructionProperties)iProps.Clone()));
 						}
 						dialogData.BuildGrid();
 						numFieldWidth.Value = dialogData.Spacing;
@@ -335,9 +332,9 @@ namespace Brivelin.PlugIns.TimberConstruction
 					cbLayers.Enabled = _baseLayoutProperties.Layers.Count > 1;
 					foreach (var layer in _baseLayoutProperties.Layers)
 						cbLayers.Items.Add(layer.Name);
-					// A stored LayerIndex takes priority. It must still be a valid index into
-					// Layers, otherwise both the combo selection and the Layers lookup will fail.
-					if (dialogData.LayerIndex > -1)
+					// A stored LayerIndex takes priority while it is still a valid index into
+					// Layers; otherwise the layer is chosen again as if none were stored.
+					if (dialogData.LayerIndex > -1 && dialogData.LayerIndex < _baseLayoutProperties.Layers.Count)
 					{
 						cbLayers.SelectedIndex = dialogData.LayerIndex;
 						numLayerThickness.Value = _baseLayoutProperties.Layers[dialogData.LayerIndex].Width;
@@ -356,7 +353,6 @@ namespace Brivelin.PlugIns.TimberConstruction
 					}
 					else
 					{
-						cbLayers.Items.Add(_baseLayoutProperties.Layers[0].Name);
 						cbLayers.SelectedIndex = 0;
 						dialogData.LayerIndex = cbLayers.SelectedIndex;
 						numLayerThickness.Value = _baseLayoutProperties.Layers[0].Width;
@@ -425,11 +421,10 @@ namespace Brivelin.PlugIns.TimberConstruction
 			if (dialogData == default(TimberConstructionProperties))
 				return;
 			var layoutData = dialogData.GetDialogDataByType(typeof(BaseLayoutProperties)) as BaseLayoutProperties;
-			if (layoutData != default(BaseLayoutProperties))
+			if (layoutData != default(BaseLayoutProperties) && cbLayers.SelectedIndex > -1)
 			{
-				// SelectedIndex is used directly as an index into Layers. A value of -1, which
-				// occurs after Items.Clear, or the extra fallback entry would be out of range
-				// here.
+				// SelectedIndex is used directly as an index into Layers; the combo holds one
+				// entry per layer, and -1, which occurs after Items.Clear, is skipped above.
 				numLayerThickness.Value = layoutData.Layers[cbLayers.SelectedIndex].Width;
 				UpdateDialogData(true);
 			}

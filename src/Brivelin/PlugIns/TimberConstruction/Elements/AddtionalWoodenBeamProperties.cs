@@ -68,10 +68,11 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
             : base(source)
         {
             // Line and texture settings are deep copied so the clone does not share them with the
-            // source; contour, center line, distances and grid index are not copied here.
+            // source; contour, center line, distances and grid index follow.
             mLineProps = new LineProperties(source.mLineProps);
             mTextureTransform = new Transform3D(source.mTextureTransform);
             mTransform3Ds.Add(mTextureTransform);
+            source.CopyValuesLocal(this);
         }
 
         #endregion
@@ -102,10 +103,10 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
             }
             catch
             {
-                // Line settings read before the failure are kept, but the texture transform is
-                // always reset to a new one.
+                // Line settings and texture transform read before the failure are kept; only
+                // missing ones are created new.
                 if (mLineProps == null) mLineProps = new LineProperties();
-                mTextureTransform = new Transform3D();
+                if (mTextureTransform == null) mTextureTransform = new Transform3D();
             }
             finally
             {
@@ -326,7 +327,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
                 // Example: a field centered at 1.0 with gross width 0.8 and boarding width 0.02
                 // starts its usable range at 0.62.
                 double leftInterval = fld.Center.x - fld.GrossWidth / 2 + gridWidth;
-                double rightInterval = fld.Center.x + fld.Width / 2;
+                double rightInterval = fld.Center.x + fld.GrossWidth / 2;
 
                 // A tolerance of 0.00001 keeps a board lying exactly on a field edge inside the
                 // field.
@@ -351,7 +352,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
                     if (Math.Abs(mCenterLine.Slope) < 0.00001)
                     {
                         unrotatedCenterLine.p1.x -= newDistanceLeft;
-                        unrotatedCenterLine.p2.x -= newDistanceRight;
+                        unrotatedCenterLine.p2.x += newDistanceRight;
                     }
 
                     //
@@ -361,8 +362,8 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
 
                     var contour = new Poly3();
 
-                    var unrotatedContourCenterLine = new Line3(mCenterLine);
-                    unrotatedContourCenterLine.Rotate(mCenterLine.p1, Vector3.unitZ, mCenterLine.Angle);
+                    var unrotatedContourCenterLine = new Line3(unrotatedCenterLine);
+                    unrotatedContourCenterLine.Translate(wallUnrotatedCenterLine.p1.x, wallUnrotatedCenterLine.p1.z, 0);
 
                     double height = timberConstructionProps.GetWoodDimension(TimberFramePartType.Nogging, false);
 
@@ -385,7 +386,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
                     // field polygon in 2D.
                     contour.Rotate(new Vector3(0, 0, 0), new Vector3(1, 0, 0), Math.PI / 2);
 
-                    var poly2 = new Poly2(contour, CyMath.Util.AxisType.X);
+                    var poly2 = new Poly2(contour, CyMath.Util.AxisType.Z);
                     Poly2List poly2List = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2, fld.FieldPoly);
 
                     // A board with no overlap with its field is rejected without changing the

@@ -61,7 +61,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements {
 				CyCore.Grids.BaseGridField gridField = timberProps.TimberFieldGrid.Rows[0].GridFields[i];
 				Grid.TimberGridField timberField = (Grid.TimberGridField) gridField;
 				double left = gridField.Center.x - gridField.GrossWidth / 2 + fieldGridOffset;
-				double right = gridField.Center.x + gridField.Width / 2;
+				double right = gridField.Center.x + gridField.GrossWidth / 2;
 				// The 1e-05 tolerance lets a midpoint that lies exactly on a field edge still
 				// match despite rounding.
 				if(middlePoint.x >= left - 1e-05 && middlePoint.x <= right + 1e-05) {

@@ -197,7 +197,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Export
                 {
                         //current story
                     if (
-                            activeEnvironment.CurrentBuilding.GetObjects(false).OfType<BaseWoodenBeam>().Any())
+                            activeEnvironment.CurrentBuilding.CurrentStory.GetObjects(false).OfType<BaseWoodenBeam>().Any())
                         {
                             
                             //create a building object

@@ -181,7 +181,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 		protected TimberGridField (SerializationInfo info, StreamingContext context) : base (info, context) {
 			// Reading stops at the first key that is missing or has the wrong type. Fields read
 			// before it keep their stored values, later ones keep their initializers, and the
-			// catch replaces additionalBeams with an empty list.
+			// catch gives spacingStuds and additionalBeams an empty list when they were not read.
 			try {
 				this.isOpeningField = info.GetBoolean ("isOpeningField");
 				this.openingPoly = (Poly2)info.GetValue ("openingPoly", typeof (Poly2));
@@ -204,7 +204,10 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 				this.StudOffset = info.GetDouble("StudOffset");
 
 			} catch {
-				this.additionalBeams = new BaseList<Guid> ();
+				if (this.spacingStuds == null)
+					this.spacingStuds = new BaseList<double> ();
+				if (this.additionalBeams == null)
+					this.additionalBeams = new BaseList<Guid> ();
 			}
 		}
 
@@ -263,7 +266,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 			destination.IsLastOpeningIsLower = this.IsLastOpeningIsLower;
 			destination.lowerOpeningWidth = this.lowerOpeningWidth;
 			destination.upperOpeningWidth = this.upperOpeningWidth;
-			destination.lowerOpeningWidth = this.lowerOpeningWidth;
+			destination.isLastOpeningHigher = this.isLastOpeningHigher;
 			destination.minStudPosYUpper = this.minStudPosYUpper;
 			destination.minStudPosYLower = this.minStudPosYLower;
 			destination.spacingStuds = new BaseList<double> (this.spacingStuds);

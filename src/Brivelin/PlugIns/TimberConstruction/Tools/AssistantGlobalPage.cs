@@ -109,7 +109,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                             // matches, LayerIndex stays -1.
                             foreach (var timberWallType in data.TimberWallTypes.Where(t => t.WallType == chosenWallType.WallType && Math.Abs(t.Thickness - chosenWallType.Thickness) < 1e-05)) {
                                 for (var j = 0; j < timberWallType.LayerNameList.Count; j++) {
-                                    if (timberWallType.LayerNameList[j] == chosenWallType.LayerName && Math.Abs(timberWallType.LayerThicknessList[j] - chosenWallType.LayerThickness) < 1e-05) {
+                                    if ((timberWallType.LayerNameList[j] ?? Strings.strUnknown) == chosenWallType.LayerName && Math.Abs(timberWallType.LayerThicknessList[j] - chosenWallType.LayerThickness) < 1e-05) {
                                         layerIndex = j;
                                         found = true;
                                         break;
@@ -255,9 +255,10 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             if (data == null)
                 return;
 
-            // Does the same update when the pointer leaves a layer cell, so the thickness follows
-            // a pick even before the edit ends. Row 0 is skipped by this condition.
-            if (e.ColumnIndex == 3 && e.RowIndex > 0 && comboBox != null && data.TimberWallTypes.Count > 0) {
+            // Does the same update when the pointer leaves the layer cell being edited, so the
+            // thickness follows a pick even before the edit ends. Row 0 is skipped by this
+            // condition.
+            if (e.ColumnIndex == 3 && e.RowIndex > 0 && comboBox != null && data.TimberWallTypes.Count > 0 && dgvWallTypes.IsCurrentCellInEditMode && e.RowIndex == dgvWallTypes.CurrentCellAddress.Y) {
                 ((DataGridViewTextBoxCell) dgvWallTypes[e.ColumnIndex + 1, e.RowIndex]).Value = data.TimberWallTypes[e.RowIndex].LayerThicknessList[comboBox.SelectedIndex];
             }
         }
@@ -356,19 +357,22 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             this.clmActivate.Name = "clmActivate";
             resources.ApplyResources(this.clmWallType, "clmWallType");
             this.clmWallType.Name = "clmWallType";
+            this.clmWallType.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             resources.ApplyResources(this.clmWallThickness, "clmWallThickness");
             this.clmWallThickness.Name = "clmWallThickness";
+            this.clmWallThickness.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             resources.ApplyResources(this.clmLayers, "clmLayers");
             this.clmLayers.Name = "clmLayers";
             this.clmLayers.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.clmLayers.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clmLayers.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             resources.ApplyResources(this.ColumnLayerThickness, "ColumnLayerThickness");
             this.ColumnLayerThickness.Name = "ColumnLayerThickness";
+            this.ColumnLayerThickness.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             resources.ApplyResources(this.clmLayerImage, "clmLayerImage");
             this.clmLayerImage.Name = "clmLayerImage";
             this.clmLayerImage.ReadOnly = true;
             this.clmLayerImage.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.clmLayerImage.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clmLayerImage.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // lblActivateWalls
             // 

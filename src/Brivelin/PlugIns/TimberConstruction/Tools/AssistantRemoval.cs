@@ -228,8 +228,8 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 				return;
 			}
 			// RowIndex > 0 also leaves out the header row, which has index -1, and the first data
-			// row.
-			if (e.ColumnIndex == 3 && e.RowIndex > 0 && this.comboBoxLayers != null && globalData.TimberWallTypes.Count > 0)
+			// row. Only the row whose layer cell is being edited takes the editor's index.
+			if (e.ColumnIndex == 3 && e.RowIndex > 0 && this.comboBoxLayers != null && globalData.TimberWallTypes.Count > 0 && this.dgvWalls.IsCurrentCellInEditMode && e.RowIndex == this.dgvWalls.CurrentCellAddress.Y)
 			{
 				DataGridViewTextBoxCell dataGridViewTextBoxCell = (DataGridViewTextBoxCell)this.dgvWalls[e.ColumnIndex + 1, e.RowIndex];
 				dataGridViewTextBoxCell.Value = globalData.TimberWallTypes[e.RowIndex].LayerThicknessList[this.comboBoxLayers.SelectedIndex];
@@ -319,7 +319,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 					// exists, and that layer's width is within 1E-05 of the chosen layer
 					// thickness.
 					List<BaseWall> list = (from wall in foundWalls
-					where wall.Props.WallType == chosenWallType.WallType && Math.Abs(chosenWallType.Thickness - wall.Thickness) < 1E-05 && chosenWallType.LayerIndex < wall.LayoutProps.Layers.Count && Math.Abs(chosenWallType.LayerThickness - wall.LayoutProps.Layers[chosenWallType.LayerIndex].Width) < 1E-05
+					where wall.Props.WallType == chosenWallType.WallType && Math.Abs(chosenWallType.Thickness - wall.Thickness) < 1E-05 && chosenWallType.LayerIndex > -1 && chosenWallType.LayerIndex < wall.LayoutProps.Layers.Count && Math.Abs(chosenWallType.LayerThickness - wall.LayoutProps.Layers[chosenWallType.LayerIndex].Width) < 1E-05
 					select wall).ToList<BaseWall>();
 					if (list.Count > 0)
 					{
@@ -520,23 +520,26 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             // 
             resources.ApplyResources(this.clmWallType, "clmWallType");
             this.clmWallType.Name = "clmWallType";
+            this.clmWallType.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // clmWallThickness
             // 
             resources.ApplyResources(this.clmWallThickness, "clmWallThickness");
             this.clmWallThickness.Name = "clmWallThickness";
+            this.clmWallThickness.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // clmLayers
             // 
             resources.ApplyResources(this.clmLayers, "clmLayers");
             this.clmLayers.Name = "clmLayers";
             this.clmLayers.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.clmLayers.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clmLayers.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // ColumnLayerThickness
             // 
             resources.ApplyResources(this.ColumnLayerThickness, "ColumnLayerThickness");
             this.ColumnLayerThickness.Name = "ColumnLayerThickness";
+            this.ColumnLayerThickness.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // clmLayerImage
             // 
@@ -544,7 +547,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             this.clmLayerImage.Name = "clmLayerImage";
             this.clmLayerImage.ReadOnly = true;
             this.clmLayerImage.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-            this.clmLayerImage.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+            this.clmLayerImage.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             // 
             // lblActivateWalls
             // 

@@ -15,6 +15,7 @@ using Brivelin.CyAEC.Materials;
 using Brivelin.CyAEC.Model;
 using Brivelin.CyGUI;
 using Brivelin.CyMath;
+using Brivelin.CyUtil;
 using Brivelin.PlugIns.TimberConstruction.Properties;
 using Brivelin.PlugIns.TimberConstruction.Resources;
 using Application = Brivelin.CyCore.Application;
@@ -218,11 +219,12 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 				{
 					ChosenWallType chosenWallType = data.ChosenWallTypes[i];
 					// A wall qualifies when its wall type matches, its thickness is within 1e-05,
-					// and the width of the layer at LayerIndex is also within 1e-05. For example,
-					// a chosen thickness of 0.24 matches a wall of 0.240004 but not one of
-					// 0.24002.
+					// it has a layer at LayerIndex, and that layer's width is also within 1e-05.
+					// For example, a chosen thickness of 0.24 matches a wall of 0.240004 but not
+					// one of 0.24002.
 					List<BaseWall> availableWalls = wallColl.Where
 					(item => item.Props.WallType == chosenWallType.WallType && Math.Abs(chosenWallType.Thickness - item.Thickness) < 1e-05 &&
+							chosenWallType.LayerIndex > -1 && chosenWallType.LayerIndex < item.LayoutProps.Layers.Count &&
 							Math.Abs(chosenWallType.LayerThickness - item.LayoutProps.Layers[chosenWallType.LayerIndex].Width) < 1e-05).ToList();
 
 					if (availableWalls.Count > 0)
@@ -292,8 +294,10 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 					}
 				}
 			}
-			catch
-			{ }
+			catch (Exception ex)
+			{
+				Logging.Log(this, ex.Message);
+			}
 			finally
 			{
 				progressDialog.Close();

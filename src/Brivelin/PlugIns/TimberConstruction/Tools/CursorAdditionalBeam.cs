@@ -47,10 +47,10 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             // P2 is refreshed on every draw, even in a top view, so the tool always sees the
             // latest mouse point in world coordinates.
             P2 = new Vector3(point);
-            // Top views return before any drawing; the beam preview only appears in other view
-            // managers.
-            ViewMan viewMan = viewMap.ViewMan as ViewManTopView;
-            if (viewMan != null)
+            // Views other than sections, top views included, return before any drawing; the beam
+            // preview only appears in section view managers.
+            ViewMan viewMan = viewMap.ViewMan as ViewManSection;
+            if (viewMan == null)
             {
                 return;
             }
@@ -135,8 +135,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                         DrawPoly.Points.Add(cl1.p2);
                         DrawPoly.Points.Add(cl0.p2);
                         DrawPoly.Points.Add(cl0.p1);
-                        // The as cast is used without a null check, so this code expects a section
-                        // view manager here.
+                        // Only section view managers get here, so the as cast always succeeds.
                         ViewManSection viewManSection = viewMap.ViewMan as ViewManSection;
 
                         Poly2 poly =
@@ -180,22 +179,25 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                             }
                         }
 
-                        // The beam outline is drawn 2 wide in green; the width is set back to 1
+                        // The beam outline is drawn 2 wide in green; width and colour are set back
                         // afterwards so the next rubber line is thin again.
                         lineWidth = 2;
+                        Color rubberColor = lineColor;
                         lineColor = Color.Green;
 
                         // The clipped view polygon replaces DrawPoly in world coordinates;
                         // InsertBeam builds the beam from this shape.
                         DrawPoly = viewManSection.ViewManCtoWC(poly);
+                        using (Cursor.GdiXorDrawing outline = new Cursor.GdiXorDrawing(graphics, lineWidth, lineColor))
                         for (int i = 0; i < DrawPoly.Points.Count; i++)
                         {
 
                             Point s1 = viewMap.WCtoDC(DrawPoly.Points[i]);
                             Point s2 = viewMap.WCtoDC(
                                 DrawPoly.Points[i < DrawPoly.Points.Count - 1 ? i + 1 : 0]);
-                            gdi.DrawLine(s1, s2);
+                            outline.DrawLine(s1, s2);
                         }
+                        lineColor = rubberColor;
                     }
                 }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Brivelin.CyAEC.Elements;
 using Brivelin.CyCore;
@@ -5,6 +6,7 @@ using Brivelin.CyCore.Cursors;
 using Brivelin.CyCore.Tools;
 using Brivelin.CyMath;
 using Brivelin.CyMath.Geo3D;
+using Brivelin.CyUtil;
 using Brivelin.PlugIns.TimberConstruction.Elements;
 using Brivelin.PlugIns.TimberConstruction.Resources;
 using Brivelin.CyCore.Collections;
@@ -178,9 +180,9 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                 }
                 wood.AddChildElement(nextBeam, false);
             }
-            catch
+            catch (Exception ex)
             {
-                
+                Logging.Log(this, ex.Message);
             }
             finally
             {
@@ -229,11 +231,10 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             if (count == 1 && SnapInfo != null)
             {
 
-                // The as cast is used unchecked once an edge snap is found, so a section view is
-                // expected.
+                // The far end is only trimmed in a section view; other views leave it as it is.
                 ViewManSection viewManSection = startViewMap.ViewMan as ViewManSection;
                 SnapData snapData = snapInfo.GetSnapData(SnapData.SnapType.Edge);
-                if (snapData != null)
+                if (viewManSection != null && snapData != null)
                 {
                     Vector3 sl20 = viewManSection.ViewManCtoWC(snapData.SnapLine.p1);
                     Vector3 sl21 = viewManSection.ViewManCtoWC(snapData.SnapLine.p2);
