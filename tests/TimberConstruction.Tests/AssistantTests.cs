@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyCore;
@@ -46,7 +45,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
             grid.BeginEdit(true);
             ((ComboBox)grid.EditingControl).SelectedIndex = 1;
             grid.EndEdit();
-            typeof(DataGridView).GetMethod("OnCellMouseLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellEventArgs(3, 1) });
+            TestHost.Raise(grid, "OnCellMouseLeave", new DataGridViewCellEventArgs(3, 1));
         }
 
         /// <summary>Sets a control of the wood page as a user does.</summary>
@@ -228,8 +227,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
                 RunAssistant(window, IsExterior, onTypes: grid =>
                 {
                     for (int click = 0; click < 2; click++)
-                        typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                            .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(1, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+                        TestHost.Raise(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(1, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
                 });
                 var walls = TestHost.Walls(document);
                 Assert.All(walls.Take(4), w => Assert.NotEmpty(w.Children.OfType<BaseWoodenBeam>()));

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Cad.CyAEC.Elements;
 using Cad.CyAEC.Elements.Wall;
@@ -39,8 +38,7 @@ namespace Cad.PlugIns.TimberConstruction.Tests
             var view = Find<FrontViewForm>(page, "frvFrontView");
             var points = view.Representables.SelectMany(r => r.DisplayList).First(i => Equals(i.Tag, tag)).Poly.Poly.Contours[0].Points;
             var at = view.ViewMap.ToDevice(new Vector2(points.Average(p => p.x), points.Average(p => p.y)));
-            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0) });
+            TestHost.Raise<Control>(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0));
         }
 
         [Fact]

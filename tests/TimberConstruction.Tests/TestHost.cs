@@ -77,6 +77,10 @@ wall 5 0.15 5 7.85 2.6 0.125 Interior Board:0.0125,Timber:0.1,Board:0.0125
                 view.ViewMap.Paint(graphics);
         }
 
+        /// <summary>Raises a control's event through its protected On... method, as the control does for user input.</summary>
+        public static void Raise<T>(T control, string method, EventArgs e) where T : Control =>
+            typeof(T).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { e });
+
         public static BaseWall[] Walls(Document document) => document.FindBaseObjectsByType<BaseWall>(false, null).ToArray();
 
         public static TimberConstructionProperties Timber(BaseWall wall) => wall.Properties.OfType<TimberConstructionProperties>().Single();
