@@ -41,7 +41,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 		private double spacingValue;
 
-		private double offsetValue;
+		private double dormerLevelDifference;
 
 		/// <summary>
 		/// Trims or extends the framing axis where this wall meets its neighbours and decides which

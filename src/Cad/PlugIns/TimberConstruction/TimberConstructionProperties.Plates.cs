@@ -36,12 +36,12 @@ namespace Cad.PlugIns.TimberConstruction
     public partial class TimberConstructionProperties : AECProperties, ICyDialogPageProvider, IAssignableObjectWithOptions, IAdditionalWallProperty, ICyDialogDefaultsProvider
 	{
 		/// <summary>
-		/// Places the sill, the bottom plate and one top plate per top edge into hc. sillHeight is
+		/// Places the sill, the bottom plate and one top plate per top edge into eventBeams. sillHeight is
 		/// only overwritten when a sill plate is used; otherwise the caller's value is kept.
 		/// </summary>
 		private void CreateFramePlates(ref double sillHeight, out double bottomHeight, out double topWidth, Line3List topEdges)
 		{
-			// hl is emptied (with disposal) on every rebuild, so solids from an earlier run are
+			// bottomPlateSolids is emptied (with disposal) on every rebuild, so solids from an earlier run are
 			// never reused.
 			if (this.bottomPlateSolids == null)
 				this.bottomPlateSolids = new SolidCollList();
@@ -83,7 +83,7 @@ namespace Cad.PlugIns.TimberConstruction
 				{
 					Line3 vertical = new Line3(topEdges[i]);
 
-					// Top edges are stored turned by -hj.Angle; rotating back by the wall angle
+					// Top edges are stored turned by -axis.Angle; rotating back by the wall angle
 					// puts them in the wall's direction.
 					vertical.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
 
@@ -168,8 +168,8 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 bp = CreateProperties(TimberFramePartType.SillBeam, out sillHeight, axis.Length);
                 tf = new Transform3D();
-                // This sill is raised by hn; CreateFramePlates places its sill without it.
-                tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset,hn));
+                // This sill is raised by dormerBaseElevation; CreateFramePlates places its sill without it.
+                tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset,dormerBaseElevation));
                 tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 
                 this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), tf));
@@ -313,20 +313,20 @@ namespace Cad.PlugIns.TimberConstruction
                 }
 
                 if (base.Parent is BaseWall && ((BaseWall)base.Parent).IsDormerWall && wft == TimberFramePartType.BottomBeam)
-                    transPost.Move(0, 0, this.offsetValue/2);
+                    transPost.Move(0, 0, this.dormerLevelDifference/2);
 
                 this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), transPost));
             }
         }
 
         /// <summary>
-        /// Collects the edges the bottom plate must follow on a dormer wall and sets ho, the bottom
+        /// Collects the edges the bottom plate must follow on a dormer wall and sets dormerLevelDifference, the bottom
         /// height, depth and tilt as a side effect. Returns null after placing a plain bottom plate
         /// for any other wall.
         /// </summary>
         private Line3List CollectBottomPlateEdges(double sillHeight, out double bottomHeight, out double bottomDepth, out double dormerAngle)
         {
-            offsetValue = 0;
+            dormerLevelDifference = 0;
             dormerAngle = 0;
             bottomHeight = GetWoodDimension(TimberFramePartType.BottomBeam, true);
             bottomDepth = GetWoodDimension(TimberFramePartType.BottomBeam, false);
@@ -368,10 +368,10 @@ namespace Cad.PlugIns.TimberConstruction
                     if (System.Math.Abs(bottomWallHeight - topWallHeight) > 0.00001)
                     {
                         // Half the level difference between the two faces is added to edges that
-                        // end in zMin; ho keeps the full difference so CreateBottomPlate can raise
-                        // dormer bottom plates by ho/2.
+                        // end in zMin; dormerLevelDifference keeps the full difference so CreateBottomPlate can raise
+                        // dormer bottom plates by dormerLevelDifference/2.
                         heightCorrection = (bottomWallHeight - topWallHeight) / 2;
-                        offsetValue = heightCorrection * 2;
+                        dormerLevelDifference = heightCorrection * 2;
                         Line2 slope = new Line2(new Vector2(0.0, topWallHeight), new Vector2(baseWall.Thickness, bottomWallHeight));
                     
                         // The slope runs across the wall thickness from the upper face's lowest z
@@ -457,11 +457,11 @@ namespace Cad.PlugIns.TimberConstruction
                             edg.p1.z += bottomHeight;  // add dim size
                             edg.p2.z += bottomHeight;
 
-                            // Horizontal reference line at hb + LowerLevel + hn minus the top
+                            // Horizontal reference line at height + LowerLevel + dormerBaseElevation minus the top
                             // plate's x dimension; a rising edge that crosses it has its upper end
                             // cut back to the crossing point.
-                            Line3 colRoofLine = new Line3(new Vector3(edg.p1.x, edg.p1.y, height + baseWall.LowerLevel + hn - TopPlateDimensions.x),
-                                new Vector3(edg.p2.x, edg.p2.y, height + baseWall.LowerLevel + hn - TopPlateDimensions.x));
+                            Line3 colRoofLine = new Line3(new Vector3(edg.p1.x, edg.p1.y, height + baseWall.LowerLevel + dormerBaseElevation - TopPlateDimensions.x),
+                                new Vector3(edg.p2.x, edg.p2.y, height + baseWall.LowerLevel + dormerBaseElevation - TopPlateDimensions.x));
 
                             IntersectionResult ir = edg.IntersectionNew(colRoofLine);
 
@@ -508,9 +508,9 @@ namespace Cad.PlugIns.TimberConstruction
                 BaseWoodenBeamProperties bp2 = CreateProperties(tpt2, out bottomHeight, this.axis.Length);
 
                 Transform3D trans = new Transform3D();
-                // hn is added on top of sillHeight, so this plate sits higher than the one from
+                // dormerBaseElevation is added on top of sillHeight, so this plate sits higher than the one from
                 // CreateFramePlates, which uses sillHeight alone.
-                trans.MoveTo(this.axis.p1.MidPoint(this.axis.p2) + new Vector3(0, CenterLineOffset, sillHeight + hn));
+                trans.MoveTo(this.axis.p1.MidPoint(this.axis.p2) + new Vector3(0, CenterLineOffset, sillHeight + dormerBaseElevation));
                 trans.Rotate(this.axis.p1.MidPoint(this.axis.p2), Vector3.unitZ, -this.axis.Angle);
 
                 this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp2), trans));
@@ -522,9 +522,9 @@ namespace Cad.PlugIns.TimberConstruction
 
         private void BuildStudsFromGridField(TimberGridField tgf, double woodHeight, double woodDist, double bottomSillPlateHeight, int indexX,Poly3 poly, Line3List strippedEdges)
         {
-            // hn shifts the stud base, and it is added back in the height taken from the plate, so
+            // dormerBaseElevation shifts the stud base, and it is added back in the height taken from the plate, so
             // the stud top stays at the plate.
-            woodDist = woodDist + hn;
+            woodDist = woodDist + dormerBaseElevation;
             BaseWoodenBeamProperties woodenBeamStud = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.StudBeam)).Clone();
 
             woodenBeamStud.Height = this.height - woodHeight - woodDist - bottomSillPlateHeight;
@@ -590,7 +590,7 @@ namespace Cad.PlugIns.TimberConstruction
                 {
                     // If several edges are hit, the last one in the list decides. The 0.06 adds
                     // length into the plate.
-                    woodenBeamStud.Height = ir.Intersection3.z - trans.Matrix.Origin.z - woodHeight - woodDist + 0.06+hn;
+                    woodenBeamStud.Height = ir.Intersection3.z - trans.Matrix.Origin.z - woodHeight - woodDist + 0.06+dormerBaseElevation;
                 }
             }
 

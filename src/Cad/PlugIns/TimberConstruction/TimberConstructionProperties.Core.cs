@@ -36,7 +36,7 @@ namespace Cad.PlugIns.TimberConstruction
         public TimberConstructionProperties(Type baseObjectType, int subType) : base(baseObjectType, subType)
         {
             // Starts empty; CreateDefaultMaterials adds the transform paired with its material.
-            gw = new Transform3DList();
+            textureTransforms = new Transform3DList();
             CreateDefaultMaterials();
         }
 
@@ -68,7 +68,7 @@ namespace Cad.PlugIns.TimberConstruction
             TopPlateDimensions = info.GetValue("TopPlateDimensions", typeof(Vector2)) as Vector2;
             NoggingDimensions = info.GetValue("NoggingDimensions", typeof(Vector2)) as Vector2;
             timberFieldGrid = info.GetValue("timberFieldGrid", typeof(SimpleGrid)) as SimpleGrid;
-            gw = (Transform3DList) info.GetValue("TextureTransform", typeof(Transform3DList));
+            textureTransforms = (Transform3DList) info.GetValue("TextureTransform", typeof(Transform3DList));
             LeftIntersection = (IntersectionType) info.GetInt32("LeftIntersection");
             RightIntersection = (IntersectionType) info.GetInt32("RightIntersection");
             OpeningList = (List<TimberGridField>) info.GetValue("OpeningList", typeof(List<TimberGridField>));
@@ -164,9 +164,9 @@ namespace Cad.PlugIns.TimberConstruction
 
 
         private List<InsertionBeam> eventBeams = new List<InsertionBeam>();
-        private Transform3DList gw;
-        private bool hm;
-        private double hn;
+        private Transform3DList textureTransforms;
+        private bool useUserDefinedOffsets;
+        private double dormerBaseElevation;
 
 
         private Vector3 defaultOpeningDistances = new Vector3(0.015, 0.015, 0.015);
@@ -176,11 +176,11 @@ namespace Cad.PlugIns.TimberConstruction
             set { defaultOpeningDistances = value; }
         }
 
-        private int gs;
+        private int layerIndex;
         public int LayerIndex
         {
-            get { return gs; }
-            set { gs = value; }
+            get { return layerIndex; }
+            set { layerIndex = value; }
         }
         public double CenterLineOffset
         {
@@ -207,11 +207,11 @@ namespace Cad.PlugIns.TimberConstruction
 
         List<Line2> previewLines = new List<Line2>();
         public bool UseNogging { get; set; } = false;
-        private bool hg;
+        private bool blockChanges;
         public bool BlockChanges
         {
-            get { return hg; }
-            set { hg = value; }
+            get { return blockChanges; }
+            set { blockChanges = value; }
         }
 
         public Line3 CenterLine
@@ -253,7 +253,7 @@ namespace Cad.PlugIns.TimberConstruction
             tcp.NoggingDimensions = new Vector2(NoggingDimensions);
 
             tcp.TimberFieldGrid = new SimpleGrid(timberFieldGrid);
-            tcp.gw = new Transform3DList(gw);
+            tcp.textureTransforms = new Transform3DList(textureTransforms);
             tcp.LeftIntersection = LeftIntersection;
             tcp.RightIntersection = RightIntersection;
             // The lists are new containers, but they hold the same field objects as the source.
@@ -286,7 +286,7 @@ namespace Cad.PlugIns.TimberConstruction
             info.AddValue("TopPlateDimensions", TopPlateDimensions);
             info.AddValue("NoggingDimensions", NoggingDimensions);
             info.AddValue("timberFieldGrid", timberFieldGrid);
-            info.AddValue("TextureTransform", gw);
+            info.AddValue("TextureTransform", textureTransforms);
             info.AddValue("LeftIntersection", (int) LeftIntersection);
             info.AddValue("RightIntersection", (int) RightIntersection);
             info.AddValue("OpeningList", OpeningList);
@@ -336,7 +336,7 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 materials.DisposeVisuMaterials();
                 materials.Clear();
-                gw.Clear();
+                textureTransforms.Clear();
             }
             var mat = AECManager.MaterialDatabase.CreateMaterial(AECManager.MaterialDatabase.GetDefaultMaterialName("aecMatRoofRafter"), false, true);
             var textureTransform = new Transform3D();
@@ -354,7 +354,7 @@ namespace Cad.PlugIns.TimberConstruction
             }
             // A transform is added even when no material could be created; it is then the
             // identity.
-            gw.Add(textureTransform);
+            textureTransforms.Add(textureTransform);
         }
 
 
@@ -364,7 +364,7 @@ namespace Cad.PlugIns.TimberConstruction
         /// </summary>
         [AssignableProperty(typeof(Cad.CyAEC.ResourceHelper), "strTextureTransform",
             AssignablePropertyType.TextualRepresentationAvailable)]
-        public override Transform3DList TextureTransformList => gw;
+        public override Transform3DList TextureTransformList => textureTransforms;
 
 
         private List<UserFieldSize> userFieldSizes = new List<UserFieldSize>();
@@ -641,8 +641,8 @@ namespace Cad.PlugIns.TimberConstruction
                 previewTimberFieldGrid.Rows.Clear();
                 previewTimberFieldGrid.Rows.Add(new GridRowBase(GridOrientation.Vertical, wall,0, height));
 
-                hm = true;
-                if (!hm)
+                useUserDefinedOffsets = true;
+                if (!useUserDefinedOffsets)
                     TransformStudGridsByOpeningFields(sillThickness, bottomThickness, topThickness,
                         studThickness);
                 else
@@ -650,16 +650,16 @@ namespace Cad.PlugIns.TimberConstruction
                     //get LowerPoint of Wall Cross, determining model for BuildDormerTimberConstruction
                     //Lower Point is equivalent to Bottom Plate 
                     var polyTest = wall.GetWallSideFacePolys(wall.WallSides[0].IsOutside() ? 0 : 2);
-                    hn = polyTest.GetBBox().min.z;
+                    dormerBaseElevation = polyTest.GetBBox().min.z;
                     // The lowest face point is made relative to the story level; for walls that
                     // are not dormer walls it is reset to 0.
-                    hn -= wall.ParentStory.Level;
+                    dormerBaseElevation -= wall.ParentStory.Level;
                     if(!wall.IsDormerWall)
-                         hn = 0;
+                         dormerBaseElevation = 0;
                     SetStudsOnUserDefinedOffsets(sillThickness, bottomThickness, topThickness,
-                        studThickness, hn);
-                    AdaptOpeningsToWallInnerPoly(wall, hn);
-                    CreateStudFields(hn);
+                        studThickness, dormerBaseElevation);
+                    AdaptOpeningsToWallInnerPoly(wall, dormerBaseElevation);
+                    CreateStudFields(dormerBaseElevation);
                 }
 
                 var wallWoodenBeam =

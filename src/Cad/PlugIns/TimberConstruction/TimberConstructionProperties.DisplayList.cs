@@ -58,7 +58,7 @@ namespace Cad.PlugIns.TimberConstruction
 					Vector3 vector3 = new Vector3();
 					ITexture texture = SceneManager.LoadTexture(base.Materials[0].VisuMaterial.BaseTexture.Name);
 					Image image = texture?.CreateBitmap();
-					Matrix4.Decompose(gw[0].Matrix, v, vector, vector2, vector3);
+					Matrix4.Decompose(textureTransforms[0].Matrix, v, vector, vector2, vector3);
 					// Texture size is the reciprocal of the mapping scale, e.g. a scale of 0.5
 					// gives a tile 2 units wide.
 					hatchFillProperties.TextureDimensions = new Vector2(1.0 / v.x, 1.0 / v.y);

@@ -40,7 +40,7 @@ namespace Cad.PlugIns.TimberConstruction
 			double connectingPieceThickness = GetWoodDimension(TimberFramePartType.ConnectingPiece, true);
 			double framingThickness = GetWoodDimension(TimberFramePartType.Stud, true);
 			// Vertical centre of the field between the bottom plate and the connecting piece; all
-			// new fields share it. Example: hb 2.5, plates 0.06, 0.06, 0.04 gives 1.25 + 0.03 +
+			// new fields share it. Example: height 2.5, plates 0.06, 0.06, 0.04 gives 1.25 + 0.03 +
 			// 0.03 - 0.02 = 1.29.
 			double linearFrameHeight = height / 2 + bottomPlateThickness / 2 + columnStudThickness / 2 - connectingPieceThickness / 2;
 			// Free height between the plates. With the numbers above: 2.5 - 0.06 - 0.06 - 0.04 =
@@ -468,7 +468,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 		/// <summary>
 		/// Adds to the elevation a green triangle and two dashed lines, one linear-frame thickness
-		/// apart, at each point where another framed wall's centre line meets hj. Walls with no
+		/// apart, at each point where another framed wall's centre line meets axis. Walls with no
 		/// solid volume or no timber properties are skipped. openingFaceFlag mirrors x for the
 		/// opposite face.
 		/// </summary>
@@ -500,7 +500,7 @@ namespace Cad.PlugIns.TimberConstruction
 		
 				cls.Rotate(lastChance.p1, Vector3.unitZ, wallaa.CenterLine.Angle);
 				// Moves the other wall's centre line into this wall's local frame with z at zero,
-				// so the intersection with hj is found in plan.
+				// so the intersection with axis is found in plan.
 				cls.Translate(-lastChance.p1.x, -lastChance.p1.y, -cls.p1.z);
 
 				
@@ -560,9 +560,9 @@ namespace Cad.PlugIns.TimberConstruction
 		}
 
 		/// <summary>
-		/// Adds the sill, bottom and top plates as beams to hc. With no lines in hh one plate runs
-		/// the whole length of hj; otherwise a plate is laid for each line in hh and the top plate
-		/// still runs over all of hj. bottomThickness is only changed where a sill plate is used,
+		/// Adds the sill, bottom and top plates as beams to eventBeams. With no lines in previewLines one plate runs
+		/// the whole length of axis; otherwise a plate is laid for each line in previewLines and the top plate
+		/// still runs over all of axis. bottomThickness is only changed where a sill plate is used,
 		/// so the caller's value stays otherwise.
 		/// </summary>
 		void CreatePlates(ref double bottomThickness, out double sillHeight, out double framingThickness)
@@ -579,7 +579,7 @@ namespace Cad.PlugIns.TimberConstruction
 					sillBoard = CreateProperties(TimberFramePartType.HorizontalMember, out bottomThickness, axis.Length);
 					transform = new Transform3D();
 					transform.MoveTo(axis.p1.MidPoint(axis.p2) +
-					                 new Vector3(0, CenterLineOffset, hn));
+					                 new Vector3(0, CenterLineOffset, dormerBaseElevation));
 					transform.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 
 					eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
@@ -602,7 +602,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 					transform = new Transform3D();
 					transform.MoveTo(axis.p1.MidPoint(axis.p2) +
-					                 new Vector3(0, CenterLineOffset, bottomThickness + hn));
+					                 new Vector3(0, CenterLineOffset, bottomThickness + dormerBaseElevation));
 					transform.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 					eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
 				}
@@ -610,7 +610,7 @@ namespace Cad.PlugIns.TimberConstruction
 				sillBoard = CreateProperties(TimberFramePartType.ConnectingPiece, out framingThickness, axis.Length);
 				transform = new Transform3D();
 				transform.MoveTo(axis.p1.MidPoint(axis.p2) +
-				                 new Vector3(0, CenterLineOffset, this.height - framingThickness + hn));
+				                 new Vector3(0, CenterLineOffset, this.height - framingThickness + dormerBaseElevation));
 				transform.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 
 				eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
@@ -619,7 +619,7 @@ namespace Cad.PlugIns.TimberConstruction
 			{
 				foreach (Line2 cl in previewLines)
 				{
-					// Skips lines with a negative x or off hj, and pieces shorter than 0.06.
+					// Skips lines with a negative x or off axis, and pieces shorter than 0.06.
 					if (cl.p1.x < 0 || cl.p2.x < 0) continue;
 					Line3 newcl = new CyMath.Geo3D.Line3();
 					Vector3 cl1 = axis.CreateCollinearPoint(cl.p1.x);
@@ -633,7 +633,7 @@ namespace Cad.PlugIns.TimberConstruction
 					{
 						sillBoard = CreateProperties(TimberFramePartType.HorizontalMember, out bottomThickness, newcl.Length);
 						transform = new Transform3D();
-						transform.MoveTo(newcl.p1.MidPoint(newcl.p2) + new Vector3(0, CenterLineOffset, hn));
+						transform.MoveTo(newcl.p1.MidPoint(newcl.p2) + new Vector3(0, CenterLineOffset, dormerBaseElevation));
 						transform.Rotate(newcl.p1.MidPoint(newcl.p2), Vector3.unitZ, -newcl.Angle);
 
 						eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform));
@@ -643,7 +643,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 					
 					Transform3D transform2 = new Transform3D();
-					transform2.MoveTo(newcl.p1.MidPoint(newcl.p2) + new Vector3(0, CenterLineOffset, bottomThickness + hn));
+					transform2.MoveTo(newcl.p1.MidPoint(newcl.p2) + new Vector3(0, CenterLineOffset, bottomThickness + dormerBaseElevation));
 					transform2.Rotate(newcl.p1.MidPoint(newcl.p2), Vector3.unitZ, -newcl.Angle);
 					eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform2));
 				}
@@ -651,7 +651,7 @@ namespace Cad.PlugIns.TimberConstruction
 				sillBoard = CreateProperties(TimberFramePartType.ConnectingPiece, out framingThickness, axis.Length);
 				Transform3D transform1 = new Transform3D();
 				transform1.MoveTo(axis.p1.MidPoint(axis.p2) +
-				                  new Vector3(0, CenterLineOffset, height - framingThickness + hn));
+				                  new Vector3(0, CenterLineOffset, height - framingThickness + dormerBaseElevation));
 				
 				transform1.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 				eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(sillBoard), transform1));
@@ -659,7 +659,7 @@ namespace Cad.PlugIns.TimberConstruction
 		}
 
 		/// <summary>
-		/// Sets a stud at each position in gz, standing on the sill plate and bottom plate and
+		/// Sets a stud at each position in middleIntersectionBeams, standing on the sill plate and bottom plate and
 		/// reaching up to the connecting piece.
 		/// </summary>
 		void CreateAdditionalStuds(double bottomThickness, double sillHeight, double framingThickness, List<double> spacing)
@@ -675,7 +675,7 @@ namespace Cad.PlugIns.TimberConstruction
 			foreach (double p in middleIntersectionBeams)
 			{
 				Transform3D transform = new Transform3D();
-				// Positions in gz are distances along hj from hj.p1; the rotation about p1 turns
+				// Positions in middleIntersectionBeams are distances along axis from axis.p1; the rotation about p1 turns
 				// them onto the wall's direction.
 				transform.MoveTo(new Vector3(p, CenterLineOffset, bottomThickness + sillHeight) + axis.p1);
 				transform.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);

@@ -23,7 +23,7 @@ namespace Cad.PlugIns.TimberConstruction
     public partial class TimberConstructionProperties
     {
         /// <summary>
-        /// Lays stud fields along the wall axis in row 0 of gt, merging opening fields from gv row
+        /// Lays stud fields along the wall axis in row 0 of timberFieldGrid, merging opening fields from openingGrid row
         /// 0 and filling the gaps with fields of width Spacing. runPos is the running x position
         /// from the wall start; each pass of the outer loop appends at least one field and advances
         /// it.
@@ -41,7 +41,7 @@ namespace Cad.PlugIns.TimberConstruction
             bool hasOpenings = baseWall?.Children.OfType<BaseOpening>().FirstOrDefault() != null;
             if(hasOpenings)
             {
-                // Rebuilds gv from the current openings and any dormer cut-out before fields are
+                // Rebuilds openingGrid from the current openings and any dormer cut-out before fields are
                 // laid, so the opening list below reflects the wall as it is now.
                 AdaptOpeningsToWallInnerPoly(baseWall, dormerWallBaseElevation);
             }
@@ -53,7 +53,7 @@ namespace Cad.PlugIns.TimberConstruction
             }
 
             // Vertical centre of the stud zone: half the usable wall height plus half the lower
-            // plates minus half the upper plates. For example hb 2.5, lowerHeight 0.06,
+            // plates minus half the upper plates. For example height 2.5, lowerHeight 0.06,
             // secondLowerHeight 0, upperHeight 0.12 and no dormer offset gives 1.25 + 0.03 - 0.06
             // = 1.22.
             double fieldBottom                              = ((height - dormerWallBaseElevation) / 2) + lowerHeight / 2 + secondLowerHeight / 2 - upperHeight / 2;
@@ -180,7 +180,7 @@ namespace Cad.PlugIns.TimberConstruction
                 fieldCenter                 = new Vector3(runPos + currentFieldSpacing / 2, fieldBottom,  dormerWallBaseElevation);
                 insideSpacingFields         = fieldCenter.x - Spacing / 2;
 
-                // When a field boundary falls within one stud width of a thin-wall position in hk,
+                // When a field boundary falls within one stud width of a thin-wall position in intersectionDistances,
                 // the previous field is stretched or shrunk so the boundary sits one stud before
                 // that position.
                 foreach (double thinWallArea in intersectionDistances)
@@ -224,7 +224,7 @@ namespace Cad.PlugIns.TimberConstruction
 
         /// <summary>
         /// Syncs the opening data for a wall: adds a dormer opening field where a vertical roof
-        /// crease meets a purlin, matches the gx entries to the child openings, rebuilds gv row 0
+        /// crease meets a purlin, matches the openingList entries to the child openings, rebuilds openingGrid row 0
         /// as opening fields sorted by x, and marks neighbouring openings that touch.
         /// </summary>
         private void AdaptOpeningsToWallInnerPoly(BaseWall basewall, double dormerWallBaseElevation)
@@ -281,7 +281,7 @@ namespace Cad.PlugIns.TimberConstruction
                                                         //adapt openingf
 
                                                         Vector3 fieldCenter = null;
-                                                        // Rotates into wall-local axes so x runs along hj.
+                                                        // Rotates into wall-local axes so x runs along axis.
                                                         opening.Rotate(new Vector2(axis.p1), -axis.Angle);
                                                         double openingWidth = Math.Abs(opening.Points[2].x - opening.Points[0].x);
                                                         Vector3 fieldBottomLeftPoint = new Vector3(Math.Abs(opening.Points[2].x - axis.p1.x), 0, dormerWallBaseElevation);
@@ -318,7 +318,7 @@ namespace Cad.PlugIns.TimberConstruction
                 }
             }
 
-            // gx keeps one entry per child opening, matched by guid; stale entries are dropped and
+            // openingList keeps one entry per child opening, matched by guid; stale entries are dropped and
             // new ones added with default distances.
             var childOpenings = basewall.Children.OfType<BaseOpening>().ToList();
             List<TimberGridField> tgfToRem  = new List<TimberGridField>();
@@ -341,7 +341,7 @@ namespace Cad.PlugIns.TimberConstruction
                 }
             }
 
-            // hh collects the wall spans outside the openings that sit at the wall base, and is
+            // previewLines collects the wall spans outside the openings that sit at the wall base, and is
             // rebuilt on every call.
             previewLines.Clear();
 

@@ -24,14 +24,14 @@ namespace Cad.PlugIns.TimberConstruction
 
         /// <summary>
         /// Places the jack studs at a wall end where this wall is the superior partner of a joint
-        /// with another timber-frame wall. The left end is measured from hj.p1 and the right end
-        /// from hj.p2, so the right branch mirrors the X and Y offsets.
+        /// with another timber-frame wall. The left end is measured from axis.p1 and the right end
+        /// from axis.p2, so the right branch mirrors the X and Y offsets.
         /// </summary>
         private void InsertJacks(BaseWall baseWall, double sillPlateWithDimension, double topPlateHeightDimension, double gableHeight, List<double> cutSectionHeights)
         {
             var doc = baseWall.Document ?? Application.ActiveDocument;
             // The jack fills the height left after the sill plate, the top plate and the gable
-            // share are taken off hb. For example, with hb 2500, sill 60, top plate 120 and gable
+            // share are taken off height. For example, with height 2500, sill 60, top plate 120 and gable
             // 0, the jack is 2320 long. A negative result means the plates alone overrun the wall,
             // and then no jack is placed.
             var jackSize = this.height - sillPlateWithDimension - topPlateHeightDimension - gableHeight;
@@ -99,7 +99,7 @@ namespace Cad.PlugIns.TimberConstruction
                     }
 
                     // The beam is first rotated 90 degrees about its own origin, then moved, and
-                    // only then turned into the wall direction about hj.p1. Changing this order
+                    // only then turned into the wall direction about axis.p1. Changing this order
                     // would rotate the beam about the wrong pivot.
                     transform.Rotate(Vector3.zeroVector, Vector3.unitZ, Util.DegreesToRadians(90));
                     // If the first field holds an opening, the jack is split into pieces around
@@ -199,13 +199,13 @@ namespace Cad.PlugIns.TimberConstruction
                             transform = new Transform3D();
                             transform.Rotate(Vector3.zeroVector, Vector3.unitZ, Util.DegreesToRadians(90));
                             // On this side the bottom piece, and the full-height jack below, are
-                            // raised by hn on top of both plates. The left end does not add hn.
-                            transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.hn) + this.axis.p2);
+                            // raised by dormerBaseElevation on top of both plates. The left end does not add dormerBaseElevation.
+                            transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p2);
                         }
                     }
                     else
                     {
-                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.hn) + this.axis.p2);
+                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p2);
                     }
 
                     transform.Rotate(this.axis.p2, Vector3.unitZ, -baseWall.CenterLine.Angle);
@@ -298,7 +298,7 @@ namespace Cad.PlugIns.TimberConstruction
 
                     // The stud above the opening sits one stud width in from the left edge of the
                     // corrected range. It starts on top of the header.
-                    transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension + this.hn) + this.axis.p1);
+                    transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension + this.dormerBaseElevation) + this.axis.p1);
 
                     // Same split as for the jacks. A stud below the opening is added only if a
                     // positive length is left after the lower distance, the header and both
@@ -310,12 +310,12 @@ namespace Cad.PlugIns.TimberConstruction
 
                         baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight;
                         transform = new Transform3D();
-                        transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight + this.hn) + this.axis.p1);
+                        transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight + this.dormerBaseElevation) + this.axis.p1);
                     }
                 }
                 else
                 {
-                    transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn) + this.axis.p1);
+                    transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p1);
                 }
             }
             else if (indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1 && gridField.Width > 0.0)
@@ -324,7 +324,7 @@ namespace Cad.PlugIns.TimberConstruction
                 // in this branch adds the stud near the right end.
                 var dummyTransform = new Transform3D();
                 var spaceBetweenField = 0.0;
-                dummyTransform.MoveTo(new Vector3(gridField.Left + (baseProperties.Width / 2.0) - spaceBetweenField, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn) + this.axis.p1);
+                dummyTransform.MoveTo(new Vector3(gridField.Left + (baseProperties.Width / 2.0) - spaceBetweenField, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p1);
                 dummyTransform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                 this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), dummyTransform));
                 if (gridField.IsOpeningField && gridField.OpeningPoly is { IsValid: true } && gridField.OpeningPoly.Points.Count > 0)
@@ -424,7 +424,7 @@ namespace Cad.PlugIns.TimberConstruction
                     }
                 }
 
-                transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + studOffset, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.hn + gridField.MinStudPosYUpper) + this.axis.p1);
+                transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + studOffset, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.dormerBaseElevation + gridField.MinStudPosYUpper) + this.axis.p1);
             }
 
             // Whatever transform is pending at this point gets committed here. That is the full
@@ -511,9 +511,9 @@ namespace Cad.PlugIns.TimberConstruction
             if (!(gridField.BehindOpeningField && gridField.MinStudPosYUpper < 1.0E-5))
             {
                 // The upper lintel sits on top of the opening plus its upper distance, measured
-                // from the wall's lower level. When hm is set, and the field is not behind an
+                // from the wall's lower level. When useUserDefinedOffsets is set, and the field is not behind an
                 // opening, it is shifted by half a stud.
-                transform.MoveTo(new Vector3(offset + (this.hm && !gridField.BehindOpeningField ? this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0 : 0.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance) + this.axis.p1);
+                transform.MoveTo(new Vector3(offset + (this.useUserDefinedOffsets && !gridField.BehindOpeningField ? this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0 : 0.0), this.CenterLineOffset, gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance) + this.axis.p1);
                 transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                 this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(lintelProperties), transform));
             }
@@ -564,7 +564,7 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.CommonStud).Clone();
                 // The upper piece starts one stud dimension above the opening top plus its upper
-                // distance, which is the top of the upper lintel. It ends hb minus the gable
+                // distance, which is the top of the upper lintel. It ends height minus the gable
                 // height above the lower level.
                 var height = this.height - gableHeight - (gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance + this.GetWoodDimension(TimberFramePartType.CommonStud));
 
@@ -602,7 +602,7 @@ namespace Cad.PlugIns.TimberConstruction
         }
 
         /// <summary>
-        /// Places a horizontal gable-end member for one grid field of the gable area. Walls with hb
+        /// Places a horizontal gable-end member for one grid field of the gable area. Walls with height
         /// below 2 get none.
         /// </summary>
         private void InsertGableRoofStud(TimberGridField gridField, int indexRow)

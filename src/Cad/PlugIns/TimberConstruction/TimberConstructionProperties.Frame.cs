@@ -119,7 +119,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 		void RebuildFrame() {
 			BaseWall wall = Parent as BaseWall;
 			if (wall != null) {
-				// When he is false the wall height becomes the frame height and a plain rectangle
+				// When unevenTop is false the wall height becomes the frame height and a plain rectangle
 				// is built; otherwise the frame follows a purlin or the roof.
 				if (unevenTop == false) {
 					height = wall.Height;
@@ -179,10 +179,10 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 							height = bbox.min.z;
 
 							// A purlin below the upper level sets the frame height from its
-							// underside down to the lower level plus hn; otherwise the full wall
+							// underside down to the lower level plus dormerBaseElevation; otherwise the full wall
 							// height is used.
 							if (height < b.UpperLevel)
-								height -= b.LowerLevel + hn;
+								height -= b.LowerLevel + dormerBaseElevation;
 							else
 								height = b.Height;
 							ConstructRectangularFrame(b);
@@ -381,7 +381,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				//get Edges from contour
 				Line3List roofEdges = GetProfileEdges(new Poly3(rotatedContour), rotatedCenterLine);
 				// Wall edges come from the unrotated contour while roof edges come from the
-				// rotated one; hr positions the frame from the wall edges and the roof edges shape
+				// rotated one; CreateFramePlatesOnCenterLine positions the frame from the wall edges and the roof edges shape
 				// each field.
 				Line3List wallEdges = GetProfileEdges(new Poly3(contour), rotatedBackwardCenterLine);
 
