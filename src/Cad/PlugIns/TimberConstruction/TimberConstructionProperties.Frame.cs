@@ -31,12 +31,12 @@ namespace Cad.PlugIns.TimberConstruction {
 	public partial class TimberConstructionProperties : AECProperties, ICyDialogPageProvider, IAssignableObjectWithOptions, IAdditionalWallProperty, ICyDialogDefaultsProvider {
 		
 public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
-			bool roofSlopeAligned = false;
+			bool reversedView = false;
 			if (parentWall != null && parentWall.SelectedSegment != null) {
 				// Any difference between the centre line angle and the selected segment angle
 				// above 0.00001 counts as a reversed view; the measures are then mirrored by
 				// negating x.
-				roofSlopeAligned = Math.Abs(parentWall.CenterLine.Angle - parentWall.SelectedSegment.Angle) >= 0.00001;
+				reversedView = Math.Abs(parentWall.CenterLine.Angle - parentWall.SelectedSegment.Angle) >= 0.00001;
 			}
 
 			// Height is read from the face polygons of the outer side, index 0 when side 0 is
@@ -57,7 +57,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			
 			double offset = 0;
 
-			if (roofSlopeAligned == false) {
+			if (reversedView == false) {
 				//left side measurement
 				var measureItem = new MeasureDisplayItem(measureProperties, new Vector3(frameBbox.min.x, frameBbox.min.y, 0), new Vector3(frameBbox.min.x, frameBbox.max.y, 0), -0.2);
 				measures.Add(measureItem);
@@ -89,7 +89,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 						if (row == timberFieldGrid.Rows.Count - 1) {
 							double x2 = gridField.Center.x + gridField.Width / 2;
 
-							if (roofSlopeAligned == false) {
+							if (reversedView == false) {
 								var measureItem = new MeasureDisplayItem(measureProperties, new Vector3(x1 + offset, y2, 0), new Vector3(x2 + offset, y2, 0), -0.1, 1);
 								measures.Add(measureItem);
 							} else {
@@ -100,7 +100,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 						}
 						//Left most measurement
 						if (i == 0) {
-							if (roofSlopeAligned == false) {
+							if (reversedView == false) {
 								//left side measurement
 								var measureItem = new MeasureDisplayItem(measureProperties, new Vector3(x1, y1, 0), new Vector3(x1, y2, 0), -0.2, 1);
 								measures.Add(measureItem);
@@ -125,19 +125,19 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					height = wall.Height;
 					ConstructRectangularFrame(wall);
 				} else {
-					bool addB = true;
+					bool buildUnderRoof = true;
 					// Dormer side walls whose props are the dormer's left or right wall props get
 					// no under-roof frame.
 					if (wall.IsDormerWall == true) {
-						BaseDormer dormmerWall = wall.Parent as BaseDormer;
-						if (dormmerWall != null) {
-							if (dormmerWall.LeftWallProps == wall.Props || dormmerWall.RightWallProps == wall.Props) {
-								addB = false;
+						BaseDormer dormer = wall.Parent as BaseDormer;
+						if (dormer != null) {
+							if (dormer.LeftWallProps == wall.Props || dormer.RightWallProps == wall.Props) {
+								buildUnderRoof = false;
 							}
 						}
 					}
 
-					if (addB == true)
+					if (buildUnderRoof == true)
 						ConstructUnderRoof(wall);
 				}
 
@@ -151,41 +151,41 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			}
 		}
 
-		void ConstructUnderRoof(BaseWall b) {
+		void ConstructUnderRoof(BaseWall wall) {
 			bool found = false;
 			//find beam Purlin containing Roof
 			foreach (var beam in Application.ActiveDocument.FindBaseObjectsByType<BeamPurlin>()) {
 				//check if beam direction is parallel to wall CenterLine
 				if (beam.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ).GetLargestPoly().Contours[0].GetLongestEdge().IsParallelTo(axis)) {
-					var t = new Poly3ExList(beam.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ));
+					var undersides = new Poly3ExList(beam.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ));
 
-					var wallContourPoints = GetRoundedVector2List(b.InnerPoly.Points);
-					var beamContourPoints = GetRoundedVector3List(t[0].Contours[0].Points);
+					var wallContourPoints = GetRoundedVector2List(wall.InnerPoly.Points);
+					var beamContourPoints = GetRoundedVector3List(undersides[0].Contours[0].Points);
 					//find overlap between wall and beam Purlin which are on top of each other
 					var contour = ConvertClipperPoint2PolyPoint(wallContourPoints, beamContourPoints);
 					if (contour.Points.Count > 0) {
-						var roofSurfacePlane = t[0].Contours[0].GetPolygonPlane();
+						var roofSurfacePlane = undersides[0].Contours[0].GetPolygonPlane();
 						roofSurfacePlane.Invert();
 
 						//max height point of wall is saved as level of a wall
-						double maxWallZ = (b.AnchorPoints.Cast<Vector3>().Select(vert => vert.z).Concat(new[] { double.MinValue })).Max();
+						double maxWallZ = (wall.AnchorPoints.Cast<Vector3>().Select(vert => vert.z).Concat(new[] { double.MinValue })).Max();
 
 						// The overlap counts only if some corner lies below the inverted purlin
 						// underside at wall top height, has at least three points and encloses
 						// more than 0.001, so touching or sliver overlaps are ignored.
 						if (contour.Points.Cast<Vector2>().Any(vert => roofSurfacePlane.IsPointOnPlane(new Vector3(vert.x, vert.y, maxWallZ)) == -1) && contour.Points.Count > 2 && contour.Area > 0.001) {
-							BBox3 bbox = t.GetBBox();
+							BBox3 bbox = undersides.GetBBox();
 
 							height = bbox.min.z;
 
 							// A purlin below the upper level sets the frame height from its
 							// underside down to the lower level plus dormerBaseElevation; otherwise the full wall
 							// height is used.
-							if (height < b.UpperLevel)
-								height -= b.LowerLevel + dormerBaseElevation;
+							if (height < wall.UpperLevel)
+								height -= wall.LowerLevel + dormerBaseElevation;
 							else
-								height = b.Height;
-							ConstructRectangularFrame(b);
+								height = wall.Height;
+							ConstructRectangularFrame(wall);
 							found = true;
 							break;
 						}
@@ -199,7 +199,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				return;
 
 			SolidCollList solids = new SolidCollList();
-			foreach (Solid solid in b.Solids) {
+			foreach (Solid solid in wall.Solids) {
 				if (solid.Volume() > 0) {
 					solids.Add(new Solid(solid));
 				}
@@ -208,8 +208,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			if (solids.Count > 0) {
 				// Roof solids are subtracted from copies of the wall solids so the largest
 				// remaining face gives the roof contour; the copies are disposed afterwards and
-				// b.Solids stay untouched.
-				SolidCollList roofList = GetRoofSolids(AECManager.GetEnvironment(b.Document), ObjectSearchScope.Global, default(eRoofSolidTyp), true, false, false);
+				// wall.Solids stay untouched.
+				SolidCollList roofList = GetRoofSolids(AECManager.GetEnvironment(wall.Document), ObjectSearchScope.Global, default(eRoofSolidTyp), true, false, false);
 
 				solids.SubtractSolids(roofList);
 
@@ -217,32 +217,32 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 				solids.ClearAndDispose();
 
-				ConstructFromRoofContour(b, roofSurfacePolys);
+				ConstructFromRoofContour(wall, roofSurfacePolys);
 			}
 		}
 
-		static BaseRoof FindRoofForWall(BaseWall b) {
-			BEnvironment environment = AECManager.GetEnvironment((b.Document));
-			foreach (var re in environment.GetObjects(ObjectSearchScope.Global, null, typeof(BaseRoof), true).OfType<BaseRoof>()) {
+		static BaseRoof FindRoofForWall(BaseWall wall) {
+			BEnvironment environment = AECManager.GetEnvironment((wall.Document));
+			foreach (var roof in environment.GetObjects(ObjectSearchScope.Global, null, typeof(BaseRoof), true).OfType<BaseRoof>()) {
 				//find building envelope
 				BaseObjectCollList list = new BaseObjectCollList();
 				// A roof belongs to the wall when the wall is among the objects clipped by that
 				// roof within the building scope; the first such roof wins, otherwise null.
-				FillCollectionWithObjects(environment, ObjectSearchScope.Building, null, AECManager.ClipObjectType.UseParent, new BaseObjectCollList { re }, list);
-				if (list.OfType<BaseWall>().Any(w => w.Equals(b))) {
-					return re;
+				FillCollectionWithObjects(environment, ObjectSearchScope.Building, null, AECManager.ClipObjectType.UseParent, new BaseObjectCollList { roof }, list);
+				if (list.OfType<BaseWall>().Any(w => w.Equals(wall))) {
+					return roof;
 				}
 			}
 
 			return null;
 		}
 
-		void ConstructFromRoofSlope(BaseWall b, Poly3Ex roofSlopePlane) {
+		void ConstructFromRoofSlope(BaseWall wall, Poly3Ex roofSlopePlane) {
 			this.eventBeams.Clear();
 
-			axis = new Line3(b.CenterLine);
+			axis = new Line3(wall.CenterLine);
 
-			this.CalculationBasis(b, false, false);
+			this.CalculationBasis(wall, false, false);
 
 			// Paint updates stay off during construction and are turned back on only if this call
 			// turned them off, so an outer caller's disabled state is kept.
@@ -281,18 +281,18 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				// Running minima of p1.x and p2.x are compared so lines whose end lies left of
 				// their start get swapped; the list is then sorted by p1.x so later steps can walk
 				// the edges from left to right.
-				foreach (var line3 in lines) {
-					x1Minima = Math.Min(x1Minima, line3.p1.x);
-					x2Minima = Math.Min(x2Minima, line3.p2.x);
+				foreach (var line in lines) {
+					x1Minima = Math.Min(x1Minima, line.p1.x);
+					x2Minima = Math.Min(x2Minima, line.p2.x);
 
 					if (x2Minima < x1Minima)
-						line3.SwapPoints();
+						line.SwapPoints();
 				}
 
 				frameLines.Clear();
 
 				//sort on x order ascending
-				foreach (var l in lines.OrderBy(line3 => line3.p1.x)) {
+				foreach (var l in lines.OrderBy(line => line.p1.x)) {
 					frameLines.Add(l);
 				}
 
@@ -311,8 +311,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
-				if (b.intersectedWalls.Count > 0) {
-					InsertJacks(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+				if (wall.intersectedWalls.Count > 0) {
+					InsertJacks(wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				//Draw each grid
@@ -327,10 +327,10 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							InsertLintel(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
 
 							//Add Trimmer
-							InsertSpacingStuds(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
@@ -339,17 +339,17 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				}
 			}
 
-			InsertBeams(b);
+			InsertBeams(wall);
 			if (collectionState)
 				Application.ActiveDocument.EnableAllViewMans(true);
 		}
 
-		void ConstructFromRoofContour(BaseWall b, Poly3Ex c) {
+		void ConstructFromRoofContour(BaseWall wall, Poly3Ex roofContour) {
 			this.eventBeams.Clear();
 
-			axis = new Line3(b.CenterLine);
+			axis = new Line3(wall.CenterLine);
 
-			this.CalculationBasis(b, false, false);
+			this.CalculationBasis(wall, false, false);
 
 			bool collectionState = Application.ActiveDocument.DisableAllViewMans(ViewManEnableToggleFlags.Paint);
 
@@ -362,7 +362,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				double startPosition = 0;
 				double lastPositionFirstRow, lastPositionAllPartRow;
 
-				Poly3 contour = c.Contours[0];
+				Poly3 contour = roofContour.Contours[0];
 				//Rotate to Zero
 				Poly3 rotatedContour = new Poly3(contour);
 				rotatedContour.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
@@ -388,36 +388,36 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				var roofEdgesLines = roofEdges.OfType<Line3>().ToList();
 				double x1Minima = double.MaxValue;
 				double x2Minima = double.MaxValue;
-				foreach (var line3 in roofEdgesLines) {
-					x1Minima = Math.Min(x1Minima, line3.p1.x);
-					x2Minima = Math.Min(x2Minima, line3.p2.x);
+				foreach (var line in roofEdgesLines) {
+					x1Minima = Math.Min(x1Minima, line.p1.x);
+					x2Minima = Math.Min(x2Minima, line.p2.x);
 
 					if (x2Minima < x1Minima)
-						line3.SwapPoints();
+						line.SwapPoints();
 				}
 
 				roofEdges.Clear();
 
 				//sort on x order ascending
-				foreach (var l in roofEdgesLines.OrderBy(line3 => line3.p1.x)) {
+				foreach (var l in roofEdgesLines.OrderBy(line => line.p1.x)) {
 					roofEdges.Add(l);
 				}
 
 				var wallEdgesLines = wallEdges.OfType<Line3>().ToList();
 				x1Minima = double.MaxValue;
 				x2Minima = double.MaxValue;
-				foreach (var line3 in wallEdgesLines) {
-					x1Minima = Math.Min(x1Minima, line3.p1.x);
-					x2Minima = Math.Min(x2Minima, line3.p2.x);
+				foreach (var line in wallEdgesLines) {
+					x1Minima = Math.Min(x1Minima, line.p1.x);
+					x2Minima = Math.Min(x2Minima, line.p2.x);
 
 					if (x2Minima < x1Minima)
-						line3.SwapPoints();
+						line.SwapPoints();
 				}
 
 				wallEdges.Clear();
 
 				//sort on x order ascending
-				foreach (var l in wallEdgesLines.OrderBy(line3 => line3.p1.x)) {
+				foreach (var l in wallEdgesLines.OrderBy(line => line.p1.x)) {
 					wallEdges.Add(l);
 				}
 
@@ -436,8 +436,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
-				if (b.intersectedWalls.Count > 0) {
-					InsertJacks(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+				if (wall.intersectedWalls.Count > 0) {
+					InsertJacks(wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				//Draw each grid
@@ -450,10 +450,10 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							InsertLintel(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
 
 							//Add Trimmer
-							InsertSpacingStuds(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
@@ -462,60 +462,60 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				}
 			}
 
-			InsertBeams(b);
+			InsertBeams(wall);
 			if (collectionState)
 				Application.ActiveDocument.EnableAllViewMans(true);
 		}
 
-		SolidCollList CreateEndCutters(Line3 b, Line3 c) {
+		SolidCollList CreateEndCutters(Line3 centerLine, Line3 axisLine) {
 			SolidCollList collection = new SolidCollList();
 
 			Solid cutter1Solid = new Solid();
-			Poly3 poly = new Poly3();
-			poly.Points.Add(new Vector3(b.p1.x, b.p1.y - 1, b.p1.z));
-			poly.Points.Add(new Vector3(b.p1.x, b.p1.y + 1, b.p1.z));
-			poly.Points.Add(new Vector3(b.p1.x, b.p1.y + 1, b.p1.z + 20));
-			poly.Points.Add(new Vector3(b.p1.x, b.p1.y - 1, b.p1.z + 20));
+			Poly3 cutter1Poly = new Poly3();
+			cutter1Poly.Points.Add(new Vector3(centerLine.p1.x, centerLine.p1.y - 1, centerLine.p1.z));
+			cutter1Poly.Points.Add(new Vector3(centerLine.p1.x, centerLine.p1.y + 1, centerLine.p1.z));
+			cutter1Poly.Points.Add(new Vector3(centerLine.p1.x, centerLine.p1.y + 1, centerLine.p1.z + 20));
+			cutter1Poly.Points.Add(new Vector3(centerLine.p1.x, centerLine.p1.y - 1, centerLine.p1.z + 20));
 
-			poly.Closed = true;
-			cutter1Solid.Sweep(poly, new Vector3(1, 0, 0));
+			cutter1Poly.Closed = true;
+			cutter1Solid.Sweep(cutter1Poly, new Vector3(1, 0, 0));
 			// Each cutter is a 2 by 20 slab swept one unit along +x from the start point; when the
 			// line runs toward positive x it is moved back one unit so it lies before the start
 			// instead of over the first unit of the wall.
-			if (b.GetDirection(true).x > 0)
+			if (centerLine.GetDirection(true).x > 0)
 				cutter1Solid.Translate(-1, 0, 0);
 
 			collection.Add(cutter1Solid);
 
 			Solid cutter2Solid = new Solid();
-			Poly3 poly2 = new Poly3();
-			poly2.Points.Add(new Vector3(b.p2.x, b.p2.y - 1, b.p2.z));
-			poly2.Points.Add(new Vector3(b.p2.x, b.p2.y + 1, b.p2.z));
-			poly2.Points.Add(new Vector3(b.p2.x, b.p2.y + 1, b.p2.z + 20));
-			poly2.Points.Add(new Vector3(b.p2.x, b.p2.y - 1, b.p2.z + 20));
+			Poly3 cutter2Poly = new Poly3();
+			cutter2Poly.Points.Add(new Vector3(centerLine.p2.x, centerLine.p2.y - 1, centerLine.p2.z));
+			cutter2Poly.Points.Add(new Vector3(centerLine.p2.x, centerLine.p2.y + 1, centerLine.p2.z));
+			cutter2Poly.Points.Add(new Vector3(centerLine.p2.x, centerLine.p2.y + 1, centerLine.p2.z + 20));
+			cutter2Poly.Points.Add(new Vector3(centerLine.p2.x, centerLine.p2.y - 1, centerLine.p2.z + 20));
 
-			poly2.Closed = true;
+			cutter2Poly.Closed = true;
 			// The second cutter sits at the centre line's end point; it stays put when the line
 			// runs toward negative x and is shifted back one unit otherwise, so in both cases it
 			// lies outside the span.
-			cutter2Solid.Sweep(poly2, new Vector3(1, 0, 0));
-			if (b.GetDirection(true).x < 0)
+			cutter2Solid.Sweep(cutter2Poly, new Vector3(1, 0, 0));
+			if (centerLine.GetDirection(true).x < 0)
 				cutter2Solid.Translate(-1, 0, 0);
 
 			collection.Add(cutter2Solid);
 
 			//rotate along z axis
 			if (collection.Count > 0)
-				collection.Rotate(b.p1, Vector3.unitZ, c.Angle);
+				collection.Rotate(centerLine.p1, Vector3.unitZ, axisLine.Angle);
 
 			return collection;
 		}
 
-		static Line3List GetProfileEdges(Poly3 b, Line3 c) {
+		static Line3List GetProfileEdges(Poly3 contour, Line3 centerLine) {
 			Line3List lines = new Line3List();
-			Vector3 min = b.GetPointMin(AxisType.Z);
+			Vector3 min = contour.GetPointMin(AxisType.Z);
 
-			foreach (Line3 line in b.GetEdges()) {
+			foreach (Line3 line in contour.GetEdges()) {
 				// Edges pointing straight up are skipped first; the next test drops edges pointing
 				// straight down and those whose both ends lie on the lowest z of the contour,
 				// leaving only top profile edges.
@@ -528,17 +528,17 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 			//fix X and Z of a line to match the inner line
 			foreach (Line3 line in lines) {
-				Line3 line2 = new Line3(line);
-				line2.p1.z = c.p1.z;
-				line2.p2.z = c.p2.z;
+				Line3 levelLine = new Line3(line);
+				levelLine.p1.z = centerLine.p1.z;
+				levelLine.p2.z = centerLine.p2.z;
 				// An end lying beyond the centre line span is moved onto the vertical through the
 				// nearer span end, so the profile never reaches past the wall; when the
 				// intersection fails the end is left as it was.
-				if (!line2.p1.OnLineSegment(c.p1, c.p2)) {
-					if (line2.p1.GetDistanceTo(c.p1) < line2.p1.GetDistanceTo(c.p2)) {
+				if (!levelLine.p1.OnLineSegment(centerLine.p1, centerLine.p2)) {
+					if (levelLine.p1.GetDistanceTo(centerLine.p1) < levelLine.p1.GetDistanceTo(centerLine.p2)) {
 						var intersectionLine = new Line3();
-						intersectionLine.p1 = new Vector3(c.p1);
-						intersectionLine.p2 = new Vector3(c.p1);
+						intersectionLine.p1 = new Vector3(centerLine.p1);
+						intersectionLine.p2 = new Vector3(centerLine.p1);
 						// A fixed top of z = 100 gives the vertical probe line a finite height;
 						// profile points above it would not be found.
 						intersectionLine.p2.z = 100;
@@ -550,24 +550,24 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					}
 					else {
 						var intersectionLine = new Line3();
-						intersectionLine.p1 = new Vector3(c.p2);
-						intersectionLine.p2 = new Vector3(c.p2);
+						intersectionLine.p1 = new Vector3(centerLine.p2);
+						intersectionLine.p2 = new Vector3(centerLine.p2);
 						intersectionLine.p2.z = 100;
 
 						var result = intersectionLine.Intersection(line);
 						if (result.IsIntersecting == true && result.Intersection3 != null) {
-							// This assigns p1, matching the p1 branch above; line2 is a copy, so
+							// This assigns p1, matching the p1 branch above; levelLine is a copy, so
 							// the checks read the unmodified ends while line is changed.
 							line.p1 = new Vector3(result.Intersection3);
 						}
 					}
 				}
 
-				if (!line2.p2.OnLineSegment(c.p1, c.p2)) {
-					if (line2.p2.GetDistanceTo(c.p1) < line2.p2.GetDistanceTo(c.p2)) {
+				if (!levelLine.p2.OnLineSegment(centerLine.p1, centerLine.p2)) {
+					if (levelLine.p2.GetDistanceTo(centerLine.p1) < levelLine.p2.GetDistanceTo(centerLine.p2)) {
 						var intersectionLine = new Line3();
-						intersectionLine.p1 = new Vector3(c.p1);
-						intersectionLine.p2 = new Vector3(c.p1);
+						intersectionLine.p1 = new Vector3(centerLine.p1);
+						intersectionLine.p2 = new Vector3(centerLine.p1);
 						intersectionLine.p2.z = 100;
 
 						var result = intersectionLine.Intersection(line);
@@ -577,8 +577,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					}
 					else {
 						var intersectionLine = new Line3();
-						intersectionLine.p1 = new Vector3(c.p2);
-						intersectionLine.p2 = new Vector3(c.p2);
+						intersectionLine.p1 = new Vector3(centerLine.p2);
+						intersectionLine.p2 = new Vector3(centerLine.p2);
 						intersectionLine.p2.z = 100;
 
 						var result = intersectionLine.Intersection(line);
@@ -591,16 +591,16 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 			return lines;
 		}
 
-		void ConstructRectangularFrame(BaseWall b) {
+		void ConstructRectangularFrame(BaseWall wall) {
 			eventBeams.Clear();
 
-			axis = new Line3(b.CenterLine);
+			axis = new Line3(wall.CenterLine);
 
-			this.CalculationBasis(b, false, false);
+			this.CalculationBasis(wall, false, false);
 
 			// The wall may have no document yet, so the active document is used for toggling view
 			// managers and re-enabled on the same fallback.
-			Document doc = b.Document ?? Application.ActiveDocument;
+			Document doc = wall.Document ?? Application.ActiveDocument;
 
 			bool collectionState = doc.DisableAllViewMans(ViewManEnableToggleFlags.Paint);
 
@@ -620,8 +620,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
-				if (b.intersectedWalls.Count > 0) {
-					InsertJacks(b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+				if (wall.intersectedWalls.Count > 0) {
+					InsertJacks(wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
 				}
 
 				//Draw each grid
@@ -636,10 +636,10 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							InsertLintel(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
 
 							//Add Trimmer
-							InsertSpacingStuds(gridField, b, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
@@ -648,11 +648,11 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				}
 			}
 
-			InsertBeams(b);
+			InsertBeams(wall);
 
 			if (collectionState) {
-				if (b.Document != null)
-					b.Document.EnableAllViewMans(true);
+				if (wall.Document != null)
+					wall.Document.EnableAllViewMans(true);
 				else
 					doc.EnableAllViewMans(true);
 			}
