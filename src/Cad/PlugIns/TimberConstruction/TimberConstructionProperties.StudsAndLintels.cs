@@ -27,14 +27,14 @@ namespace Cad.PlugIns.TimberConstruction
         /// with another timber-frame wall. The left end is measured from axis.p1 and the right end
         /// from axis.p2, so the right branch mirrors the X and Y offsets.
         /// </summary>
-        private void InsertJacks(BaseWall baseWall, double sillPlateWithDimension, double topPlateHeightDimension, double gableHeight, List<double> cutSectionHeights)
+        private void InsertJacks(BaseWall baseWall, double sillPlateHeight, double bottomPlateHeight, double topPlateHeight, List<double> cutSectionHeights)
         {
             var doc = baseWall.Document ?? Application.ActiveDocument;
-            // The jack fills the height left after the sill plate, the top plate and the gable
-            // share are taken off height. For example, with height 2500, sill 60, top plate 120 and gable
+            // The jack fills the height left after the sill plate, the bottom plate and the top
+            // plate are taken off height. For example, with height 2500, sill 60, bottom plate 120 and top plate
             // 0, the jack is 2320 long. A negative result means the plates alone overrun the wall,
             // and then no jack is placed.
-            var jackSize = this.height - sillPlateWithDimension - topPlateHeightDimension - gableHeight;
+            var jackSize = this.height - sillPlateHeight - bottomPlateHeight - topPlateHeight;
             if (jackSize < 0)
             {
                 return;
@@ -55,8 +55,8 @@ namespace Cad.PlugIns.TimberConstruction
                 if (interSection.Location == IntersectionLocation.Left && selfProperties?.LeftIntersection == IntersectionType.Superior)
                 {
                     var intersectedWall = doc.FindBaseObjectByGuid(interSection.WallGuid) as BaseWall;
-                    var isOtherBaseWall = intersectedWall?.Properties.GetTypedObject(typeof(TimberConstructionProperties)) as TimberConstructionProperties;
-                    if (intersectedWall == null || isOtherBaseWall == null || !isOtherBaseWall.IsTimberConstruction)
+                    var otherProperties = intersectedWall?.Properties.GetTypedObject(typeof(TimberConstructionProperties)) as TimberConstructionProperties;
+                    if (intersectedWall == null || otherProperties == null || !otherProperties.IsTimberConstruction)
                     {
                         continue;
                     }
@@ -75,7 +75,7 @@ namespace Cad.PlugIns.TimberConstruction
                     // of the end stud; otherwise it goes to the opposite side.
                     ownWall.Rotate(ownWall.p1, Util.DegreesToRadians(90));
                     var transform = new Transform3D();
-                    var unScale = this.GetWoodDimension(TimberFramePartType.EndStud, false);
+                    var endStudDepth = this.GetWoodDimension(TimberFramePartType.EndStud, false);
 
                     // This offset moves the jack along the wall, past the end stud, by half a stud
                     // depth plus one stud width. For example, with depth 120 and width 60, the
@@ -91,11 +91,11 @@ namespace Cad.PlugIns.TimberConstruction
                         // This centres the jack on one face of the end stud. For example, with an
                         // end stud depth of 160 and a jack width of 60, the offset is 80 - 30 =
                         // 50.
-                        offsetStud = (unScale / 2) - (baseProps.Width / 2);
+                        offsetStud = (endStudDepth / 2) - (baseProps.Width / 2);
                     }
                     else
                     {
-                        offsetStud = -unScale / 2 + (baseProps.Width / 2);
+                        offsetStud = -endStudDepth / 2 + (baseProps.Width / 2);
                     }
 
                     // The beam is first rotated 90 degrees about its own origin, then moved, and
@@ -109,8 +109,8 @@ namespace Cad.PlugIns.TimberConstruction
                     {
                         var openingTop = doorField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p1.z;
                         var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
-                        var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                        baseProps.Height = this.height - (openingTop + doorField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
+                        var topPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
+                        baseProps.Height = this.height - (openingTop + doorField.OpeningDistances.UpperDistance) - headerDimension - topPlateDimension;
 
                         transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, openingTop + doorField.OpeningDistances.UpperDistance + headerDimension) + this.axis.p1);
                         var openingBottom = doorField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p1.z;
@@ -118,19 +118,19 @@ namespace Cad.PlugIns.TimberConstruction
                         // header and both plates below the opening bottom. In that case the upper
                         // piece is committed here, and the transform is rebuilt for the lower
                         // piece.
-                        if (openingBottom > headerDimension + sillPlateWithDimension + topPlateHeightDimension)
+                        if (openingBottom > headerDimension + sillPlateHeight + bottomPlateHeight)
                         {
                             transform.Rotate(this.axis.p1, Vector3.unitZ, -baseWall.CenterLine.Angle);
                             this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
-                            baseProps.Height = openingBottom - doorField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateWithDimension;
+                            baseProps.Height = openingBottom - doorField.OpeningDistances.LowerDistance - headerDimension - bottomPlateHeight - sillPlateHeight;
                             transform = new Transform3D();
                             transform.Rotate(Vector3.zeroVector, Vector3.unitZ, Util.DegreesToRadians(90));
-                            transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension) + this.axis.p1);
+                            transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateHeight + bottomPlateHeight) + this.axis.p1);
                         }
                     }
                     else
                     {
-                        transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension) + this.axis.p1);
+                        transform.MoveTo(new Vector3(offsetJack, offsetStud + this.CenterLineOffset, sillPlateHeight + bottomPlateHeight) + this.axis.p1);
                     }
 
                     // Whichever piece is still pending is committed here: the single full-height
@@ -166,16 +166,16 @@ namespace Cad.PlugIns.TimberConstruction
 
                     ownWall.Rotate(ownWall.p1, Util.DegreesToRadians(90));
                     var transform = new Transform3D();
-                    var unScale = this.GetWoodDimension(TimberFramePartType.EndStud, false);
+                    var endStudDepth = this.GetWoodDimension(TimberFramePartType.EndStud, false);
                     var offsetJack = (baseProps.Depth / 2.0) + baseProps.Width;
                     double offsetStud;
                     if (Math.Abs(ownWall.Angle - otherWall.Angle) < 1.0E-5)
                     {
-                        offsetStud = (unScale / 2) - (baseProps.Width / 2);
+                        offsetStud = (endStudDepth / 2) - (baseProps.Width / 2);
                     }
                     else
                     {
-                        offsetStud = -unScale / 2 + (baseProps.Width / 2);
+                        offsetStud = -endStudDepth / 2 + (baseProps.Width / 2);
                     }
 
                     transform.Rotate(Vector3.zeroVector, Vector3.unitZ, Util.DegreesToRadians(90));
@@ -187,25 +187,25 @@ namespace Cad.PlugIns.TimberConstruction
                     {
                         var openingTop = lastField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p2.z;
                         var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
-                        var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                        baseProps.Height = this.height - (openingTop + lastField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
+                        var topPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
+                        baseProps.Height = this.height - (openingTop + lastField.OpeningDistances.UpperDistance) - headerDimension - topPlateDimension;
                         transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, openingTop + lastField.OpeningDistances.UpperDistance + headerDimension) + this.axis.p2);
                         var openingBottom = lastField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p2.z;
-                        if (openingBottom > headerDimension + sillPlateWithDimension + topPlateHeightDimension)
+                        if (openingBottom > headerDimension + sillPlateHeight + bottomPlateHeight)
                         {
                             transform.Rotate(this.axis.p2, Vector3.unitZ, -baseWall.CenterLine.Angle);
                             this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProps), transform));
-                            baseProps.Height = openingBottom - lastField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateWithDimension;
+                            baseProps.Height = openingBottom - lastField.OpeningDistances.LowerDistance - headerDimension - bottomPlateHeight - sillPlateHeight;
                             transform = new Transform3D();
                             transform.Rotate(Vector3.zeroVector, Vector3.unitZ, Util.DegreesToRadians(90));
                             // On this side the bottom piece, and the full-height jack below, are
                             // raised by dormerBaseElevation on top of both plates. The left end does not add dormerBaseElevation.
-                            transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p2);
+                            transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateHeight + bottomPlateHeight + this.dormerBaseElevation) + this.axis.p2);
                         }
                     }
                     else
                     {
-                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateWithDimension + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p2);
+                        transform.MoveTo(new Vector3(-offsetJack, -offsetStud + this.CenterLineOffset, sillPlateHeight + bottomPlateHeight + this.dormerBaseElevation) + this.axis.p2);
                     }
 
                     transform.Rotate(this.axis.p2, Vector3.unitZ, -baseWall.CenterLine.Angle);
@@ -220,7 +220,7 @@ namespace Cad.PlugIns.TimberConstruction
         /// edge plus StudOffset. indexRow is the position of the field within the first row, not
         /// the number of a row.
         /// </summary>
-        private void InsertStud(TimberGridField gridField, double sillPlateHeight, double topPlateHeightDimension, double gableHeight, int indexRow, List<double> cutSectionHeights)
+        private void InsertStud(TimberGridField gridField, double sillPlateHeight, double bottomPlateHeight, double topPlateHeight, int indexRow, List<double> cutSectionHeights)
         {
             // Nothing is placed for a field behind an opening that has no room above the opening,
             // or for a field narrower than one stud.
@@ -230,7 +230,7 @@ namespace Cad.PlugIns.TimberConstruction
             }
 
             var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.CommonStud).Clone();
-            baseProperties.Height = this.height - sillPlateHeight - topPlateHeightDimension - gableHeight;
+            baseProperties.Height = this.height - sillPlateHeight - bottomPlateHeight - topPlateHeight;
             // When a field lies behind an opening, its stud starts above the opening. The stud is
             // shortened by MinStudPosYUpper here, and line 352 lifts it by the same amount.
             if (gridField.MinStudPosYUpper > 1.0E-5)
@@ -249,9 +249,9 @@ namespace Cad.PlugIns.TimberConstruction
                     var openingTop = gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p1.z;
                     var openingBottom = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p1.z;
                     var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
-                    var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                    baseProperties.Height = this.height - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
-                    var minXPos = gridField.Center.x;
+                    var topPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
+                    baseProperties.Height = this.height - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - topPlateDimension;
+                    var centerX = gridField.Center.x;
                     var width = gridField.Width;
                     // The indexRow == 0 part of this test is always true inside this branch.
                     if (indexRow == 0 || indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1)
@@ -269,12 +269,12 @@ namespace Cad.PlugIns.TimberConstruction
                             var dist1 = gridFieldLeftEnd.GetDistanceTo(this.axis.p2);
                             if (dist0 < dist1)
                             {
-                                minXPos += dist0 / 2;
+                                centerX += dist0 / 2;
                                 width -= dist0;
                             }
                             else
                             {
-                                minXPos -= dist1 / 2;
+                                centerX -= dist1 / 2;
                                 width += dist1;
                             }
                         }
@@ -285,12 +285,12 @@ namespace Cad.PlugIns.TimberConstruction
                             var dist1 = gridFieldRightEnd.GetDistanceTo(this.axis.p2);
                             if (dist0 < dist1)
                             {
-                                minXPos += dist0 / 2;
+                                centerX += dist0 / 2;
                                 width -= dist0;
                             }
                             else
                             {
-                                minXPos -= dist1 / 2;
+                                centerX -= dist1 / 2;
                                 width += dist1;
                             }
                         }
@@ -298,35 +298,35 @@ namespace Cad.PlugIns.TimberConstruction
 
                     // The stud above the opening sits one stud width in from the left edge of the
                     // corrected range. It starts on top of the header.
-                    transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension + this.dormerBaseElevation) + this.axis.p1);
+                    transform.MoveTo(new Vector3(centerX - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension + this.dormerBaseElevation) + this.axis.p1);
 
                     // Same split as for the jacks. A stud below the opening is added only if a
                     // positive length is left after the lower distance, the header and both
                     // plates. The upper piece is committed first.
-                    if (openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight > 0.0)
+                    if (openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - bottomPlateHeight - sillPlateHeight > 0.0)
                     {
                         transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                         this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
 
-                        baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight;
+                        baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - bottomPlateHeight - sillPlateHeight;
                         transform = new Transform3D();
-                        transform.MoveTo(new Vector3(minXPos - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight + this.dormerBaseElevation) + this.axis.p1);
+                        transform.MoveTo(new Vector3(centerX - (width / 2.0) + baseProperties.Width, this.CenterLineOffset, bottomPlateHeight + sillPlateHeight + this.dormerBaseElevation) + this.axis.p1);
                     }
                 }
                 else
                 {
-                    transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p1);
+                    transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + bottomPlateHeight + this.dormerBaseElevation) + this.axis.p1);
                 }
             }
             else if (indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1 && gridField.Width > 0.0)
             {
                 // In the last field, a stud is always placed at the left edge first. What follows
                 // in this branch adds the stud near the right end.
-                var dummyTransform = new Transform3D();
+                var leftStudTransform = new Transform3D();
                 var spaceBetweenField = 0.0;
-                dummyTransform.MoveTo(new Vector3(gridField.Left + (baseProperties.Width / 2.0) - spaceBetweenField, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.dormerBaseElevation) + this.axis.p1);
-                dummyTransform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
-                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), dummyTransform));
+                leftStudTransform.MoveTo(new Vector3(gridField.Left + (baseProperties.Width / 2.0) - spaceBetweenField, this.CenterLineOffset, sillPlateHeight + bottomPlateHeight + this.dormerBaseElevation) + this.axis.p1);
+                leftStudTransform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), leftStudTransform));
                 if (gridField.IsOpeningField && gridField.OpeningPoly is { IsValid: true } && gridField.OpeningPoly.Points.Count > 0)
                 {
                     // If the opening reaches into the last stud width at the right edge, no
@@ -339,9 +339,9 @@ namespace Cad.PlugIns.TimberConstruction
                     var openingTop = gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - this.axis.p1.z;
                     var openingBottom = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - this.axis.p1.z;
                     var headerDimension = this.GetWoodDimension(TimberFramePartType.Header);
-                    var sillPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
-                    baseProperties.Height = this.height - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - sillPlateDimension;
-                    var minXPos = gridField.Center.x;
+                    var topPlateDimension = this.GetWoodDimension(TimberFramePartType.SolePlate);
+                    baseProperties.Height = this.height - (openingTop + gridField.OpeningDistances.UpperDistance) - headerDimension - topPlateDimension;
+                    var centerX = gridField.Center.x;
                     var width = gridField.Width;
                     if (indexRow == 0 || indexRow == this.timberFieldGrid.Rows[0].GridFields.Count - 1)
                     {
@@ -355,12 +355,12 @@ namespace Cad.PlugIns.TimberConstruction
                             var dist1 = gridFieldLeftEnd.GetDistanceTo(this.axis.p2);
                             if (dist0 < dist1)
                             {
-                                minXPos += dist0 / 2;
+                                centerX += dist0 / 2;
                                 width -= dist0;
                             }
                             else
                             {
-                                minXPos -= dist1 / 2;
+                                centerX -= dist1 / 2;
                                 width += dist1;
                             }
                         }
@@ -369,21 +369,21 @@ namespace Cad.PlugIns.TimberConstruction
                         {
                             // Here the right overshoot is measured along X, after turning the wall
                             // line flat, rather than as a straight-line distance to p2.
-                            var gridFieldOuterMostPoint = new Line2(this.axis);
-                            gridFieldOuterMostPoint.Rotate(gridFieldOuterMostPoint.p1, -this.axis.Angle);
-                            var gridFieldRightEnd1 = new Vector3(gridFieldRightEnd);
-                            gridFieldRightEnd1.Rotate(new Vector3(gridFieldOuterMostPoint.p1), Vector3.unitZ, this.axis.Angle);
+                            var flatAxis = new Line2(this.axis);
+                            flatAxis.Rotate(flatAxis.p1, -this.axis.Angle);
+                            var flatRightEnd = new Vector3(gridFieldRightEnd);
+                            flatRightEnd.Rotate(new Vector3(flatAxis.p1), Vector3.unitZ, this.axis.Angle);
 
                             var dist0 = gridFieldRightEnd.GetDistanceTo(this.axis.p1);
-                            var dist1 = gridFieldOuterMostPoint.p2.x - gridFieldRightEnd1.x;
+                            var dist1 = flatAxis.p2.x - flatRightEnd.x;
                             if (dist0 < dist1)
                             {
-                                minXPos += dist0 / 2;
+                                centerX += dist0 / 2;
                                 width -= dist0;
                             }
                             else
                             {
-                                minXPos += dist1 / 2;
+                                centerX += dist1 / 2;
                                 width += dist1;
                             }
                         }
@@ -391,19 +391,19 @@ namespace Cad.PlugIns.TimberConstruction
 
                     // The stud near the right end is placed inside the corrected right edge,
                     // shifted left by the opening's lateral distance.
-                    transform.MoveTo(new Vector3(minXPos + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension) + this.axis.p1);
-                    if (openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight > 0.0)
+                    transform.MoveTo(new Vector3(centerX + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, openingTop + gridField.OpeningDistances.UpperDistance + headerDimension) + this.axis.p1);
+                    if (openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - bottomPlateHeight - sillPlateHeight > 0.0)
                     {
                         transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                         this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
-                        baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - topPlateHeightDimension - sillPlateHeight;
+                        baseProperties.Height = openingBottom - gridField.OpeningDistances.LowerDistance - headerDimension - bottomPlateHeight - sillPlateHeight;
                         transform = new Transform3D();
-                        transform.MoveTo(new Vector3(minXPos + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight) + this.axis.p1);
+                        transform.MoveTo(new Vector3(centerX + (width / 2.0) - (baseProperties.Width / 2.0) - gridField.OpeningDistances.LateralDistance, this.CenterLineOffset, bottomPlateHeight + sillPlateHeight) + this.axis.p1);
                     }
                 }
                 else
                 {
-                    transform.MoveTo(new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension) + this.axis.p1);
+                    transform.MoveTo(new Vector3(gridField.Center.x + (gridField.Width / 2.0) - (baseProperties.Width / 2.0), this.CenterLineOffset, sillPlateHeight + bottomPlateHeight) + this.axis.p1);
                 }
             }
             else
@@ -424,7 +424,7 @@ namespace Cad.PlugIns.TimberConstruction
                     }
                 }
 
-                transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + studOffset, this.CenterLineOffset, sillPlateHeight + topPlateHeightDimension + this.dormerBaseElevation + gridField.MinStudPosYUpper) + this.axis.p1);
+                transform.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2.0) + studOffset, this.CenterLineOffset, sillPlateHeight + bottomPlateHeight + this.dormerBaseElevation + gridField.MinStudPosYUpper) + this.axis.p1);
             }
 
             // Whatever transform is pending at this point gets committed here. That is the full
@@ -437,7 +437,7 @@ namespace Cad.PlugIns.TimberConstruction
         /// Adds the lintel above the opening and, unless the opening starts at the wall's lower
         /// level, the lintel under it. The beam's Height is used as its length along the wall.
         /// </summary>
-        private void InsertLintel(TimberGridField gridField, BaseWall baseWall, double sillPlateHeight, double topPlateHeightDimension, double gableHeight, int indexRow)
+        private void InsertLintel(TimberGridField gridField, BaseWall baseWall, double sillPlateHeight, double bottomPlateHeight, double topPlateHeight, int indexRow)
         {
             var lintelProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.Lintel).Clone();
             lintelProperties.Depth = this.GetWoodDimension(TimberFramePartType.CommonStud, false);
@@ -558,17 +558,17 @@ namespace Cad.PlugIns.TimberConstruction
         /// Every spacing stud position gets a stud running from the lintel above the opening up to
         /// the gable line. It can also get a stud from the plates up to the lower lintel.
         /// </summary>
-        private void InsertSpacingStuds(TimberGridField gridField, BaseWall baseWall, double topPlateHeightDimension, double sillPlateHeight, double gableHeight)
+        private void InsertSpacingStuds(TimberGridField gridField, BaseWall baseWall, double sillPlateHeight, double bottomPlateHeight, double topPlateHeight)
         {
             foreach (double spacingStud in gridField.SpacingStuds)
             {
                 var baseProperties = (BaseWoodenBeamProperties)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.CommonStud).Clone();
                 // The upper piece starts one stud dimension above the opening top plus its upper
-                // distance, which is the top of the upper lintel. It ends height minus the gable
+                // distance, which is the top of the upper lintel. It ends height minus the top plate
                 // height above the lower level.
-                var height = this.height - gableHeight - (gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance + this.GetWoodDimension(TimberFramePartType.CommonStud));
+                var pieceHeight = this.height - topPlateHeight - (gridField.OpeningPoly.GetPointMax(Util.AxisType.Y).y - baseWall.LowerLevel + gridField.OpeningDistances.UpperDistance + this.GetWoodDimension(TimberFramePartType.CommonStud));
 
-                baseProperties.Height = height;
+                baseProperties.Height = pieceHeight;
                 baseProperties.Depth = this.GetWoodDimension(TimberFramePartType.CommonStud, false);
                 baseProperties.Width = this.GetWoodDimension(TimberFramePartType.CommonStud);
                 var transform = new Transform3D();
@@ -583,19 +583,19 @@ namespace Cad.PlugIns.TimberConstruction
                     continue;
                 }
 
-                height = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - baseWall.LowerLevel - gridField.OpeningDistances.LowerDistance - this.StudDimensions.x - topPlateHeightDimension - sillPlateHeight;
+                pieceHeight = gridField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - baseWall.LowerLevel - gridField.OpeningDistances.LowerDistance - this.StudDimensions.x - sillPlateHeight - bottomPlateHeight;
                 // The lower piece is skipped when the lower lintel and the plates leave no
                 // positive length for it.
-                if (height <= 0.0)
+                if (pieceHeight <= 0.0)
                 {
                     continue;
                 }
 
-                baseProperties.Height = height;
+                baseProperties.Height = pieceHeight;
                 baseProperties.Depth = this.GetWoodDimension(TimberFramePartType.CommonStud, false);
                 baseProperties.Width = this.GetWoodDimension(TimberFramePartType.CommonStud);
                 transform = new Transform3D();
-                transform.MoveTo(new Vector3(spacingStud - (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, topPlateHeightDimension + sillPlateHeight) + this.axis.p1);
+                transform.MoveTo(new Vector3(spacingStud - (this.GetWoodDimension(TimberFramePartType.CommonStud) / 2.0), this.CenterLineOffset, sillPlateHeight + bottomPlateHeight) + this.axis.p1);
                 transform.Rotate(this.axis.p1, Vector3.unitZ, -this.axis.Angle);
                 this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(baseProperties), transform));
             }
