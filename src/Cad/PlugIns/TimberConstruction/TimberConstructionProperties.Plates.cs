@@ -81,68 +81,68 @@ namespace Cad.PlugIns.TimberConstruction
 
 				for (int i = 0; i < topEdges.Count; i++)
 				{
-					Line3 vertical = new Line3(topEdges[i]);
+					Line3 edge = new Line3(topEdges[i]);
 
 					// Top edges are stored turned by -axis.Angle; rotating back by the wall angle
 					// puts them in the wall's direction.
-					vertical.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
+					edge.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
 
-					TimberFramePartType tpt4 = TimberFramePartType.TopBeam;
-					BaseWoodenBeamProperties verticalProps = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)tpt4)).Clone();
+					TimberFramePartType plateType = TimberFramePartType.TopBeam;
+					BaseWoodenBeamProperties plateProps = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)plateType)).Clone();
 
 
-					topWidth = verticalProps.Width = GetWoodDimension(tpt4, true);
-					verticalProps.Depth = GetWoodDimension(tpt4, false);
+					topWidth = plateProps.Width = GetWoodDimension(plateType, true);
+					plateProps.Depth = GetWoodDimension(plateType, false);
 
 					tf = new Transform3D();
 
 					// A z component above 1e-6 means a sloped top edge, which gets its own length
 					// and pitch. Level edges take the full wall length.
-					if (System.Math.Abs(vertical.GetDirection(true).z) > 0.000001)
+					if (System.Math.Abs(edge.GetDirection(true).z) > 0.000001)
 					{
-						verticalProps.Height = vertical.Length + 0.5;
-						tf.MoveTo(vertical.p1.MidPoint(vertical.p2) + new Vector3(0, CenterLineOffset, -topWidth));
+						plateProps.Height = edge.Length + 0.5;
+						tf.MoveTo(edge.p1.MidPoint(edge.p2) + new Vector3(0, CenterLineOffset, -topWidth));
 						// The sign of the pitch depends on whether the edge, flattened to z = 0,
 						// points the same way as the wall line.
-						if (new Line3(vertical) { p1 = { z = 0 }, p2 = { z = 0 } }.GetDirection(true) != axis.GetDirection(true))
-							tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitY, vertical.GetAngleTo(PlaneType.plXY));
+						if (new Line3(edge) { p1 = { z = 0 }, p2 = { z = 0 } }.GetDirection(true) != axis.GetDirection(true))
+							tf.Rotate(edge.p1.MidPoint(edge.p2), Vector3.unitY, edge.GetAngleTo(PlaneType.plXY));
 						else
-							tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitY, -vertical.GetAngleTo(PlaneType.plXY));
+							tf.Rotate(edge.p1.MidPoint(edge.p2), Vector3.unitY, -edge.GetAngleTo(PlaneType.plXY));
 
-						tf.Rotate(vertical.p1.MidPoint(vertical.p2), Vector3.unitZ, -axis.Angle);
+						tf.Rotate(edge.p1.MidPoint(edge.p2), Vector3.unitZ, -axis.Angle);
 
                         if (i < topEdges.Count - 1)
 						{
-							Line3 ln = new Line3(topEdges[i + 1]);
+							Line3 nextEdge = new Line3(topEdges[i + 1]);
 
-							ln.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
+							nextEdge.Rotate(axis.p1, Vector3.unitZ, axis.Angle);
 
 							if (strippedEdges[i].p1.NearEqual(strippedEdges[i + 1].p1) || strippedEdges[i].p2.NearEqual(strippedEdges[i + 1].p1))
 								vs = new Line2(strippedEdges[i]).GetLocation(new Vector2(strippedEdges[i + 1].p2));
 							else
 								vs = new Line2(strippedEdges[i]).GetLocation(new Vector2(strippedEdges[i + 1].p1));
 
-							if (vertical.p2.z < ln.p2.z)
-								verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs,true);
+							if (edge.p2.z < nextEdge.p2.z)
+								plateProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs,true);
 							else
-								verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs);
+								plateProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs);
 						}
 						else
 						{
-							verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, VectorSide.Undefined);
+							plateProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, VectorSide.Undefined);
 						}
 					}
 					else
 					{
-						verticalProps.Height = axis.Length;
+						plateProps.Height = axis.Length;
 						// The plate is hung below the edge by its width, and raised by the edge's
 						// height above the wall's start.
-						tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset, -topWidth + vertical.p1.z - axis.p1.z));
+						tf.MoveTo(axis.p1.MidPoint(axis.p2) + new Vector3(0, CenterLineOffset, -topWidth + edge.p1.z - axis.p1.z));
 						tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitY, axis.GetAngleTo(PlaneType.plXY));
 						tf.Rotate(axis.p1.MidPoint(axis.p2), Vector3.unitZ, -axis.Angle);
 					}
                     
-                    this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), tf));
+                    this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(plateProps), tf));
 				}
 			}
 		}
@@ -191,7 +191,7 @@ namespace Cad.PlugIns.TimberConstruction
         /// first turned into the wall's frame, then the transform is built in reverse order:
         /// offsets, origin, pitch, then rotation back to the wall direction.
         /// </summary>
-        private void CreateBottomPlate(Line3List strippedEdges, TimberFramePartType wft, double depth, double dormerAngle = 0.0)
+        private void CreateBottomPlate(Line3List strippedEdges, TimberFramePartType partType, double depth, double dormerAngle = 0.0)
         {
 
             VectorSide vs;
@@ -204,65 +204,65 @@ namespace Cad.PlugIns.TimberConstruction
 
             for (int i = 0; i < strippedEdges.Count; i++)
             {
-                Line3 vertical = new Line3(strippedEdges[i]);
+                Line3 edge = new Line3(strippedEdges[i]);
 
-                BaseWoodenBeamProperties verticalProps = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)wft)).Clone();
+                BaseWoodenBeamProperties plateProps = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)partType)).Clone();
 
-                double tempDepth = verticalProps.Width = GetWoodDimension(wft, true);
-                verticalProps.Depth = depth;
+                double plateWidth = plateProps.Width = GetWoodDimension(partType, true);
+                plateProps.Depth = depth;
 
                 Transform3D transPost = new Transform3D();
                 transPost.Rotate(Vector3.zeroVector, Vector3.unitX, dormerAngle);
 
-                Line3 strippedVertical = new Line3(vertical);
-                // Only the copy in strippedVertical drives the geometry; vertical, turned into the
+                Line3 strippedEdge = new Line3(edge);
+                // Only the copy in strippedEdge drives the geometry; edge, turned into the
                 // wall's frame, gives the length and the height to compare with the next edge.
-                vertical.Rotate(this.axis.p1, Vector3.unitZ, this.axis.Angle);
-                double topAngle = strippedVertical.GetAngleTo(PlaneType.plXY);
+                edge.Rotate(this.axis.p1, Vector3.unitZ, this.axis.Angle);
+                double topAngle = strippedEdge.GetAngleTo(PlaneType.plXY);
                 // Pointing the edge upward makes topAngle non-negative, so the sign tests below
                 // work from a known starting point.
                 if (topAngle < 0)
-                    strippedVertical.SwapPoints();
-                topAngle = strippedVertical.GetAngleTo(PlaneType.plXY);
+                    strippedEdge.SwapPoints();
+                topAngle = strippedEdge.GetAngleTo(PlaneType.plXY);
 
                 double sillAngle = this.axis.GetAngleTo(PlaneType.plXZ);
 
-                Vector3 p1 = new Vector3(strippedVertical.p1);
-                Line3 line2 = new Line3(strippedVertical);
+                Vector3 p1 = new Vector3(strippedEdge.p1);
+                Line3 trialLine = new Line3(strippedEdge);
 
                 // The rotation sign that makes the edge parallel to the wall is found by trial. If
                 // turning by -sillAngle leaves a y difference, the opposite sign is used.
-                line2.Rotate(p1, Vector3.unitZ, -sillAngle);
-                if (Math.Abs(line2.p2.y - line2.p1.y) > 0.00001)
+                trialLine.Rotate(p1, Vector3.unitZ, -sillAngle);
+                if (Math.Abs(trialLine.p2.y - trialLine.p1.y) > 0.00001)
                 {
                     sillAngle = -sillAngle;
-                    strippedVertical.Rotate(strippedVertical.p1, Vector3.unitZ, -sillAngle);
+                    strippedEdge.Rotate(strippedEdge.p1, Vector3.unitZ, -sillAngle);
                 }
                 else
-                    strippedVertical.CopyValuesFrom(line2);
+                    strippedEdge.CopyValuesFrom(trialLine);
 
-                Vector3 p2 = new Vector3(strippedVertical.p1);
-                line2 = new Line3(strippedVertical);
+                Vector3 p2 = new Vector3(strippedEdge.p1);
+                trialLine = new Line3(strippedEdge);
 
                 // The same trial on the pitch: rotating by |topAngle| must lay the edge flat in
                 // XY, otherwise the sign is flipped.
-                line2.Rotate(strippedVertical.p1, Vector3.unitY, Util.Abs(topAngle));
-                if (Util.Abs(line2.GetAngleTo(PlaneType.plXY)) > 0.00001)
+                trialLine.Rotate(strippedEdge.p1, Vector3.unitY, Util.Abs(topAngle));
+                if (Util.Abs(trialLine.GetAngleTo(PlaneType.plXY)) > 0.00001)
                 {
                     topAngle = -topAngle;
-                    strippedVertical.Rotate(strippedVertical.p1, Vector3.unitY, topAngle);
+                    strippedEdge.Rotate(strippedEdge.p1, Vector3.unitY, topAngle);
                 }
                 else
-                    strippedVertical.CopyValuesFrom(line2);
+                    strippedEdge.CopyValuesFrom(trialLine);
 
 
                 Line3 HorizonSill = new Line3(this.axis);
 
                 HorizonSill.Rotate(p1, Vector3.unitZ, -sillAngle);
-                HorizonSill.p1.z = strippedVertical.p1.z;
-                HorizonSill.p2.z = strippedVertical.p2.z;
+                HorizonSill.p1.z = strippedEdge.p1.z;
+                HorizonSill.p2.z = strippedEdge.p2.z;
 
-                Line2 horBot = new Line2(strippedVertical);
+                Line2 horBot = new Line2(strippedEdge);
                 Line2 horSill = new Line2(HorizonSill);
 
                 // Distance from the edge's start to the wall line, signed by which side of it the
@@ -272,10 +272,10 @@ namespace Cad.PlugIns.TimberConstruction
                 if (horSill.p1.y > horBot.p1.y)
                     distSill = -distSill;
 
-                Vector3 origin = strippedVertical.CreateCollinearPoint(strippedVertical.Length / 2);
+                Vector3 origin = strippedEdge.CreateCollinearPoint(strippedEdge.Length / 2);
 
                 transPost.Move(0, -distSill, 0);
-                transPost.Move(0, -CenterLineOffset, -tempDepth);
+                transPost.Move(0, -CenterLineOffset, -plateWidth);
 
                 transPost.Move(origin);
 
@@ -284,16 +284,16 @@ namespace Cad.PlugIns.TimberConstruction
                 transPost.Rotate(p1, Vector3.unitZ, sillAngle);
                 // The extra 0.5 is length over the edge so plates overlap at joints before the
                 // clip instruction trims them.
-                verticalProps.Height = vertical.Length +0.5;
+                plateProps.Height = edge.Length +0.5;
 
                 // Each plate except the last records on which side the next edge continues and
                 // whether that edge ends higher; the last one gets Undefined because it has no
                 // neighbour.
                 if (i < strippedEdges.Count - 1)
                 {
-                    Line3 ln = new Line3(strippedEdges[i + 1]);
+                    Line3 nextEdge = new Line3(strippedEdges[i + 1]);
 
-                    ln.Rotate(this.axis.p1, Vector3.unitZ, this.axis.Angle);
+                    nextEdge.Rotate(this.axis.p1, Vector3.unitZ, this.axis.Angle);
 
                     // Edges can meet start-to-start or end-to-start. The test takes whichever
                     // point of the next edge is not the shared one.
@@ -302,20 +302,20 @@ namespace Cad.PlugIns.TimberConstruction
                     else
                         vs = new Line2(edges[i]).GetLocation(new Vector2(edges[i + 1].p1));
 
-                    if (vertical.p2.z < ln.p2.z)
-                        verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs, true);
+                    if (edge.p2.z < nextEdge.p2.z)
+                        plateProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs, true);
                     else
-                        verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs);
+                        plateProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, vs);
                 }
                 else
                 {
-                    verticalProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, VectorSide.Undefined);
+                    plateProps.TopPlateClipInstruction = new TopPlateClipInstruction(i, VectorSide.Undefined);
                 }
 
-                if (base.Parent is BaseWall && ((BaseWall)base.Parent).IsDormerWall && wft == TimberFramePartType.BottomBeam)
+                if (base.Parent is BaseWall && ((BaseWall)base.Parent).IsDormerWall && partType == TimberFramePartType.BottomBeam)
                     transPost.Move(0, 0, this.dormerLevelDifference/2);
 
-                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(verticalProps), transPost));
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(plateProps), transPost));
             }
         }
 
@@ -341,29 +341,29 @@ namespace Cad.PlugIns.TimberConstruction
                 // 0 is the outside; the loop then takes any Top or Bottom face it finds instead.
                 int upperSidedIndex = baseWall.WallSides[0].IsOutside() ? 0 : 2;
                 int lowerSidedIndex = baseWall.WallSides[0].IsOutside() ? 2 : 0;
-                int tempIndex = 0;
+                int sideIndex = 0;
 
                 foreach (WallSide ws in baseWall.WallSides)
                 {
-                    if (baseWall.WallSides[tempIndex].IsOutside() && ws.Location == WallFaceLocation.Top)
-                        upperSidedIndex = tempIndex;
+                    if (baseWall.WallSides[sideIndex].IsOutside() && ws.Location == WallFaceLocation.Top)
+                        upperSidedIndex = sideIndex;
 
-                    if (!baseWall.WallSides[tempIndex].IsOutside() && ws.Location == WallFaceLocation.Bottom)
-                        lowerSidedIndex = tempIndex;
+                    if (!baseWall.WallSides[sideIndex].IsOutside() && ws.Location == WallFaceLocation.Bottom)
+                        lowerSidedIndex = sideIndex;
 
-                    tempIndex++;
+                    sideIndex++;
                 }
 
-                Poly3ExList polys = baseWall.GetWallSideFacePolys(upperSidedIndex, 0, false);
+                Poly3ExList upperPolys = baseWall.GetWallSideFacePolys(upperSidedIndex, 0, false);
                 double heightCorrection = 0.0;
 
                 if (this.unevenTop && baseWall.IsDormerWall)
                 {
-                    Poly3ExList polys2 = baseWall.GetWallSideFacePolys(lowerSidedIndex, 0, false);
+                    Poly3ExList lowerPolys = baseWall.GetWallSideFacePolys(lowerSidedIndex, 0, false);
                     baseWall.GetWallSideFacePolys(lowerSidedIndex, 0, false);
 
-                    double topWallHeight = polys.GetBBox().min.z;
-                    double bottomWallHeight = polys2.GetBBox().min.z;
+                    double topWallHeight = upperPolys.GetBBox().min.z;
+                    double bottomWallHeight = lowerPolys.GetBBox().min.z;
 
                     if (System.Math.Abs(bottomWallHeight - topWallHeight) > 0.00001)
                     {
@@ -378,19 +378,19 @@ namespace Cad.PlugIns.TimberConstruction
                         // to the lower face's lowest z. Intersecting it with verticals at both
                         // edges of the plate, offset by CenterLineOffset, gives the plate's cut
                         // length along the slope. That length replaces bottomDepth.
-                        double XChange = bottomDepth / 2 + CenterLineOffset;
-                        Line2 woodHeightCRight = new Line2(new Vector2(XChange - bottomDepth / 2, 0), new Vector2(XChange - bottomDepth / 2, bottomWallHeight+topWallHeight));
-                        IntersectionResult ir = woodHeightCRight.Intersection(slope);
+                        double plateCenterX = bottomDepth / 2 + CenterLineOffset;
+                        Line2 cutLine = new Line2(new Vector2(plateCenterX - bottomDepth / 2, 0), new Vector2(plateCenterX - bottomDepth / 2, bottomWallHeight+topWallHeight));
+                        IntersectionResult leftHit = cutLine.Intersection(slope);
 
-                        woodHeightCRight.p1.x = XChange + bottomDepth / 2;
-                        woodHeightCRight.p2.x = XChange + bottomDepth / 2;
+                        cutLine.p1.x = plateCenterX + bottomDepth / 2;
+                        cutLine.p2.x = plateCenterX + bottomDepth / 2;
 
-                        IntersectionResult ir2 = woodHeightCRight.Intersection(slope);
+                        IntersectionResult rightHit = cutLine.Intersection(slope);
 
-                        woodHeightCRight.p1.CopyValuesFrom(ir.Intersection2);
-                        woodHeightCRight.p2.CopyValuesFrom(ir2.Intersection2);
+                        cutLine.p1.CopyValuesFrom(leftHit.Intersection2);
+                        cutLine.p2.CopyValuesFrom(rightHit.Intersection2);
 
-                        bottomDepth = woodHeightCRight.Length;
+                        bottomDepth = cutLine.Length;
 
                         // The plate is tilted about the wall's X axis by the negative slope angle
                         // so it sits on the sloped surface.
@@ -400,98 +400,98 @@ namespace Cad.PlugIns.TimberConstruction
             
                
 
-                for (int h = 0; h < polys.Count; h++)
+                for (int h = 0; h < upperPolys.Count; h++)
                 {
                     // Removing at h-- keeps the index on the element that moves into the freed
                     // slot, so no polygon is skipped.
-                    if (polys[h] == null || polys[h].ContourCount < 1)
+                    if (upperPolys[h] == null || upperPolys[h].ContourCount < 1)
                     {
-                        polys.Remove(polys[h--]);
+                        upperPolys.Remove(upperPolys[h--]);
                         continue;
                     }
 
-                    Poly3 p = polys[h][0];
+                    Poly3 face = upperPolys[h][0];
 
-                    p.Winding = WindingRule.Exterior;
+                    face.Winding = WindingRule.Exterior;
 
                     // 0.002 model units squared is 20 cm², so the code works in metres; slivers
                     // below that produce no plate.
-                    if (!p.IsValid || p.Area < 0.002)       //less than 20 cm2
+                    if (!face.IsValid || face.Area < 0.002)       //less than 20 cm2
                     {
-                        polys.Remove(polys[h--]);
+                        upperPolys.Remove(upperPolys[h--]);
                         continue;
                     }
 
-                    p.RemoveDuplicates();
-                    p.RemoveUnnecessaryPoints();
+                    face.RemoveDuplicates();
+                    face.RemoveUnnecessaryPoints();
 
                     // get min z 
                     double zMin = double.MaxValue;
-                    for (int j = 0; j < p.Points.Count; j++)
+                    for (int j = 0; j < face.Points.Count; j++)
                     {
-                        if (p.Points[j].z < zMin)
-                            zMin = p.Points[j].z;
+                        if (face.Points[j].z < zMin)
+                            zMin = face.Points[j].z;
                     }
 
            
                     
-                    foreach (Line3 edg in p.GetEdges())
+                    foreach (Line3 edge in face.GetEdges())
                     {
                         // slanted edges starting in zMin, or edges lying in zMin
-                        if ((Math.Abs(edg.p1.z - zMin) < 0.00001
-                            && Math.Abs(edg.p1.y - edg.p2.y) > 0.00001
-                            && Math.Abs(edg.p1.z - edg.p2.z) > 0.00001)
-                            || (Math.Abs(edg.p1.z - zMin) < 0.00001
-                            && Math.Abs(edg.p2.z - zMin) < 0.00001))
+                        if ((Math.Abs(edge.p1.z - zMin) < 0.00001
+                            && Math.Abs(edge.p1.y - edge.p2.y) > 0.00001
+                            && Math.Abs(edge.p1.z - edge.p2.z) > 0.00001)
+                            || (Math.Abs(edge.p1.z - zMin) < 0.00001
+                            && Math.Abs(edge.p2.z - zMin) < 0.00001))
                         {
                             // Any edge rising more than 1 mm resets dormerAngle, so the
                             // slope-derived angle from the height correction is kept only when
                             // every collected edge is flat.
-                            if(System.Math.Abs(edg.p1.z - edg.p2.z) > 0.001)
+                            if(System.Math.Abs(edge.p1.z - edge.p2.z) > 0.001)
                             {
                                 dormerAngle = 0;
                             }
 
                             // Lifting the edge by the bottom plate height turns the face's lower
                             // outline into the line the plate's top follows.
-                            edg.p1.z += bottomHeight;  // add dim size
-                            edg.p2.z += bottomHeight;
+                            edge.p1.z += bottomHeight;  // add dim size
+                            edge.p2.z += bottomHeight;
 
                             // Horizontal reference line at height + LowerLevel + dormerBaseElevation minus the top
                             // plate's x dimension; a rising edge that crosses it has its upper end
                             // cut back to the crossing point.
-                            Line3 colRoofLine = new Line3(new Vector3(edg.p1.x, edg.p1.y, height + baseWall.LowerLevel + dormerBaseElevation - TopPlateDimensions.x),
-                                new Vector3(edg.p2.x, edg.p2.y, height + baseWall.LowerLevel + dormerBaseElevation - TopPlateDimensions.x));
+                            Line3 colRoofLine = new Line3(new Vector3(edge.p1.x, edge.p1.y, height + baseWall.LowerLevel + dormerBaseElevation - TopPlateDimensions.x),
+                                new Vector3(edge.p2.x, edge.p2.y, height + baseWall.LowerLevel + dormerBaseElevation - TopPlateDimensions.x));
 
-                            IntersectionResult ir = edg.IntersectionNew(colRoofLine);
+                            IntersectionResult ir = edge.IntersectionNew(colRoofLine);
 
                             // The edge is added before it is clipped, but the list holds the same
                             // object, so the clipped end points are what the caller sees.
-                            strippedEdges.Add(edg);
+                            strippedEdges.Add(edge);
 
                             if (ir.IsIntersecting)
                             {
-                                if (edg.p2.z > edg.p1.z)
-                                    edg.p2.CopyValuesFrom(ir.Intersection3);
+                                if (edge.p2.z > edge.p1.z)
+                                    edge.p2.CopyValuesFrom(ir.Intersection3);
                                 else
-                                    edg.p1.CopyValuesFrom(ir.Intersection3);
+                                    edge.p1.CopyValuesFrom(ir.Intersection3);
                             }
                         }
-                        else if (Math.Abs(edg.p1.y - edg.p2.y) > 0.00001
-                            && Math.Abs(edg.p1.z - edg.p2.z) > 0.00001
-                            && Math.Abs(edg.p2.z - zMin) < 0.00001)
+                        else if (Math.Abs(edge.p1.y - edge.p2.y) > 0.00001
+                            && Math.Abs(edge.p1.z - edge.p2.z) > 0.00001
+                            && Math.Abs(edge.p2.z - zMin) < 0.00001)
                         {
                             // Same reset as for the edges starting in zMin: a sloped edge cancels
                             // the dormer tilt.
-                            if (System.Math.Abs(edg.p1.z - edg.p2.z) > 0.001)
+                            if (System.Math.Abs(edge.p1.z - edge.p2.z) > 0.001)
                             {
                                 dormerAngle = 0;
                             }
 
-                            edg.p1.z += bottomHeight+heightCorrection;  // add dim size
-                            edg.p2.z += bottomHeight+heightCorrection;
+                            edge.p1.z += bottomHeight+heightCorrection;  // add dim size
+                            edge.p2.z += bottomHeight+heightCorrection;
 
-                            strippedEdges.Add(edg);
+                            strippedEdges.Add(edge);
                         }
                        
 
@@ -504,8 +504,8 @@ namespace Cad.PlugIns.TimberConstruction
                 // directly; returning null tells the caller not to build angled bottom plates.
                 strippedEdges.Add(new Line3(this.axis));
 
-                TimberFramePartType tpt2 = TimberFramePartType.BottomBeam;
-                BaseWoodenBeamProperties bp2 = CreateProperties(tpt2, out bottomHeight, this.axis.Length);
+                TimberFramePartType plateType = TimberFramePartType.BottomBeam;
+                BaseWoodenBeamProperties bp = CreateProperties(plateType, out bottomHeight, this.axis.Length);
 
                 Transform3D trans = new Transform3D();
                 // dormerBaseElevation is added on top of sillHeight, so this plate sits higher than the one from
@@ -513,21 +513,21 @@ namespace Cad.PlugIns.TimberConstruction
                 trans.MoveTo(this.axis.p1.MidPoint(this.axis.p2) + new Vector3(0, CenterLineOffset, sillHeight + dormerBaseElevation));
                 trans.Rotate(this.axis.p1.MidPoint(this.axis.p2), Vector3.unitZ, -this.axis.Angle);
 
-                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp2), trans));
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(bp), trans));
                 return null;
             }
 
             return strippedEdges;
         }
 
-        private void BuildStudsFromGridField(TimberGridField tgf, double woodHeight, double woodDist, double bottomSillPlateHeight, int indexX,Poly3 poly, Line3List strippedEdges)
+        private void BuildStudsFromGridField(TimberGridField gridField, double sillPlateHeight, double bottomPlateHeight, double topPlateHeight, int indexX,Poly3 poly, Line3List strippedEdges)
         {
             // dormerBaseElevation shifts the stud base, and it is added back in the height taken from the plate, so
             // the stud top stays at the plate.
-            woodDist = woodDist + dormerBaseElevation;
+            bottomPlateHeight = bottomPlateHeight + dormerBaseElevation;
             BaseWoodenBeamProperties woodenBeamStud = (BaseWoodenBeamProperties)((CyDialogData)Application.BaseProps.FindBaseProperties(typeof(BaseWoodenBeam), (int)TimberFramePartType.StudBeam)).Clone();
 
-            woodenBeamStud.Height = this.height - woodHeight - woodDist - bottomSillPlateHeight;
+            woodenBeamStud.Height = this.height - sillPlateHeight - bottomPlateHeight - topPlateHeight;
             woodenBeamStud.Width = GetWoodDimension(TimberFramePartType.StudBeam, true);
             woodenBeamStud.Depth = GetWoodDimension(TimberFramePartType.StudBeam, false);
 
@@ -535,19 +535,19 @@ namespace Cad.PlugIns.TimberConstruction
             // The first field's stud is moved in by half a stud width so it lies inside the wall
             // start. The last field gets an extra stud flush with the wall end.
             if (indexX == 0)
-                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2) + woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + axis.p1);
+                trans.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2) + woodenBeamStud.Width / 2, CenterLineOffset, sillPlateHeight + bottomPlateHeight) + axis.p1);
 
             else if (indexX == timberFieldGrid.Rows[0].GridFields.Count - 1)
             {
-                Transform3D trans2 = new Transform3D();
-                trans2.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + axis.p1);
-                trans2.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
-                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), trans2));
+                Transform3D leftStudTrans = new Transform3D();
+                leftStudTrans.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2), CenterLineOffset, sillPlateHeight + bottomPlateHeight) + axis.p1);
+                leftStudTrans.Rotate(axis.p1, Vector3.unitZ, -axis.Angle);
+                this.eventBeams.Add(new InsertionBeam(new BaseWoodenBeamProperties(woodenBeamStud), leftStudTrans));
 
-                trans.MoveTo(new Vector3(tgf.Center.x + (tgf.Width / 2) - woodenBeamStud.Width / 2, CenterLineOffset, woodHeight + woodDist) + axis.p1);
+                trans.MoveTo(new Vector3(gridField.Center.x + (gridField.Width / 2) - woodenBeamStud.Width / 2, CenterLineOffset, sillPlateHeight + bottomPlateHeight) + axis.p1);
             }
             else
-                trans.MoveTo(new Vector3(tgf.Center.x - (tgf.Width / 2), CenterLineOffset, woodHeight + woodDist) + axis.p1);
+                trans.MoveTo(new Vector3(gridField.Center.x - (gridField.Width / 2), CenterLineOffset, sillPlateHeight + bottomPlateHeight) + axis.p1);
 
             // A 10-unit vertical ray from the stud base; where it meets a sloped top plate edge,
             // that point sets the stud height.
@@ -590,7 +590,7 @@ namespace Cad.PlugIns.TimberConstruction
                 {
                     // If several edges are hit, the last one in the list decides. The 0.06 adds
                     // length into the plate.
-                    woodenBeamStud.Height = ir.Intersection3.z - trans.Matrix.Origin.z - woodHeight - woodDist + 0.06+dormerBaseElevation;
+                    woodenBeamStud.Height = ir.Intersection3.z - trans.Matrix.Origin.z - sillPlateHeight - bottomPlateHeight + 0.06+dormerBaseElevation;
                 }
             }
 
