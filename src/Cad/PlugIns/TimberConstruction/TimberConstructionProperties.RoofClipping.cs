@@ -114,12 +114,12 @@ namespace Cad.PlugIns.TimberConstruction
                 BaseObjectCollList roofList = env.GetObjects(ObjectSearchScope.LongDistRoom, null,
                     typeof(BaseRoof), true);
 
-                BaseObjectCollList roomList = new BaseObjectCollList();
-                FillCollectionWithObjects(env, ObjectSearchScope.RoomNotResolveObjects, null, AECManager.ClipObjectType.RoofClippedObject, roofList, roomList);
+                BaseObjectCollList clippedWalls = new BaseObjectCollList();
+                FillCollectionWithObjects(env, ObjectSearchScope.RoomNotResolveObjects, null, AECManager.ClipObjectType.RoofClippedObject, roofList, clippedWalls);
 
                 // The wall counts as roof-clipped only if the roof search put this very instance
                 // into the list.
-                if (roomList.OfType<BaseWall>().FirstOrDefault(x => x == wall) != null)
+                if (clippedWalls.OfType<BaseWall>().FirstOrDefault(x => x == wall) != null)
                 {
                     return true;
                 }
@@ -193,18 +193,18 @@ namespace Cad.PlugIns.TimberConstruction
             return roundedVectorList;
         }
 
-        private static void AddIfNotContains(BaseObjectCollList coll, BaseObject obj)
+        private static void AddIfNotContains(BaseObjectCollList coll, BaseObject item)
         {
-            if (!coll.Contains(obj))
+            if (!coll.Contains(item))
             {
-                coll.Add(obj);
+                coll.Add(item);
             }
         }
 
-        private static void FillCollectionWithObjects(BEnvironment env, ObjectSearchScope objectSearchScope, BaseObject refBaseObject, AECManager.ClipObjectType clippedObjectType, BaseObjectCollList coll, BaseObjectCollList clippingObjects)
+        private static void FillCollectionWithObjects(BEnvironment env, ObjectSearchScope objectSearchScope, BaseObject refBaseObject, AECManager.ClipObjectType clippedObjectType, BaseObjectCollList clippingElements, BaseObjectCollList clippedObjects)
         {
             // A null source collection leaves the clipping list unchanged.
-            if (coll == null)
+            if (clippingElements == null)
             {
                 return;
             }
@@ -225,7 +225,7 @@ namespace Cad.PlugIns.TimberConstruction
                         {
                             try
                             {
-                                foreach (BaseRoof roof in coll.Cast<BaseRoof>())
+                                foreach (BaseRoof roof in clippingElements.Cast<BaseRoof>())
                                 {
                                     // Only walls whose upper level reaches the lowest point of the
                                     // roof, in absolute height, can be cut by it.
@@ -237,7 +237,7 @@ namespace Cad.PlugIns.TimberConstruction
                                         // volume test.
                                         if (wall.IsDormerWall)
                                         {
-                                            AddIfNotContains(clippingObjects, wall);
+                                            AddIfNotContains(clippedObjects, wall);
                                         }
                                         else
                                         {
@@ -265,7 +265,7 @@ namespace Cad.PlugIns.TimberConstruction
                                                     // count as touching only.
                                                     if (!(Math.Abs(wallSolidCopy.Volume() - volumeOld) < 0.000001))
                                                     {
-                                                        AddIfNotContains(clippingObjects, wall);
+                                                        AddIfNotContains(clippedObjects, wall);
                                                     }
 
                                                     wallSolidCopy.Dispose();
@@ -280,7 +280,7 @@ namespace Cad.PlugIns.TimberConstruction
                             }
                             catch
                             {
-                                AddIfNotContains(clippingObjects, wall);
+                                AddIfNotContains(clippedObjects, wall);
 
                                 continue;
                             }
@@ -290,7 +290,7 @@ namespace Cad.PlugIns.TimberConstruction
                 case AECManager.ClipObjectType.FoilClippedObject:
                     foreach (BaseWall wall in baseWalls.Cast<BaseWall>())
                     {
-                        foreach (BaseCeiling foil in coll.Cast<BaseCeiling>())
+                        foreach (BaseCeiling foil in clippingElements.Cast<BaseCeiling>())
                         {
                             BStory story = AECManager.GetStoryFromFoil(foil.Document, foil.Foil);
 
@@ -299,7 +299,7 @@ namespace Cad.PlugIns.TimberConstruction
                             // contour.
                             if (story == wall.ParentStory && foil.Contour.IsAnyPointInside(wall.TopViewEdgesIntersected))
                             {
-                                AddIfNotContains(clippingObjects, wall);
+                                AddIfNotContains(clippedObjects, wall);
                             }
                         }
                     }
@@ -354,7 +354,7 @@ namespace Cad.PlugIns.TimberConstruction
             return baseRoof.GetRoofSolid(solidType, thickness, clippingSolid);
         }
 
-        private ISceneNode NewformRifeElement()
+        private ISceneNode CreateSceneNode()
         {
             return null;
         }
@@ -382,7 +382,7 @@ namespace Cad.PlugIns.TimberConstruction
             }
 
             // The corner post width sets how far the wall face is shrunk to form the cover solid.
-            double heightOut = this.GetWoodDimension(TimberFramePartType.CornerPost, true);
+            double cornerPostWidth = this.GetWoodDimension(TimberFramePartType.CornerPost, true);
 
             Solid wallCoverNotClipped = new Solid();
 
@@ -399,9 +399,9 @@ namespace Cad.PlugIns.TimberConstruction
 
                 // Each face is moved into its own plane so it can be handled as a 2D polygon and
                 // swept along Z.
-                Matrix4 m44 = wallSideFace[0].GetPolygonPlane().CreateInverseMatrix();
+                Matrix4 planeMatrix = wallSideFace[0].GetPolygonPlane().CreateInverseMatrix();
 
-                wallSideFace.Transform(m44);
+                wallSideFace.Transform(planeMatrix);
 
                 Poly2 wallFace2d = new Poly2(wallSideFace[0], AxisType.Z);
 
@@ -411,7 +411,7 @@ namespace Cad.PlugIns.TimberConstruction
                 // solids empty for it.
                 try
                 {
-                    wallFace2d.Inflate(0.0 - heightOut);
+                    wallFace2d.Inflate(0.0 - cornerPostWidth);
                 }
                 catch
                 {
@@ -424,25 +424,25 @@ namespace Cad.PlugIns.TimberConstruction
                     // so the cover solid fully passes through the wall.
                     wallCoverNotClipped.Sweep(new Poly3(wallFace2d), new Vector3(0.0, 0.0, wall.Thickness + 1.0));
 
-                    Solid roofSolid2 = new Solid();
+                    Solid partSolid = new Solid();
 
                     wallFace2d.Revert();
 
-                    roofSolid2.Sweep(new Poly3(wallFace2d), new Vector3(0.0, 0.0, 0.0 - (wall.Thickness + 1.0)));
+                    partSolid.Sweep(new Poly3(wallFace2d), new Vector3(0.0, 0.0, 0.0 - (wall.Thickness + 1.0)));
 
-                    wallCoverNotClipped.Union(roofSolid2);
+                    wallCoverNotClipped.Union(partSolid);
 
-                    roofSolid2.Dispose();
+                    partSolid.Dispose();
 
-                    roofSolid2 = new Solid();
+                    partSolid = new Solid();
 
                     wallFace2dTransformed.Revert();
 
-                    roofSolid2.Sweep(new Poly3(wallFace2d), new Vector3(0.0, 0.0, 0.0 - (wall.Thickness + 1.0)));
+                    partSolid.Sweep(new Poly3(wallFace2d), new Vector3(0.0, 0.0, 0.0 - (wall.Thickness + 1.0)));
 
-                    wallCoverNotClipped.Union(roofSolid2);
+                    wallCoverNotClipped.Union(partSolid);
 
-                    roofSolid2.Dispose();
+                    partSolid.Dispose();
 
                     Vector2 pMin = wallFace2d.GetPointMin(AxisType.X);
 
@@ -455,7 +455,7 @@ namespace Cad.PlugIns.TimberConstruction
                     // placed above it instead of below.
                     bool drawOnTop = maxY < 0;
 
-                    double heightIn = this.GetWoodDimension(TimberFramePartType.Sill, true);
+                    double sillWidth = this.GetWoodDimension(TimberFramePartType.Sill, true);
 
                     double boardHeight = maxY - minY;
 
@@ -476,15 +476,15 @@ namespace Cad.PlugIns.TimberConstruction
 
                     clippedPlane.Sweep(new Poly3(rect), new Vector3(0.0, 0.0, wall.Thickness + 1.0));
 
-                    roofSolid2 = new Solid(clippedPlane);
+                    partSolid = new Solid(clippedPlane);
 
                     // Moving the copy back by thickness plus 0.99 leaves a 0.01 overlap, so the
                     // union gives one joined solid through the wall.
                     clippedPlane.Translate(0.0, 0.0, 0.0 - (wall.Thickness + 0.99));
 
-                    clippedPlane.Union(roofSolid2);
+                    clippedPlane.Union(partSolid);
 
-                    roofSolid2.Dispose();
+                    partSolid.Dispose();
 
                     clippedPlaneTri.Dispose();
                     clippedPlaneTri = new Solid(clippedPlane);
@@ -493,30 +493,30 @@ namespace Cad.PlugIns.TimberConstruction
                     // board height 100 and sill 6 shifts it up by 104.
                     if (!drawOnTop)
                     {
-                        clippedPlaneTri.Translate(0.0, 10.0 - heightIn + boardHeight, 0.0);
+                        clippedPlaneTri.Translate(0.0, 10.0 - sillWidth + boardHeight, 0.0);
                     }
                     else
                     {
-                        clippedPlaneTri.Translate(0.0, -10.0 - boardHeight + heightIn, 0.0);
+                        clippedPlaneTri.Translate(0.0, -10.0 - boardHeight + sillWidth, 0.0);
                     }
 
-                    roofSolid2 = new Solid(clippedPlaneTri);
+                    partSolid = new Solid(clippedPlaneTri);
 
-                    roofSolid2.Translate(0.0, 0.0, 0.0 - (wall.Thickness + 0.99));
+                    partSolid.Translate(0.0, 0.0, 0.0 - (wall.Thickness + 0.99));
 
-                    clippedPlaneTri.Union(roofSolid2);
+                    clippedPlaneTri.Union(partSolid);
 
-                    roofSolid2.Dispose();
+                    partSolid.Dispose();
 
                     // All three solids go back to world space with the inverse of the plane matrix
                     // and are then centred on the wall by half of thickness plus one.
-                    wallCoverNotClipped.Transform(m44.Inverse());
+                    wallCoverNotClipped.Transform(planeMatrix.Inverse());
 
-                    clippedPlane.Transform(m44.Inverse());
+                    clippedPlane.Transform(planeMatrix.Inverse());
 
                     clippedPlane.Translate(new Vector3(0.0, 0.0, 0.0 - (wall.Thickness + 1.0) / 2.0) * wall.Direction.Normalized());
 
-                    clippedPlaneTri.Transform(m44.Inverse());
+                    clippedPlaneTri.Transform(planeMatrix.Inverse());
 
                     clippedPlaneTri.Translate(new Vector3(0.0, 0.0, 0.0 - (wall.Thickness + 1.0) / 2.0) * wall.Direction.Normalized());
                 }
@@ -524,14 +524,14 @@ namespace Cad.PlugIns.TimberConstruction
 
             // Only timber top beams with a clip instruction are trimmed against the cover solid
             // and then against the strip below.
-            List<BaseWoodenBeam> bottomPlates = new List<BaseWoodenBeam>(wall.Children.OfType<TimberTopBeam>());
+            List<BaseWoodenBeam> topPlates = new List<BaseWoodenBeam>(wall.Children.OfType<TimberTopBeam>());
 
-            foreach (BaseWoodenBeam bottomPlate in bottomPlates)
+            foreach (BaseWoodenBeam topPlate in topPlates)
             {
-                if (bottomPlate.BeamProps.TopPlateClipInstruction != null)
+                if (topPlate.BeamProps.TopPlateClipInstruction != null)
                 {
                     SolidCollList solidCollList = new SolidCollList();
-                    solidCollList.AddRange(bottomPlate.Solids);
+                    solidCollList.AddRange(topPlate.Solids);
                     solidCollList.Add(wallCoverNotClipped);
                     solidCollList.Add(clippedPlane);
                     solidCollList.Add(clippedPlaneTri);
@@ -539,12 +539,12 @@ namespace Cad.PlugIns.TimberConstruction
 
                     // Each beam leaves the view before clipping and comes back after it, or in the
                     // dormer step further on.
-                    bottomPlate.Document.ViewManRemove(bottomPlate);
-                    // Clip the bottomPlates against it
-                    bottomPlate.ClipAgainstSolids(new SolidCollList { wallCoverNotClipped });
-                    bottomPlate.ClipAgainstSolids(new SolidCollList { clippedPlane });
+                    topPlate.Document.ViewManRemove(topPlate);
+                    // Clip the topPlates against it
+                    topPlate.ClipAgainstSolids(new SolidCollList { wallCoverNotClipped });
+                    topPlate.ClipAgainstSolids(new SolidCollList { clippedPlane });
                     if (!wall.IsDormerWall)
-                        bottomPlate.Document.ViewManInsert(bottomPlate);
+                        topPlate.Document.ViewManInsert(topPlate);
                 }
             }
 
@@ -553,50 +553,25 @@ namespace Cad.PlugIns.TimberConstruction
             if (wall.IsDormerWall)
             {
                 SolidCollList replacementSolidList = new SolidCollList();
-                foreach (BaseWoodenBeam currentStudColumn in bottomPlates)
+                foreach (BaseWoodenBeam currentTopPlate in topPlates)
                 {
-                    foreach (Solid solidStud in currentStudColumn.Solids)
+                    foreach (Solid solidTop in currentTopPlate.Solids)
                         foreach (Solid solidWall in wall.Solids)
                         {
                             SolidCollList operationList = new SolidCollList();
                             operationList.Add(solidWall);
-                            Solid solidStudClone = new Solid(solidStud);
-                            operationList.Add(solidStudClone);
-                            Solid stud = Solid.Intersection(solidStudClone, solidWall);
-                            solidStudClone.Dispose();
-                            if (stud.IntegrityTest && stud.Volume() > 0.00001)
+                            Solid solidTopClone = new Solid(solidTop);
+                            operationList.Add(solidTopClone);
+                            Solid piece = Solid.Intersection(solidTopClone, solidWall);
+                            solidTopClone.Dispose();
+                            if (piece.IntegrityTest && piece.Volume() > 0.00001)
                             {
-                                replacementSolidList.Add(stud);
+                                replacementSolidList.Add(piece);
                             }
-                            else stud.Dispose();
+                            else piece.Dispose();
                         }
                     // Old solids are disposed before the trimmed ones take their place, so each
                     // beam ends with only the pieces inside the wall.
-                    currentStudColumn.Solids.ClearAndDispose();
-
-                    currentStudColumn.Solids.AddRange(replacementSolidList);
-                    replacementSolidList.Clear();
-                    currentStudColumn.Document.ViewManInsert(currentStudColumn);
-                }
-
-                List<BaseWoodenBeam> topPlatesList = new List<BaseWoodenBeam>(wall.Children.OfType<TimberBottomBeam>());
-                replacementSolidList = new SolidCollList();
-                foreach (BaseWoodenBeam currentTopPlate in topPlatesList)
-                {
-                    foreach (Solid solidTop in currentTopPlate.Solids)
-                    {
-                        foreach (Solid solidWall in wall.Solids)
-                        {
-                            Solid solidTopClone = new Solid(solidTop);
-                            Solid stud = Solid.Intersection(solidTopClone, solidWall);
-                            solidTopClone.Dispose();
-                            if (stud.IntegrityTest && stud.Volume() > 0.00001)
-                            {
-                                replacementSolidList.Add(stud);
-                            }
-                            else stud.Dispose();
-                        }
-                    }
                     currentTopPlate.Solids.ClearAndDispose();
 
                     currentTopPlate.Solids.AddRange(replacementSolidList);
@@ -604,27 +579,52 @@ namespace Cad.PlugIns.TimberConstruction
                     currentTopPlate.Document.ViewManInsert(currentTopPlate);
                 }
 
-                foreach (BaseWoodenBeam curremtBottomPlate in new List<BaseWoodenBeam>(wall.Children.OfType<TimberStudBeam>()))
+                List<BaseWoodenBeam> bottomPlates = new List<BaseWoodenBeam>(wall.Children.OfType<TimberBottomBeam>());
+                replacementSolidList = new SolidCollList();
+                foreach (BaseWoodenBeam currentBottomPlate in bottomPlates)
                 {
-                    foreach (Solid solidBottom in curremtBottomPlate.Solids)
+                    foreach (Solid solidBottom in currentBottomPlate.Solids)
                     {
                         foreach (Solid solidWall in wall.Solids)
                         {
                             Solid solidBottomClone = new Solid(solidBottom);
-                            Solid stud = Solid.Intersection(solidBottomClone, solidWall);
+                            Solid piece = Solid.Intersection(solidBottomClone, solidWall);
                             solidBottomClone.Dispose();
-                            if (stud.IntegrityTest && stud.Volume() > 0.00001)
+                            if (piece.IntegrityTest && piece.Volume() > 0.00001)
                             {
-                                replacementSolidList.Add(stud);
+                                replacementSolidList.Add(piece);
                             }
-                            else stud.Dispose();
+                            else piece.Dispose();
                         }
                     }
-                    curremtBottomPlate.Solids.ClearAndDispose();
+                    currentBottomPlate.Solids.ClearAndDispose();
 
-                    curremtBottomPlate.Solids.AddRange(replacementSolidList);
+                    currentBottomPlate.Solids.AddRange(replacementSolidList);
                     replacementSolidList.Clear();
-                    curremtBottomPlate.Document.ViewManInsert(curremtBottomPlate);
+                    currentBottomPlate.Document.ViewManInsert(currentBottomPlate);
+                }
+
+                foreach (BaseWoodenBeam currentStud in new List<BaseWoodenBeam>(wall.Children.OfType<TimberStudBeam>()))
+                {
+                    foreach (Solid solidStud in currentStud.Solids)
+                    {
+                        foreach (Solid solidWall in wall.Solids)
+                        {
+                            Solid solidStudClone = new Solid(solidStud);
+                            Solid piece = Solid.Intersection(solidStudClone, solidWall);
+                            solidStudClone.Dispose();
+                            if (piece.IntegrityTest && piece.Volume() > 0.00001)
+                            {
+                                replacementSolidList.Add(piece);
+                            }
+                            else piece.Dispose();
+                        }
+                    }
+                    currentStud.Solids.ClearAndDispose();
+
+                    currentStud.Solids.AddRange(replacementSolidList);
+                    replacementSolidList.Clear();
+                    currentStud.Document.ViewManInsert(currentStud);
                 }
             }
 
@@ -633,10 +633,10 @@ namespace Cad.PlugIns.TimberConstruction
             clippedPlane.Dispose();
             clippedPlaneTri.Dispose();
 
-            List<BaseWoodenBeam> tetepartsList2 = new List<BaseWoodenBeam>(wall.Children.OfType<BaseWoodenBeam>());
+            List<BaseWoodenBeam> wallBeams = new List<BaseWoodenBeam>(wall.Children.OfType<BaseWoodenBeam>());
 
             // Without any timber beam under the wall there is nothing to trim against roofs.
-            if (tetepartsList2.Count <= 0)
+            if (wallBeams.Count <= 0)
             {
                 return;
             }
@@ -645,28 +645,28 @@ namespace Cad.PlugIns.TimberConstruction
 
             BaseObjectCollList roofs = env.GetObjects(ObjectSearchScope.LongDistRoom, null, typeof(BaseRoof), true);
 
-            BaseObjectCollList clippingObjects = new BaseObjectCollList();
+            BaseObjectCollList clippedWalls = new BaseObjectCollList();
 
-            FillCollectionWithObjects(env, ObjectSearchScope.RoomNotResolveObjects, null, AECManager.ClipObjectType.RoofClippedObject, roofs, clippingObjects);
+            FillCollectionWithObjects(env, ObjectSearchScope.RoomNotResolveObjects, null, AECManager.ClipObjectType.RoofClippedObject, roofs, clippedWalls);
 
             // Roof trimming happens only when the wall itself is cut by a roof or is a dormer
             // wall.
-            if (clippingObjects.OfType<BaseWall>().Any(x => x == wall))
+            if (clippedWalls.OfType<BaseWall>().Any(x => x == wall))
             {
-                List<BaseWoodenBeam> ver = new List<BaseWoodenBeam>(tetepartsList2.OfType<BaseWoodenBeam>().Where(x => x.BeamProps.TopPlateClipInstruction != null).ToList());
+                List<BaseWoodenBeam> instructedBeams = new List<BaseWoodenBeam>(wallBeams.OfType<BaseWoodenBeam>().Where(x => x.BeamProps.TopPlateClipInstruction != null).ToList());
 
                 if (this.topPlateSolids?.Count > 0)
                 {
-                    foreach (BaseWoodenBeam verticalNoggin in ver)
+                    foreach (BaseWoodenBeam instructedBeam in instructedBeams)
                     {
-                        verticalNoggin.ClipAgainstSolids(this.topPlateSolids);
+                        instructedBeam.ClipAgainstSolids(this.topPlateSolids);
                     }
                 }
                 this.topPlateSolids?.ClearAndDispose();
 
                 // Beams with a clip instruction are processed in ascending instruction order,
                 // since each beam is clipped against its neighbour in that order.
-                List<BaseWoodenBeam> plateListOrderedBy = new List<BaseWoodenBeam>(tetepartsList2.OfType<BaseWoodenBeam>().Where(x => x.BeamProps.TopPlateClipInstruction != null).OrderBy(x => x.BeamProps.TopPlateClipInstruction.Order).ToList());
+                List<BaseWoodenBeam> plateListOrderedBy = new List<BaseWoodenBeam>(wallBeams.OfType<BaseWoodenBeam>().Where(x => x.BeamProps.TopPlateClipInstruction != null).OrderBy(x => x.BeamProps.TopPlateClipInstruction.Order).ToList());
 
                 for (int i = 0; i < plateListOrderedBy.Count; i++)
                 {
@@ -676,8 +676,8 @@ namespace Cad.PlugIns.TimberConstruction
                     // the next beam against the current one.
                     bool clipUnderPerpendicularInside = currentPlate.BeamProps.TopPlateClipInstruction.VectorSide == VectorSide.Inside && !currentPlate.BeamProps.TopPlateClipInstruction.IsHigher;
                     bool clipUpperPerpendicularInside = currentPlate.BeamProps.TopPlateClipInstruction.VectorSide == VectorSide.Inside && currentPlate.BeamProps.TopPlateClipInstruction.IsHigher;
-                    bool clipUpperPerpendicularOutside = currentPlate.BeamProps.TopPlateClipInstruction.VectorSide == VectorSide.Outside && !currentPlate.BeamProps.TopPlateClipInstruction.IsHigher;
-                    if (clipUnderPerpendicularInside || clipUpperPerpendicularInside || clipUpperPerpendicularOutside)
+                    bool clipUnderPerpendicularOutside = currentPlate.BeamProps.TopPlateClipInstruction.VectorSide == VectorSide.Outside && !currentPlate.BeamProps.TopPlateClipInstruction.IsHigher;
+                    if (clipUnderPerpendicularInside || clipUpperPerpendicularInside || clipUnderPerpendicularOutside)
                     {
                         // The last beam in the order has no neighbour and is never trimmed in this
                         // loop.
@@ -689,8 +689,8 @@ namespace Cad.PlugIns.TimberConstruction
 
                     // Outside-and-higher instructions work the other way round: the current beam
                     // is trimmed against the next one.
-                    bool clipUpperPerpendicularInsideLower = currentPlate.BeamProps.TopPlateClipInstruction.VectorSide == VectorSide.Outside && currentPlate.BeamProps.TopPlateClipInstruction.IsHigher;
-                    if (clipUpperPerpendicularInsideLower)
+                    bool clipUpperPerpendicularOutside = currentPlate.BeamProps.TopPlateClipInstruction.VectorSide == VectorSide.Outside && currentPlate.BeamProps.TopPlateClipInstruction.IsHigher;
+                    if (clipUpperPerpendicularOutside)
                     {
                         if (i < plateListOrderedBy.Count - 1)
                         {
@@ -701,26 +701,26 @@ namespace Cad.PlugIns.TimberConstruction
 
                 // Clones of the instructed beams are used as cutters, so disposing them afterwards
                 // leaves the beams' own solids in place.
-                SolidCollList solidCollListVerticalNoggin = new SolidCollList();
+                SolidCollList instructedBeamSolids = new SolidCollList();
 
-                foreach (BaseWoodenBeam verticalNoggin in ver)
+                foreach (BaseWoodenBeam instructedBeam in instructedBeams)
                 {
-                    foreach (Solid collBaseWoodenBeamSolid in verticalNoggin.Solids)
+                    foreach (Solid collBaseWoodenBeamSolid in instructedBeam.Solids)
                     {
                         Solid cloneFromSolid = collBaseWoodenBeamSolid.Clone() as Solid;
-                        solidCollListVerticalNoggin.Add(cloneFromSolid);
+                        instructedBeamSolids.Add(cloneFromSolid);
                     }
                 }
 
                 // Beams without a clip instruction are trimmed against all instructed beams, after
                 // the beams have been trimmed against each other.
-                List<BaseWoodenBeam> topPlates = new List<BaseWoodenBeam>(tetepartsList2.OfType<BaseWoodenBeam>().Where(x => x.BeamProps.TopPlateClipInstruction == null).ToList());
+                List<BaseWoodenBeam> otherBeams = new List<BaseWoodenBeam>(wallBeams.OfType<BaseWoodenBeam>().Where(x => x.BeamProps.TopPlateClipInstruction == null).ToList());
 
-                foreach (BaseWoodenBeam topPlate in topPlates)
+                foreach (BaseWoodenBeam otherBeam in otherBeams)
                 {
-                    topPlate.ClipAgainstSolids(solidCollListVerticalNoggin);
+                    otherBeam.ClipAgainstSolids(instructedBeamSolids);
                 }
-                solidCollListVerticalNoggin.ClearAndDispose();
+                instructedBeamSolids.ClearAndDispose();
 
                 if (this.bottomPlateSolids != null && this.bottomPlateSolids.Count > 0)
                 {
@@ -728,47 +728,47 @@ namespace Cad.PlugIns.TimberConstruction
                 }
 
                 // Roof solids are made for clipping with no inflation and no crease.
-                SolidCollList roofForDormer = GetRoofSolids(env, ObjectSearchScope.LongDistRoom, eRoofSolidTyp.Clipping, true, false, false);
+                SolidCollList roofSolids = GetRoofSolids(env, ObjectSearchScope.LongDistRoom, eRoofSolidTyp.Clipping, true, false, false);
 
                 // Instructed beams are always clipped against the roof solids.
-                foreach (BaseWoodenBeam currentClippable in ver)
+                foreach (BaseWoodenBeam currentClippable in instructedBeams)
                 {
                     currentClippable.Document.ViewManRemove(currentClippable);
-                    currentClippable.ClipAgainstSolids(roofForDormer);
+                    currentClippable.ClipAgainstSolids(roofSolids);
                     currentClippable.Document.ViewManInsert(currentClippable);
                 }
 
-                for (int i = 0; i < topPlates.Count; i++)
+                for (int i = 0; i < otherBeams.Count; i++)
                 {
                     SolidCollList collForRoof = new SolidCollList();
 
-                    BaseWoodenBeam currentPlate = topPlates[i];
+                    BaseWoodenBeam currentPlate = otherBeams[i];
                     collForRoof.AddRange(currentPlate.Solids);
-                    collForRoof.AddRange(roofForDormer);
+                    collForRoof.AddRange(roofSolids);
 
-                    bool isDormerSolids = false;
+                    bool hasNegativeVolume = false;
 
                     // Beams with any solid of negative volume are left out of roof clipping.
                     foreach (Solid solid in currentPlate.Solids)
                     {
                         if (solid.Volume() < 0)
                         {
-                            isDormerSolids = true;
+                            hasNegativeVolume = true;
                             break;
                         }
                     }
 
-                    if (isDormerSolids == false)
+                    if (hasNegativeVolume == false)
                     {
                         currentPlate.Document.ViewManRemove(currentPlate);
-                        currentPlate.ClipAgainstSolids(roofForDormer);
+                        currentPlate.ClipAgainstSolids(roofSolids);
                         currentPlate.Document.ViewManInsert(currentPlate);
                     }
                 }
 
                 // The roof solids are disposed only after every beam has been clipped against
                 // them.
-                roofForDormer.ClearAndDispose();
+                roofSolids.ClearAndDispose();
             }
         }
     }
