@@ -422,11 +422,11 @@ namespace Cad.PlugIns.TimberConstruction
                 if (additionalBeams.Count > 0)
                 {
                     //iterate through timberAdditionalBeams and clip them against the solids of all additional beams
-                    var simulateWoodenProperty = Application.ActiveDocument.DisableAllViewMans(ViewManEnableToggleFlags.ViewManFilterTimber);
+                    var viewMansDisabled = Application.ActiveDocument.DisableAllViewMans(ViewManEnableToggleFlags.ViewManFilterTimber);
                     Application.ActiveDocument.ViewManRemove(wall);
                     // Keeps Compute calls triggered during clipping from rebuilding the grid; the
                     // flag is set back afterwards.
-                    bool blockChanges = BlockChanges;
+                    bool previousBlockChanges = BlockChanges;
                     BlockChanges = true;
                     var woodSolidCollList = new SolidCollList();
                     // Solids are cloned first, so every beam is clipped against the unmodified
@@ -444,9 +444,9 @@ namespace Cad.PlugIns.TimberConstruction
                         additionalBeam.ClipAgainstSolids(woodSolidCollList);
                     }
                     woodSolidCollList.ClearAndDispose();
-                    BlockChanges = blockChanges;
+                    BlockChanges = previousBlockChanges;
                     Application.ActiveDocument.ViewManInsert(wall);
-                    if (simulateWoodenProperty)
+                    if (viewMansDisabled)
                         Application.ActiveDocument.EnableAllViewMans();
                 }
             }
@@ -498,10 +498,10 @@ namespace Cad.PlugIns.TimberConstruction
                     var polyFromOpening = opening.GetOpeningPoly3(BaseOpening.OpeningContourType.Gross);
                     if (polyFromOpening != null && polyFromOpening.IsValid)
                     {
-                        var polyFromOpening2 = new Poly3(opening.GetOpeningPoly3(BaseOpening.OpeningContourType.Gross));
-                        polyFromOpening2.Transform(opening.Transformation.Matrix);
-                        polyFromOpening2.Winding = Util.WindingRule.Clockwise;
-                        insideWallSideCollection.Add(new Poly3Ex(polyFromOpening2));
+                        var openingPolyInWall = new Poly3(opening.GetOpeningPoly3(BaseOpening.OpeningContourType.Gross));
+                        openingPolyInWall.Transform(opening.Transformation.Matrix);
+                        openingPolyInWall.Winding = Util.WindingRule.Clockwise;
+                        insideWallSideCollection.Add(new Poly3Ex(openingPolyInWall));
                         holeCount++;
                     }
                 }
@@ -573,13 +573,13 @@ namespace Cad.PlugIns.TimberConstruction
                     double maxX = double.MinValue;
                     foreach (var poly3 in wallSide)
                     {
-                        double tmpX = poly3[0].GetPointMin(Util.AxisType.X).x;
-                        if (tmpX < minX)
-                            minX = tmpX;
+                        double polyMinX = poly3[0].GetPointMin(Util.AxisType.X).x;
+                        if (polyMinX < minX)
+                            minX = polyMinX;
 
-                        double tmpX2 = poly3[0].GetPointMax(Util.AxisType.X).x;
-                        if (tmpX2 > maxX)
-                            maxX = tmpX2;
+                        double polyMaxX = poly3[0].GetPointMax(Util.AxisType.X).x;
+                        if (polyMaxX > maxX)
+                            maxX = polyMaxX;
                     }
                     axis.Rotate(Vector3.zeroVector, Vector3.unitZ, -wall.CenterLine.Angle);
                     // Min and max are assigned in the order that keeps the original direction of
@@ -649,8 +649,8 @@ namespace Cad.PlugIns.TimberConstruction
                 {
                     //get LowerPoint of Wall Cross, determining model for BuildDormerTimberConstruction
                     //Lower Point is equivalent to Bottom Plate 
-                    var polyTest = wall.GetWallSideFacePolys(wall.WallSides[0].IsOutside() ? 0 : 2);
-                    dormerBaseElevation = polyTest.GetBBox().min.z;
+                    var outsideFacePolys = wall.GetWallSideFacePolys(wall.WallSides[0].IsOutside() ? 0 : 2);
+                    dormerBaseElevation = outsideFacePolys.GetBBox().min.z;
                     // The lowest face point is made relative to the story level; for walls that
                     // are not dormer walls it is reset to 0.
                     dormerBaseElevation -= wall.ParentStory.Level;
@@ -662,16 +662,16 @@ namespace Cad.PlugIns.TimberConstruction
                     CreateStudFields(dormerBaseElevation);
                 }
 
-                var wallWoodenBeam =
+                var additionalBeams =
                     wall.Children.OfType<BaseWoodenBeam>().Where(x => x is TimberAdditionalBeam).ToList();
                 // Additional beams that cannot be placed on the new grid are removed from both the
                 // document and the wall's children.
-                for (var i = 0; i < wallWoodenBeam.Count; i++)
+                for (var i = 0; i < additionalBeams.Count; i++)
                 {
-                    if (!((TimberAdditionalBeam)wallWoodenBeam[i]).AdditionalBeamProps.UpdateGridPosition(wall, timberFieldGrid))
+                    if (!((TimberAdditionalBeam)additionalBeams[i]).AdditionalBeamProps.UpdateGridPosition(wall, timberFieldGrid))
                     {
-                        wall.Document.Remove(wallWoodenBeam[i]);
-                        wall.Children.Remove(wallWoodenBeam[i]);
+                        wall.Document.Remove(additionalBeams[i]);
+                        wall.Children.Remove(additionalBeams[i]);
                     }
                 }
             }
