@@ -42,14 +42,14 @@ namespace Cad.PlugIns.TimberConstruction
                 var objectCollection = new BaseObjectCollList();
                 // Without horizontal bracing, beams whose part type is HorizontalBracingPrefab
                 // stay in the wall; every other wooden beam is removed.
-                var list = includeHorizontalBracing ? baseWall.Children.OfType<BaseWoodenBeam>().ToList() : baseWall.Children.OfType<BaseWoodenBeam>().Where(r => !(r.BeamProps.TimberFramePartType == TimberFramePartType.HorizontalBracingPrefab)).ToList();
+                var beams = includeHorizontalBracing ? baseWall.Children.OfType<BaseWoodenBeam>().ToList() : baseWall.Children.OfType<BaseWoodenBeam>().Where(r => !(r.BeamProps.TimberFramePartType == TimberFramePartType.HorizontalBracingPrefab)).ToList();
                 // The beams are copied into a list first, because detaching them from the wall
                 // while enumerating Children directly would change the collection being iterated.
-                foreach (var baseWoodenBeam in list)
+                foreach (var baseWoodenBeam in beams)
                 {
                     objectCollection.Add(baseWoodenBeam);
                 }
-                foreach (var baseWoodenBeam in list)
+                foreach (var baseWoodenBeam in beams)
                 {
                     // Each beam is detached from the wall before the batch is removed from the
                     // document, so the wall no longer refers to them once they are gone.
@@ -74,54 +74,54 @@ namespace Cad.PlugIns.TimberConstruction
             {
                 return false;
             }
-            double[] value;
+            double[] openingDistances;
             // The stored array is read by index, so it must hold three values; the default is
             // 0.015 for each.
-            value = configCategory.GetValue<double[]>("defaultOpeningDistances", new[]
+            openingDistances = configCategory.GetValue<double[]>("defaultOpeningDistances", new[]
             {
                 0.015,
                 0.015,
                 0.015
             });
-            this.defaultOpeningDistances.x = value[0];
-            this.defaultOpeningDistances.y = value[1];
-            this.defaultOpeningDistances.z = value[2];
+            this.defaultOpeningDistances.x = openingDistances[0];
+            this.defaultOpeningDistances.y = openingDistances[1];
+            this.defaultOpeningDistances.z = openingDistances[2];
             Spacing = configCategory.GetValue<double>("Spacing", 0.625);
-            double[] value2 = configCategory.GetValue<double[]>("sillPlateDimensions", new[]
+            double[] sillPlateSize = configCategory.GetValue<double[]>("sillPlateDimensions", new[]
             {
                 0.06,
                 0.16
             });
-            SillPlateDimensions.x = value2[0];
-            SillPlateDimensions.y = value2[1];
-            double[] value3 = configCategory.GetValue<double[]>("bottomPlateDimensions", new[]
+            SillPlateDimensions.x = sillPlateSize[0];
+            SillPlateDimensions.y = sillPlateSize[1];
+            double[] bottomPlateSize = configCategory.GetValue<double[]>("bottomPlateDimensions", new[]
             {
                 0.06,
                 0.16
             });
-            BottomPlateDimensions.x = value3[0];
-            BottomPlateDimensions.y = value3[1];
-            double[] value4 = configCategory.GetValue<double[]>("topPlateDimensions", new[]
+            BottomPlateDimensions.x = bottomPlateSize[0];
+            BottomPlateDimensions.y = bottomPlateSize[1];
+            double[] topPlateSize = configCategory.GetValue<double[]>("topPlateDimensions", new[]
             {
                 0.06,
                 0.16
             });
-            TopPlateDimensions.x = value4[0];
-            TopPlateDimensions.y = value4[1];
-            double[] value5 = configCategory.GetValue<double[]>("noggingDimensions", new[]
+            TopPlateDimensions.x = topPlateSize[0];
+            TopPlateDimensions.y = topPlateSize[1];
+            double[] noggingSize = configCategory.GetValue<double[]>("noggingDimensions", new[]
             {
                 0.06,
                 0.16
             });
-            NoggingDimensions.x = value5[0];
-            NoggingDimensions.y = value5[1];
-            double[] value6 = configCategory.GetValue<double[]>("studDimensions", new[]
+            NoggingDimensions.x = noggingSize[0];
+            NoggingDimensions.y = noggingSize[1];
+            double[] studSize = configCategory.GetValue<double[]>("studDimensions", new[]
             {
                 0.06,
                 0.16
             });
-            StudDimensions.x = value6[0];
-            StudDimensions.y = value6[1];
+            StudDimensions.x = studSize[0];
+            StudDimensions.y = studSize[1];
             UseSillPlate = configCategory.GetValue<bool>("UseSillPlate", false);
             return true;
         }
