@@ -46,10 +46,10 @@ namespace Cad.PlugIns.TimberConstruction
                 AdaptOpeningsToWallInnerPoly(baseWall, dormerWallBaseElevation);
             }
 
-            List <TimberGridField> openingField             = new List<TimberGridField>();
+            List <TimberGridField> openingFields             = new List<TimberGridField>();
             if (openingGrid.Rows.Count > 0)
             {
-                foreach(var gridField in openingGrid.Rows[0].GridFields) openingField.Add(gridField as TimberGridField);
+                foreach(var gridField in openingGrid.Rows[0].GridFields) openingFields.Add(gridField as TimberGridField);
             }
 
             // Vertical centre of the stud zone: half the usable wall height plus half the lower
@@ -72,78 +72,78 @@ namespace Cad.PlugIns.TimberConstruction
                 // Free length between the end of the last placed field and the wall end, used
                 // further down for the right-end trim.
                 if (gridFields.Count > 0) distanceToSubRightWall = axis.Length - (gridFields[gridFields.Count - 1].Center.x + gridFields[gridFields.Count - 1].Width / 2);
-                for (int j = 0; j < openingField.Count; j++)
+                for (int j = 0; j < openingFields.Count; j++)
                 {
                     // Always takes the first remaining opening; it is removed once handled, so the
                     // list is used as a queue sorted by x.
-                    TimberGridField cf      = openingField[0];
-                    double cfLeftPoint      = cf.Center.x - cf.Width / 2;
-                    double cfRightPoint     = cf.Center.x + cf.Width / 2;
+                    TimberGridField nextOpening      = openingFields[0];
+                    double openingLeft      = nextOpening.Center.x - nextOpening.Width / 2;
+                    double openingRight     = nextOpening.Center.x + nextOpening.Width / 2;
 
                     // The opening overlaps the next spacing step, or the last regular field
                     // spanned the opening entirely.
-                    if(runPos + Spacing > cfLeftPoint && runPos < cfRightPoint || (insideSpacingFields < cfLeftPoint && insideSpacingFields + Spacing > cfRightPoint))
+                    if(runPos + Spacing > openingLeft && runPos < openingRight || (insideSpacingFields < openingLeft && insideSpacingFields + Spacing > openingRight))
                     {
-                        double openingW             = cfRightPoint - cfLeftPoint;
-                        double openingFCenter       = runPos > 0.00001 ? runPos : cfLeftPoint;
+                        double openingWidth             = openingRight - openingLeft;
+                        double openingFieldLeft       = runPos > 0.00001 ? runPos : openingLeft;
                         // A leading field is only added when the gap before the opening is wider
                         // than one stud; a narrower gap is absorbed into the opening field.
-                        if (cfLeftPoint > -0.00001 && cfLeftPoint - runPos > studWidth)
+                        if (openingLeft > -0.00001 && openingLeft - runPos > studWidth)
                         {
                             // Half a stud is held back so the stud at the opening edge sits
                             // between the two fields.
-                            double leadingFieldWidth = cfLeftPoint - runPos - studWidth / 2;
+                            double leadingFieldWidth = openingLeft - runPos - studWidth / 2;
                             fieldCenter = new Vector3(runPos + leadingFieldWidth / 2, fieldBottom, dormerWallBaseElevation);
                             gridFields.Add(new TimberGridField(leadingFieldWidth, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
-                            openingFCenter = fieldCenter.x + leadingFieldWidth / 2;
+                            openingFieldLeft = fieldCenter.x + leadingFieldWidth / 2;
                         }
-                        fieldCenter                 = new Vector3(openingFCenter + (openingW / 2), fieldBottom,  dormerWallBaseElevation);
-                        TimberGridField openingF    = new TimberGridField(openingW, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances);
-                        openingF.IsOpeningField     = true;
-                        openingF.OpeningPoly.CopyValuesFrom(cf.OpeningPoly);
+                        fieldCenter                 = new Vector3(openingFieldLeft + (openingWidth / 2), fieldBottom,  dormerWallBaseElevation);
+                        TimberGridField openingField    = new TimberGridField(openingWidth, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances);
+                        openingField.IsOpeningField     = true;
+                        openingField.OpeningPoly.CopyValuesFrom(nextOpening.OpeningPoly);
 
-                        double sppoint              = fieldCenter.x - openingW / 2;
+                        double referencePos              = fieldCenter.x - openingWidth / 2;
 
                         // Places intermediate studs across the opening at Spacing intervals until
                         // the last step passes its right edge; a stud that would fall past the
                         // edge is pulled onto the edge itself.
-                        for (; runPos + Spacing < sppoint + openingW + studWidth + studWidth/2; runPos += Spacing)
+                        for (; runPos + Spacing < referencePos + openingWidth + studWidth + studWidth/2; runPos += Spacing)
                         {
-                            var spoint = runPos + Spacing - (studWidth / 2);
-                            if (spoint > sppoint + openingW - studWidth / 2)
+                            var studPos = runPos + Spacing - (studWidth / 2);
+                            if (studPos > referencePos + openingWidth - studWidth / 2)
                             {
-                                spoint = fieldCenter.x + openingW / 2 - studWidth / 2;
-                                runPos = spoint + studWidth / 2;
+                                studPos = fieldCenter.x + openingWidth / 2 - studWidth / 2;
+                                runPos = studPos + studWidth / 2;
                                 // At the wall end the last stud is clamped to half a stud before
                                 // the end instead of the opening edge.
                                 if (axis.Length < runPos + studWidth)
                                 {
-                                    openingF.SpacingStuds.Add(axis.Length - studWidth / 2);
+                                    openingField.SpacingStuds.Add(axis.Length - studWidth / 2);
                                     break;
                                 }
-                                openingF.SpacingStuds.Add(spoint);
+                                openingField.SpacingStuds.Add(studPos);
                                 break;
                             }
-                            openingF.SpacingStuds.Add(spoint);
+                            openingField.SpacingStuds.Add(studPos);
                         }
 
-                        if (openingF.SpacingStuds.Count > 0) sppoint = openingF.SpacingStuds.Last();
-                        else sppoint = runPos;
+                        if (openingField.SpacingStuds.Count > 0) referencePos = openingField.SpacingStuds.Last();
+                        else referencePos = runPos;
 
                         // j is decremented so the loop index stays valid after removal.
-                        openingField.Remove(openingField[j--]);
-                        timberFieldGrid.Rows[0].GridFields.Add(openingF);
+                        openingFields.Remove(openingFields[j--]);
+                        timberFieldGrid.Rows[0].GridFields.Add(openingField);
                         if (runPos >= axis.Length) break;
 
                         // Fills the rest of the Spacing step after the opening, but shortens it so
                         // it does not reach into the next opening.
-                        if (fieldCenter.x + openingF.Width / 2 < axis.Length - studWidth)
+                        if (fieldCenter.x + openingField.Width / 2 < axis.Length - studWidth)
                         {
-                            double rightSideOpeningBorder = openingF.Center.x + openingW / 2;
+                            double rightSideOpeningBorder = openingField.Center.x + openingWidth / 2;
                             // Part of the current spacing step not yet used by the last stud, e.g.
                             // Spacing 0.625, edge at 3.0, last stud at 2.8 gives 0.425.
-                            double spacingToRemainingArea = Spacing - (rightSideOpeningBorder - sppoint);
-                            foreach (TimberGridField field in openingField)
+                            double spacingToRemainingArea = Spacing - (rightSideOpeningBorder - referencePos);
+                            foreach (TimberGridField field in openingFields)
                             {
                                 double currLeftBorder = field.Center.x - field.Width / 2;
                                 if (currLeftBorder < rightSideOpeningBorder + spacingToRemainingArea)
@@ -151,7 +151,7 @@ namespace Cad.PlugIns.TimberConstruction
                                     spacingToRemainingArea = currLeftBorder - rightSideOpeningBorder;
                                 }
                             }
-                            fieldCenter = new Vector3(openingF.Center.x + openingF.Width / 2 + spacingToRemainingArea / 2, fieldBottom, dormerWallBaseElevation);
+                            fieldCenter = new Vector3(openingField.Center.x + openingField.Width / 2 + spacingToRemainingArea / 2, fieldBottom, dormerWallBaseElevation);
                             timberFieldGrid.Rows[0].GridFields.Add(new TimberGridField(spacingToRemainingArea , fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
                         }
                         // Resumes from the right edge of the field last added.
@@ -160,12 +160,12 @@ namespace Cad.PlugIns.TimberConstruction
                 }
                 // An opening that reached the wall end ends the fields too.
                 if (runPos >= axis.Length) break;
-                double inSteelDim = GetWoodDimension(TimberFramePartType.TrussBlock, false);
+                double trussBlockHeight = GetWoodDimension(TimberFramePartType.TrussBlock, false);
                 // For a Superior right intersection the last field is narrowed so two studs and a
                 // truss block fit before the wall end.
-                if (distanceToSubRightWall < studWidth * 2 + inSteelDim && RightIntersection == IntersectionType.Superior)
+                if (distanceToSubRightWall < studWidth * 2 + trussBlockHeight && RightIntersection == IntersectionType.Superior)
                 {
-                    double diff = studWidth * 2 + inSteelDim - distanceToSubRightWall;
+                    double diff = studWidth * 2 + trussBlockHeight - distanceToSubRightWall;
                     if (gridFields.Count > 0)
                     {
                         gridFields[gridFields.Count - 1].Center.x -= diff / 2;
@@ -183,18 +183,18 @@ namespace Cad.PlugIns.TimberConstruction
                 // When a field boundary falls within one stud width of a thin-wall position in intersectionDistances,
                 // the previous field is stretched or shrunk so the boundary sits one stud before
                 // that position.
-                foreach (double thinWallArea in intersectionDistances)
+                foreach (double intersectionDistance in intersectionDistances)
                 {
-                    double diff = thinWallArea - insideSpacingFields;
+                    double diff = intersectionDistance - insideSpacingFields;
                     if (Util.Abs(diff) < studWidth)
                     {
-                        diff            = thinWallArea - studWidth - insideSpacingFields;
-                        int cursettedF  = gridFields.Count - 1;
-                        if(cursettedF > 0)
+                        diff            = intersectionDistance - studWidth - insideSpacingFields;
+                        int lastFieldIndex  = gridFields.Count - 1;
+                        if(lastFieldIndex > 0)
                         {
-                            timberFieldGrid.Rows[0].GridFields[cursettedF - 1].Center.x  +=  diff / 2;
-                            timberFieldGrid.Rows[0].GridFields[cursettedF - 1].Width     +=  diff;
-                            timberFieldGrid.Rows[0].GridFields[cursettedF - 1].GrossWidth+=  diff;
+                            timberFieldGrid.Rows[0].GridFields[lastFieldIndex - 1].Center.x  +=  diff / 2;
+                            timberFieldGrid.Rows[0].GridFields[lastFieldIndex - 1].Width     +=  diff;
+                            timberFieldGrid.Rows[0].GridFields[lastFieldIndex - 1].GrossWidth+=  diff;
                             fieldsWidthCurState     -= diff;
                             fieldCenter.x           += diff;
                         }
@@ -208,16 +208,16 @@ namespace Cad.PlugIns.TimberConstruction
                 // stud, and the field before it gives up the difference.
                 if (runningPosDiff < -0.00001)
                 {
-                    double newLSpacing          = Spacing + runningPosDiff - studWidth;
-                    if(newLSpacing < studWidth)
+                    double lastFieldWidth          = Spacing + runningPosDiff - studWidth;
+                    if(lastFieldWidth < studWidth)
                     {
-                        double diff                 = studWidth - newLSpacing;
+                        double diff                 = studWidth - lastFieldWidth;
                         gridFields[gridFields.Count - 1].Center.x   -= diff / 2;
                         gridFields[gridFields.Count - 1].Width      -= diff;
                         gridFields[gridFields.Count - 1].GrossWidth -= diff;
-                        newLSpacing = studWidth;
+                        lastFieldWidth = studWidth;
                     }
-                    timberFieldGrid.Rows[0].GridFields.Add(new TimberGridField(newLSpacing, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
+                    timberFieldGrid.Rows[0].GridFields.Add(new TimberGridField(lastFieldWidth, fieldHeight, fieldCenter, timberFieldGrid.Rows[0].GridFields.Count, 0, defaultOpeningDistances));
                 }
             }
         }
@@ -244,17 +244,17 @@ namespace Cad.PlugIns.TimberConstruction
                     var roofSectionProps = roofSection.Properties[0] as RoofSectionProperties;
                     if (roofSectionProps != null)
                     {
-                        Line3 sectionLine3 = roofSectionProps.Data.ReferenceEdge;
-                        Vector2 point0    = new Vector2(sectionLine3.p1);
-                        Vector2 point1    = new Vector2(sectionLine3.p2);
+                        Line3 referenceEdge = roofSectionProps.Data.ReferenceEdge;
+                        Vector2 edgeStart    = new Vector2(referenceEdge.p1);
+                        Vector2 edgeEnd    = new Vector2(referenceEdge.p2);
 
-                        Vector2 beginBPoint = new Vector2(basewall.CenterLine.p1);
-                        Vector2 endBPoint   = new Vector2(basewall.CenterLine.p2);
-                        if (sectionLine3.IsParallelTo(basewall.CenterLine))
+                        Vector2 wallStart = new Vector2(basewall.CenterLine.p1);
+                        Vector2 wallEnd   = new Vector2(basewall.CenterLine.p2);
+                        if (referenceEdge.IsParallelTo(basewall.CenterLine))
                         {
                             // The roof section must start or end within 1.5 units of a wall end to
                             // count as belonging to this wall.
-                            if (beginBPoint.NearEqual(point0, 1.5) || beginBPoint.NearEqual(point1, 1.5) || endBPoint.NearEqual(point0, 1.5) || endBPoint.NearEqual(point1, 1.5))
+                            if (wallStart.NearEqual(edgeStart, 1.5) || wallStart.NearEqual(edgeEnd, 1.5) || wallEnd.NearEqual(edgeStart, 1.5) || wallEnd.NearEqual(edgeEnd, 1.5))
                             {
                                 foreach (var roofCrease in roofSection.Children.OfType <BaseRoofCrease>())
                                 {
@@ -266,19 +266,19 @@ namespace Cad.PlugIns.TimberConstruction
                                         foreach (var purlin in doc.FindBaseObjectsByType<BeamPurlin>(false).Where(o => true))
                                         {
                                             if(closedForDormer) break;
-                                            Poly3ExList c = purlin.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ);
-                                            if (c.Count > 0)
+                                            Poly3ExList purlinUndersides = purlin.Solids[0].FacesPolys().GetPolys(Vector3.negativeUnitZ);
+                                            if (purlinUndersides.Count > 0)
                                             {
                                                 // The purlin's underside must lie at or below the
                                                 // top of the wall.
-                                                if (basewall.Level + basewall.Height >= c[0].Contours[0].GetPointMin(Util.AxisType.Z).z)
+                                                if (basewall.Level + basewall.Height >= purlinUndersides[0].Contours[0].GetPointMin(Util.AxisType.Z).z)
                                                 {
-                                                    Vector2List v2List = GetRoundedVector2List(basewall.InnerPoly.Points);
-                                                    Vector3List v3List = GetRoundedVector3List(c[0].Contours[0].Points);
-                                                    Poly2 opening = ConvertClipperPoint2PolyPoint(v2List, v3List);
+                                                    Vector2List wallPoints = GetRoundedVector2List(basewall.InnerPoly.Points);
+                                                    Vector3List purlinPoints = GetRoundedVector3List(purlinUndersides[0].Contours[0].Points);
+                                                    Poly2 opening = ConvertClipperPoint2PolyPoint(wallPoints, purlinPoints);
                                                     if (opening.Points.Count > 0)
                                                     {
-                                                        //adapt openingf
+                                                        //adapt dormerField
 
                                                         Vector3 fieldCenter = null;
                                                         // Rotates into wall-local axes so x runs along axis.
@@ -296,13 +296,13 @@ namespace Cad.PlugIns.TimberConstruction
                                                         // Any earlier dormer field at this centre is
                                                         // replaced, so repeated calls do not stack
                                                         // duplicates.
-                                                        TimberGridField toRemOpField = differingSpacingList.FirstOrDefault(f => f.Center.IsNearEqual(fieldCenter));
-                                                        if (toRemOpField != null) differingSpacingList.Remove(toRemOpField);
-                                                        TimberGridField openingf = new TimberGridField(openingWidth, basewall.Height, fieldCenter, 0, 0, defaultOpeningDistances);
-                                                        openingf.IsOpeningField = true;
-                                                        openingf.OpeningPoly = new Poly2();
-                                                        openingf.OpeningDistances = new OpeningDistance(DefaultOpeningDistances);
-                                                        differingSpacingList.Add(openingf);
+                                                        TimberGridField oldDormerField = differingSpacingList.FirstOrDefault(f => f.Center.IsNearEqual(fieldCenter));
+                                                        if (oldDormerField != null) differingSpacingList.Remove(oldDormerField);
+                                                        TimberGridField dormerField = new TimberGridField(openingWidth, basewall.Height, fieldCenter, 0, 0, defaultOpeningDistances);
+                                                        dormerField.IsOpeningField = true;
+                                                        dormerField.OpeningPoly = new Poly2();
+                                                        dormerField.OpeningDistances = new OpeningDistance(DefaultOpeningDistances);
+                                                        differingSpacingList.Add(dormerField);
                                                         closedForDormer = true;
                                                     }
                                                 }
@@ -321,23 +321,23 @@ namespace Cad.PlugIns.TimberConstruction
             // openingList keeps one entry per child opening, matched by guid; stale entries are dropped and
             // new ones added with default distances.
             var childOpenings = basewall.Children.OfType<BaseOpening>().ToList();
-            List<TimberGridField> tgfToRem  = new List<TimberGridField>();
-            foreach (var openingFild in openingList)
+            List<TimberGridField> staleFields  = new List<TimberGridField>();
+            foreach (var openingField in openingList)
             {
-                if(childOpenings.FirstOrDefault(o => o.ObjectGuid == openingFild.OpeningGuid) == null)
+                if(childOpenings.FirstOrDefault(o => o.ObjectGuid == openingField.OpeningGuid) == null)
                 {
-                    tgfToRem.Add(openingFild);
+                    staleFields.Add(openingField);
                 }
             }
-            foreach (var tfg in tgfToRem) openingList.Remove(tfg);
+            foreach (var staleField in staleFields) openingList.Remove(staleField);
 
             foreach (BaseOpening baseOpening in childOpenings)
             {
                 if(openingList.FirstOrDefault(o => o.OpeningGuid == baseOpening.ObjectGuid) == null)
                 {
-                    TimberGridField tgf = new TimberGridField(0, 0, new Vector3(), 0, 0, defaultOpeningDistances);
-                    tgf.OpeningGuid = baseOpening.ObjectGuid;
-                    openingList.Add(tgf);
+                    TimberGridField newField = new TimberGridField(0, 0, new Vector3(), 0, 0, defaultOpeningDistances);
+                    newField.OpeningGuid = baseOpening.ObjectGuid;
+                    openingList.Add(newField);
                 }
             }
 
@@ -364,28 +364,28 @@ namespace Cad.PlugIns.TimberConstruction
                     if (openingPoly != null)
                     {
                         var tf = openingList.FirstOrDefault(open => open.OpeningGuid == opening.ObjectGuid);
-                        double gOW;
+                        double grossWidth;
                         double dstLatOpen, dstUpOpen, dstLowOpen;
                         if (tf != null)
                         {
                             // Gross width is the opening plus the lateral clearance on both sides
                             // plus a truss block.
-                            gOW = opening.Width + tf.OpeningDistances.LateralDistance * 2 + GetWoodDimension(TimberFramePartType.TrussBlock, true);
+                            grossWidth = opening.Width + tf.OpeningDistances.LateralDistance * 2 + GetWoodDimension(TimberFramePartType.TrussBlock, true);
                             dstLatOpen = tf.OpeningDistances.LateralDistance;
                             dstUpOpen = tf.OpeningDistances.UpperDistance;
                             dstLowOpen = tf.OpeningDistances.LowerDistance;
                         }
                         else
                         {
-                            TimberGridField tff = new TimberGridField(0, 0, new Vector3(0, 0, dormerWallBaseElevation), 0, 0, defaultOpeningDistances);
-                            openingList.Add(tff);
-                            gOW = opening.Width + tff.OpeningDistances.LateralDistance * 2 + GetWoodDimension(TimberFramePartType.TrussBlock, true);
-                            dstLatOpen = tff.OpeningDistances.LateralDistance;
-                            dstUpOpen = tff.OpeningDistances.UpperDistance;
-                            dstLowOpen = tff.OpeningDistances.LowerDistance;
+                            TimberGridField newField = new TimberGridField(0, 0, new Vector3(0, 0, dormerWallBaseElevation), 0, 0, defaultOpeningDistances);
+                            openingList.Add(newField);
+                            grossWidth = opening.Width + newField.OpeningDistances.LateralDistance * 2 + GetWoodDimension(TimberFramePartType.TrussBlock, true);
+                            dstLatOpen = newField.OpeningDistances.LateralDistance;
+                            dstUpOpen = newField.OpeningDistances.UpperDistance;
+                            dstLowOpen = newField.OpeningDistances.LowerDistance;
                         }
 
-                        TimberGridField grossField = new TimberGridField(gOW, opening.Height, openingTransInnerWallVector, i, 0, defaultOpeningDistances);
+                        TimberGridField grossField = new TimberGridField(grossWidth, opening.Height, openingTransInnerWallVector, i, 0, defaultOpeningDistances);
 
                         openingPoly.Translate(openingTransInnerWallVector.x, openingTransInnerWallVector.y);
 
@@ -403,13 +403,13 @@ namespace Cad.PlugIns.TimberConstruction
 
                         if (Math.Abs(openingPoly.GetPointMin(Util.AxisType.Y).y - axis.p1.z) < 0.00001)
                         {
-                            Line2 sl = new Line2();
-                            sl.p1 = previewLines.Count > 0 ? new Vector2(previewLines[previewLines.Count - 1].p2) : new Vector2(0,0);
-                            sl.p1.x = sl.p1.y;
+                            Line2 previewLine = new Line2();
+                            previewLine.p1 = previewLines.Count > 0 ? new Vector2(previewLines[previewLines.Count - 1].p2) : new Vector2(0,0);
+                            previewLine.p1.x = previewLine.p1.y;
                             // p2 holds the left and right outer edges of the opening, clearance
                             // included, as x and y.
-                            sl.p2 = new Vector2(openingPoly.GetPointMin(Util.AxisType.X).x - dstLatOpen, openingPoly.GetPointMax(Util.AxisType.X).x + dstLatOpen);
-                            previewLines.Add(sl);
+                            previewLine.p2 = new Vector2(openingPoly.GetPointMin(Util.AxisType.X).x - dstLatOpen, openingPoly.GetPointMax(Util.AxisType.X).x + dstLatOpen);
+                            previewLines.Add(previewLine);
                         }
                     }
                 }
@@ -423,16 +423,16 @@ namespace Cad.PlugIns.TimberConstruction
                 // Adds a closing span from the last opening to the wall end.
                 if (previewLines.Count > 0 && previewLines[previewLines.Count - 1].p2.y < axis.Length)
                 {
-                    Line3 copyHj = new Line3(axis);
-                    double distLeft = copyHj.CreateCollinearPoint(previewLines[previewLines.Count - 1].p2.y).GetDistanceTo(copyHj.p2);
-                    Line2 outLineFirst = new Line2();
-                    outLineFirst.p1 = new Vector2(previewLines[previewLines.Count - 1].p2.y, 0);
-                    outLineFirst.p2 = new Vector2(outLineFirst.p1.x + distLeft, 0);
-                    previewLines.Add(outLineFirst);
+                    Line3 axisCopy = new Line3(axis);
+                    double distLeft = axisCopy.CreateCollinearPoint(previewLines[previewLines.Count - 1].p2.y).GetDistanceTo(axisCopy.p2);
+                    Line2 closingLine = new Line2();
+                    closingLine.p1 = new Vector2(previewLines[previewLines.Count - 1].p2.y, 0);
+                    closingLine.p2 = new Vector2(closingLine.p1.x + distLeft, 0);
+                    previewLines.Add(closingLine);
                 }
             }
 
-            var gv1GridFields = openingGrid.Rows.Count > 0 ? openingGrid.Rows[0].GridFields : null;
+            var openingGridFields = openingGrid.Rows.Count > 0 ? openingGrid.Rows[0].GridFields : null;
             if (differingSpacingList.Count > 0)
             {
                 if (openingGrid.Rows.Count == 0)
@@ -441,54 +441,54 @@ namespace Cad.PlugIns.TimberConstruction
                     openingGrid.BorderTop = height;
                     openingGrid.Rows.Clear();
                     openingGrid.Rows.Add(new GridRowBase(GridOrientation.Horizontal, basewall, 0, height));
-                    gv1GridFields = openingGrid.Rows[0].GridFields;
+                    openingGridFields = openingGrid.Rows[0].GridFields;
                 }
                 foreach (var item in differingSpacingList)
                 {
                     item.State = FieldState.User;
-                    gv1GridFields.Add(item);
+                    openingGridFields.Add(item);
                 }
             }
 
-            if (openingGrid.Rows.Count > 0 && gv1GridFields.Count > 1)gv1GridFields.Sort((f1, f2) => { return f1.Center.x.CompareTo(f2.Center.x);});
-            if (gv1GridFields != null)
-                for (int i = 1; i < gv1GridFields.Count; i++)
+            if (openingGrid.Rows.Count > 0 && openingGridFields.Count > 1)openingGridFields.Sort((f1, f2) => { return f1.Center.x.CompareTo(f2.Center.x);});
+            if (openingGridFields != null)
+                for (int i = 1; i < openingGridFields.Count; i++)
                 {
-                    var toSplitSubField = (TimberGridField) gv1GridFields[i];
-                    var previoueGridField = (TimberGridField)gv1GridFields[i - 1];
+                    var currentField = (TimberGridField) openingGridFields[i];
+                    var previousField = (TimberGridField)openingGridFields[i - 1];
                     // Openings closer than a truss block are treated as adjacent; the later one
                     // records how its top and bottom heights compare with its neighbour's, which
                     // sets where the studs between them stop.
-                    if (gv1GridFields[i - 1].Right - 0.00001 + GetWoodDimension(TimberFramePartType.TrussBlock, true) >= toSplitSubField.Left && previoueGridField.OpeningPoly != null && previoueGridField.OpeningPoly.IsValid && toSplitSubField.OpeningPoly.IsValid)
+                    if (openingGridFields[i - 1].Right - 0.00001 + GetWoodDimension(TimberFramePartType.TrussBlock, true) >= currentField.Left && previousField.OpeningPoly != null && previousField.OpeningPoly.IsValid && currentField.OpeningPoly.IsValid)
                     {
-                        toSplitSubField.BehindOpeningField = true;
-                        double toHndTgfOpenUpH = toSplitSubField.OpeningPoly.GetPointMax(Util.AxisType.Y).y + DefaultOpeningDistances.y;
-                        double lastHndfOpenUpH = ((TimberGridField) gv1GridFields[i - 1]).OpeningPoly.GetPointMax(Util.AxisType.Y).y + DefaultOpeningDistances.y;
-                        double toHndTgfOpenLowH = toSplitSubField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - DefaultOpeningDistances.y;
-                        double lastHndfOpenLowH = ((TimberGridField)gv1GridFields[i - 1]).OpeningPoly.GetPointMin(Util.AxisType.Y).y - DefaultOpeningDistances.y;
-                        if (toHndTgfOpenUpH + 0.00001 < lastHndfOpenUpH)
+                        currentField.BehindOpeningField = true;
+                        double currentOpeningTop = currentField.OpeningPoly.GetPointMax(Util.AxisType.Y).y + DefaultOpeningDistances.y;
+                        double previousOpeningTop = ((TimberGridField) openingGridFields[i - 1]).OpeningPoly.GetPointMax(Util.AxisType.Y).y + DefaultOpeningDistances.y;
+                        double currentOpeningBottom = currentField.OpeningPoly.GetPointMin(Util.AxisType.Y).y - DefaultOpeningDistances.y;
+                        double previousOpeningBottom = ((TimberGridField)openingGridFields[i - 1]).OpeningPoly.GetPointMin(Util.AxisType.Y).y - DefaultOpeningDistances.y;
+                        if (currentOpeningTop + 0.00001 < previousOpeningTop)
                         {
-                            toSplitSubField.IsLastOpeningHigher = true;
-                            toSplitSubField.MinStudPosYUpper = toHndTgfOpenUpH;
+                            currentField.IsLastOpeningHigher = true;
+                            currentField.MinStudPosYUpper = currentOpeningTop;
                         }
-                        else if (toHndTgfOpenUpH - 0.00001 > lastHndfOpenUpH)
+                        else if (currentOpeningTop - 0.00001 > previousOpeningTop)
                         {
-                            double baseHeightCorr       = 0;
+                            double storyLevel       = 0;
                             var baseWall                = Parent as BaseWall;
-                            if(baseWall != null) baseHeightCorr = ((AECModelNode)baseWall.ParentStory).Level;
-                            toSplitSubField.MinStudPosYUpper = lastHndfOpenUpH - baseHeightCorr;
+                            if(baseWall != null) storyLevel = ((AECModelNode)baseWall.ParentStory).Level;
+                            currentField.MinStudPosYUpper = previousOpeningTop - storyLevel;
                         }
-                        if (toHndTgfOpenLowH + 0.00001 < lastHndfOpenLowH)
+                        if (currentOpeningBottom + 0.00001 < previousOpeningBottom)
                         {
-                            toSplitSubField.IsLastOpeningIsLower = true;
-                            toSplitSubField.MinStudPosYLower = lastHndfOpenLowH;
+                            currentField.IsLastOpeningIsLower = true;
+                            currentField.MinStudPosYLower = previousOpeningBottom;
                         }
-                        else if (toHndTgfOpenLowH - 0.00001 > lastHndfOpenLowH)
+                        else if (currentOpeningBottom - 0.00001 > previousOpeningBottom)
                         {
-                            double baseHeightCorr = 0;
+                            double storyLevel = 0;
                             var baseWall = Parent as BaseWall;
-                            if(baseWall != null) baseHeightCorr = ((AECModelNode)baseWall.ParentStory).Level;
-                            toSplitSubField.MinStudPosYLower = lastHndfOpenLowH - baseHeightCorr;
+                            if(baseWall != null) storyLevel = ((AECModelNode)baseWall.ParentStory).Level;
+                            currentField.MinStudPosYLower = previousOpeningBottom - storyLevel;
                         }
                     }
                 }
