@@ -254,15 +254,15 @@ namespace Cad.PlugIns.TimberConstruction.Elements
             polyPlane.CreateInverseMatrix();
             poly.Transform(transformation.InverseMatrix);
 
-            Solid source = new Solid();
+            Solid beamSolid = new Solid();
             // Shifted back half the width so the sweep over the full width is centred on the
             // contour plane.
             poly.Translate(0, 0, -BeamProps.Width / 2);
-            source.Sweep(poly, new Vector3(0, 0, BeamProps.Width), 0, 0, 0);
-            source.MaterialInfo = BeamProps.Material;
-            this.solids.Add(source);
+            beamSolid.Sweep(poly, new Vector3(0, 0, BeamProps.Width), 0, 0, 0);
+            beamSolid.MaterialInfo = BeamProps.Material;
+            this.solids.Add(beamSolid);
             // The solid is built in local space and moved to world space after it is added.
-            source.Transform(transformation.Matrix);
+            beamSolid.Transform(transformation.Matrix);
         }
 
         public override void OnReconstructSolidGeometry()
