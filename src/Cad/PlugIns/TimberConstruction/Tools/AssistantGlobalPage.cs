@@ -236,12 +236,12 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                     // the first layer, so both columns agree. Walls with no layers would fail on
                     // index 0 here.
                     int index = dgvWallTypes.Rows.Add(true, Cad.CyAEC.Elements.Wall.BaseWallProperties.GetTypeDescription((int)timberWall.WallType), timberWall.Thickness, "", timberWall.LayerThicknessList[0], timberWall.LayerImage);
-                    DataGridViewComboBoxCell dgc = (DataGridViewComboBoxCell)dgvWallTypes[3,index];
-                    DataGridViewComboBoxColumn dgcClm = (DataGridViewComboBoxColumn)dgvWallTypes.Columns[3];
+                    DataGridViewComboBoxCell layerCell = (DataGridViewComboBoxCell)dgvWallTypes[3,index];
+                    DataGridViewComboBoxColumn layerColumn = (DataGridViewComboBoxColumn)dgvWallTypes.Columns[3];
                     // Column settings are reassigned for every row; they are the same each time.
-                    dgcClm.DisplayMember = "Item";
-                    dgcClm.ValueMember = "Value";
-                    dgcClm.ValueType = typeof(String);
+                    layerColumn.DisplayMember = "Item";
+                    layerColumn.ValueMember = "Value";
+                    layerColumn.ValueType = typeof(String);
                     for (int i = 0; i < timberWall.LayerNameList.Count; i++)
                     {                    
                         string layerName = timberWall.LayerNameList[i];
@@ -249,9 +249,9 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                         {
                             layerName = Strings.strUnknown;
                         }
-                        dgc.Items.Add(layerName);
+                        layerCell.Items.Add(layerName);
                     }
-                    dgc.Value = dgc.Items[0].ToString();
+                    layerCell.Value = layerCell.Items[0].ToString();
                 }
             }
         }
@@ -291,8 +291,8 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                     layerThicknesses.Add(layer.Width);
                 }
 
-                TimberWallType timberWallView = new TimberWallType(wall.Props.WallType, wall.Thickness, layerNames, layerThicknesses, img);
-                retValue.Add(timberWallView);
+                TimberWallType timberWallType = new TimberWallType(wall.Props.WallType, wall.Thickness, layerNames, layerThicknesses, img);
+                retValue.Add(timberWallType);
                 img = null;
             }
             return retValue;
