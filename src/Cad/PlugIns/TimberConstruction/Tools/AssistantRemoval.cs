@@ -138,11 +138,11 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                                 // Doubles are compared within 0.00001, so 0.24 and 0.240000001
                                 // count as equal. The first layer that matches both name and width
                                 // gives the index. LayerIndex stays -1 when nothing matches.
-                                foreach(var tt in data.TimberWallTypes.Where(a=>a.WallType == item.WallType && Math.Abs(a.Thickness - item.Thickness) < 0.00001))
+                                foreach(var timberWallType in data.TimberWallTypes.Where(a=>a.WallType == item.WallType && Math.Abs(a.Thickness - item.Thickness) < 0.00001))
                                 {
-                                    for(int j = 0; j < tt.LayerNameList.Count; ++j)
+                                    for(int j = 0; j < timberWallType.LayerNameList.Count; ++j)
                                     {
-                                        if(tt.LayerNameList[j] == item.LayerName && Math.Abs(tt.LayerThicknessList[j]-item.LayerThickness)<0.00001)
+                                        if(timberWallType.LayerNameList[j] == item.LayerName && Math.Abs(timberWallType.LayerThicknessList[j]-item.LayerThickness)<0.00001)
                                         {
                                             layerIndex = j;
                                             found = true;
@@ -169,7 +169,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                 switch (data.SearchOptions)
                 {
                     case ItemListSearchOptions.All:
-                        this.BuildStructures(Cad.CyCore.Application.ActiveDocument.FindBaseObjectsByType<BaseWall>());
+                        this.RemoveTimberConstruction(Cad.CyCore.Application.ActiveDocument.FindBaseObjectsByType<BaseWall>());
                         break;
                     case ItemListSearchOptions.Buildings:
                         // With no buildings, nothing is processed.
@@ -180,14 +180,14 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                             {
                                 objects.AddRange(building.GetObjects(false));
                             }
-                            this.BuildStructures(objects.OfType<BaseWall>());
+                            this.RemoveTimberConstruction(objects.OfType<BaseWall>());
                         }
                         break;
                     case ItemListSearchOptions.CurrentBuilding:
-                        this.BuildStructures(env.CurrentBuilding.GetObjects().OfType<BaseWall>());
+                        this.RemoveTimberConstruction(env.CurrentBuilding.GetObjects().OfType<BaseWall>());
                         break;
                     case ItemListSearchOptions.CurrentStory:
-                        this.BuildStructures(env.CurrentBuilding.CurrentStory.GetObjects(false).OfType<BaseWall>());
+                        this.RemoveTimberConstruction(env.CurrentBuilding.CurrentStory.GetObjects(false).OfType<BaseWall>());
                         break;
                 }
             }
@@ -198,7 +198,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             
             // Rows and data are cleared together so that row indices keep matching list indices.
             dgvWallTypes.Rows.Clear();//clear rows before update
-            foreach (var wt in data.TimberWallTypes) wt.LayerImage?.Dispose();//release their preview images
+            foreach (var timberWallType in data.TimberWallTypes) timberWallType.LayerImage?.Dispose();//release their preview images
             data.TimberWallTypes.Clear();//clear wall types before fill them again
 
             var env = AECManager.GetEnvironment(Cad.CyCore.Application.ActiveDocument);
@@ -231,22 +231,22 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 
             if(data.TimberWallTypes.Count >0)
             {
-                foreach (var wt in data.TimberWallTypes)
+                foreach (var timberWallType in data.TimberWallTypes)
                 {
                     //Add values to DGV
-                    var r = this.dgvWallTypes.Rows.Add(false,BaseWallProperties.GetTypeDescription((int)wt.WallType),wt.Thickness,"",wt.LayerThicknessList[0],wt.LayerImage);
-                    var diChooserCell = (DataGridViewComboBoxCell)this.dgvWallTypes[3,r];
+                    var rowIndex = this.dgvWallTypes.Rows.Add(false,BaseWallProperties.GetTypeDescription((int)timberWallType.WallType),timberWallType.Thickness,"",timberWallType.LayerThicknessList[0],timberWallType.LayerImage);
+                    var layerCell = (DataGridViewComboBoxCell)this.dgvWallTypes[3,rowIndex];
                     DataGridViewComboBoxColumn column = (DataGridViewComboBoxColumn)dgvWallTypes.Columns[3];
 			        column.DisplayMember = "Item";
 			        column.ValueMember = "Value";
                     column.ValueType = typeof(string);
-                    foreach(var ln in wt.LayerNameList)
+                    foreach(var layerName in timberWallType.LayerNameList)
                     {
-                        diChooserCell.Items.Add(ln);
+                        layerCell.Items.Add(layerName);
                     }
                     // The first layer is preselected so that cell 3 always holds a string when OK
                     // is pressed.
-                    diChooserCell.Value = diChooserCell.Items[0].ToString();                    
+                    layerCell.Value = layerCell.Items[0].ToString();                    
                 }
             }
         }
@@ -273,10 +273,10 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                     var image = wall.LayoutProps.CreatePreviewImage(100, 100);
                     List<string> layerNameList = new List<string>();
                     List<double> layerThicknessList = new List<double>();
-                    foreach(var l in wall.LayoutProps.Layers)
+                    foreach(var layer in wall.LayoutProps.Layers)
                     {
-                        layerNameList.Add(l.Name);
-                        layerThicknessList.Add(l.Width);
+                        layerNameList.Add(layer.Name);
+                        layerThicknessList.Add(layer.Width);
                     }
                     var timberWallType = new TimberWallType(wall.Props.WallType, wall.Thickness, layerNameList, layerThicknessList, image);
 
@@ -331,7 +331,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools
         /// removes the timber construction and the room boxes from the walls of the chosen wall types
         /// </summary>
         /// <param name="walls">walls to process</param>
-        private void BuildStructures(IEnumerable<BaseWall> walls)
+        private void RemoveTimberConstruction(IEnumerable<BaseWall> walls)
         {
             GlobalData data = this.Data as GlobalData;
             if (data == null)
@@ -430,13 +430,13 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                                     // one batch.
                                     Cad.CyCore.Application.ActiveDocument.ViewManRemove(wall);
                                     BaseObjectCollList objects = new BaseObjectCollList();
-                                    foreach(var p in parts)
+                                    foreach(var beam in parts)
                                     {
-                                        objects.Add(p);
+                                        objects.Add(beam);
                                     }
-                                    foreach(var p in parts)
+                                    foreach(var beam in parts)
                                     {
-                                        wall.RemoveChildElement(p);
+                                        wall.RemoveChildElement(beam);
                                     }
                                     Cad.CyCore.Application.ActiveDocument.Remove(objects);
                                     Cad.CyCore.Application.ActiveDocument.ViewManInsert(wall);
