@@ -251,9 +251,9 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                             }
                             else
                             {
-                                TimberConstructionProperties TimberConstructionProperties = (TimberConstructionProperties)globalData.TimberConstructionProperties.Clone();
+                                TimberConstructionProperties clonedProperties = (TimberConstructionProperties)globalData.TimberConstructionProperties.Clone();
 
-                                wall.Properties.Add(TimberConstructionProperties);
+                                wall.Properties.Add(clonedProperties);
                             }
                         }
 
