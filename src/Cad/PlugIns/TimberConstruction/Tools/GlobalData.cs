@@ -127,16 +127,16 @@ namespace Cad.PlugIns.TimberConstruction.Tools
                 return false;
             }
 
-            var p1 = new AssistantGlobalPage();
-            p1.SetDataReference(this);
-            p1.Text = Strings.strTimberConstruction + " - " + Strings.strStep + " 1";
-            args.WizardDialog.AddWizardPage(p1);
+            var globalPage = new AssistantGlobalPage();
+            globalPage.SetDataReference(this);
+            globalPage.Text = Strings.strTimberConstruction + " - " + Strings.strStep + " 1";
+            args.WizardDialog.AddWizardPage(globalPage);
 
 
-            var p2 = new AssistantWoodPage();
-            p2.SetDataReference(this);
-            p2.Text = Strings.strTimberConstruction + " - " + Strings.strStep + " 2";
-            args.WizardDialog.AddWizardPage(p2);
+            var woodPage = new AssistantWoodPage();
+            woodPage.SetDataReference(this);
+            woodPage.Text = Strings.strTimberConstruction + " - " + Strings.strStep + " 2";
+            args.WizardDialog.AddWizardPage(woodPage);
 
 
             return true;
