@@ -72,55 +72,55 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 					var width = tool.Width < 0.00001 ? 0.06 : tool.Width;
 
 
-					var line1 = new Line3(tool.StartPoint, P2);
+					var line = new Line3(tool.StartPoint, P2);
 					// First offset by half the width, then back by the full width: the two edges
 					// sit at +w/2 and -w/2 around the picked line.
-					var poly1 = line1.CreateParallelEx(width / 2, ((ViewMan2D) viewMap.ViewMan).ViewPlane);
-					line1 = poly1.CreateParallel(-width, ((ViewMan2D) viewMap.ViewMan).ViewPlane);
+					var edge = line.CreateParallelEx(width / 2, ((ViewMan2D) viewMap.ViewMan).ViewPlane);
+					line = edge.CreateParallel(-width, ((ViewMan2D) viewMap.ViewMan).ViewPlane);
 
 
 					// Both edges are cut at the snapped line under the first click, so the start
 					// end fits flush against it.
 					if (tool.Snapline1 != null)
 					{
-						var snaplin2 = new Line3(tool.Snapline1);
+						var snapLine = new Line3(tool.Snapline1);
 
-						var ret = line1.Intersection(snaplin2);
-						if (ret.Intersection3 != null)
+						var intersection = line.Intersection(snapLine);
+						if (intersection.Intersection3 != null)
 						{
-							line1.p1.CopyValuesFrom(ret.Intersection3);
+							line.p1.CopyValuesFrom(intersection.Intersection3);
 						}
 
-						ret = poly1.Intersection(snaplin2);
-						if (ret.Intersection3 != null)
+						intersection = edge.Intersection(snapLine);
+						if (intersection.Intersection3 != null)
 						{
-							poly1.p1.CopyValuesFrom(ret.Intersection3);
+							edge.p1.CopyValuesFrom(intersection.Intersection3);
 						}
 					}
 
 					if (tool.Snapline2 != null)
 					{
-						var snaplin2 = new Line3(tool.Snapline2);
+						var snapLine = new Line3(tool.Snapline2);
 
-						var ret = line1.Intersection(snaplin2);
-						if (ret.Intersection3 != null)
+						var intersection = line.Intersection(snapLine);
+						if (intersection.Intersection3 != null)
 						{
-							line1.p2.CopyValuesFrom(ret.Intersection3);
+							line.p2.CopyValuesFrom(intersection.Intersection3);
 						}
 
-						ret = poly1.Intersection(snaplin2);
-						if (ret.Intersection3 != null)
+						intersection = edge.Intersection(snapLine);
+						if (intersection.Intersection3 != null)
 						{
-							poly1.p2.CopyValuesFrom(ret.Intersection3);
+							edge.p2.CopyValuesFrom(intersection.Intersection3);
 						}
 					}
 
 					// Edge points go out along one side and back along the other, so the four
 					// points form a closed rectangle and not a bow tie.
-					DrawPoly.Points.Add(poly1.p1);
-					DrawPoly.Points.Add(poly1.p2);
-					DrawPoly.Points.Add(line1.p2);
-					DrawPoly.Points.Add(line1.p1);
+					DrawPoly.Points.Add(edge.p1);
+					DrawPoly.Points.Add(edge.p2);
+					DrawPoly.Points.Add(line.p2);
+					DrawPoly.Points.Add(line.p1);
 
 
 					var viewman = viewMap.ViewMan as ViewManSection;
@@ -133,9 +133,9 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 					{
 						if (pair.Key is BaseWoodenBeam)
 						{
-							foreach (var obj in pair.Value)
+							foreach (var v2dObject in pair.Value)
 							{
-								var poly = obj as V2DPolygon;
+								var poly = v2dObject as V2DPolygon;
 								if (poly != null && poly.Poly.ContourCount > 0)
 								{
 									// Each wooden beam that touches the outline cuts it away, and
@@ -146,11 +146,11 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 										var clippedPolyList = Poly2Clipper.Clip(Poly2Clipper.OperationType.Difference, boundPoly, poly.Poly[0]);
 										if (clippedPolyList != null && clippedPolyList.Count > 0)
 										{
-											foreach (Poly2 cpoly in clippedPolyList)
+											foreach (Poly2 piece in clippedPolyList)
 											{
-												if (cpoly.IsPointInside(pos, true,true))
+												if (piece.IsPointInside(pos, true,true))
 												{
-													boundPoly.CopyValuesFrom(cpoly);
+													boundPoly.CopyValuesFrom(piece);
 													break;
 												}
 											}
@@ -170,10 +170,10 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 					using (GdiXorDrawing outline = new GdiXorDrawing(graphics, lineWidth, lineColor))
 					for (int i = 0; i < DrawPoly.Points.Count; i++)
 					{
-						System.Drawing.Point c1 = viewMap.WCtoDC(DrawPoly.Points[i]);
-						System.Drawing.Point c2 =
+						System.Drawing.Point corner = viewMap.WCtoDC(DrawPoly.Points[i]);
+						System.Drawing.Point nextCorner =
 							viewMap.WCtoDC((i < DrawPoly.Points.Count - 1 ? DrawPoly.Points[i + 1] : DrawPoly.Points[0]));
-						outline.DrawLine(c1, c2);
+						outline.DrawLine(corner, nextCorner);
 					}
 					this.lineColor = rubberColor;
 				}
