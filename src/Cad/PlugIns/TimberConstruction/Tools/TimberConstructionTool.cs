@@ -91,21 +91,21 @@ namespace Cad.PlugIns.TimberConstruction.Tools {
 			if (middleLine == null) {
 				return Tool.Result.UNDEFINED;
 			}
-			Line2 moreAccurateCenterLine = new Line2(wall.CenterLine);
+			Line2 centerLine = new Line2(wall.CenterLine);
 			Line2 movedCenterLine = new Line2(wall.CenterLine);
 			Vector2 pnt = new Vector2(point);
 			Vector2 intersection = movedCenterLine.PerpendicularPoint(new Vector2(point));
-			Vector3 p;
+			Vector3 depthPoint;
 			// When the picked point is off the center line, the third section point lies on the
 			// perpendicular from the picked point through the center line, extended by 0.5 beyond
 			// it; on the line it falls back to a point on the center line.
 			if (!pnt.NearEqual(intersection)) {
-				Line2 perpenticularLine = new Line2(new Vector2(point), intersection);
-				perpenticularLine.Extend(0.0, 0.5);
-				p = new Vector3(perpenticularLine.p2);
+				Line2 perpendicularLine = new Line2(new Vector2(point), intersection);
+				perpendicularLine.Extend(0.0, 0.5);
+				depthPoint = new Vector3(perpendicularLine.p2);
 			}
 			else {
-				p = new Vector3(movedCenterLine.CreateCollinearPointEx(0.5));
+				depthPoint = new Vector3(movedCenterLine.CreateCollinearPointEx(0.5));
 			}
 			double distance = wall.CenterLine.GetDistanceTo(point);
 
@@ -114,7 +114,7 @@ namespace Cad.PlugIns.TimberConstruction.Tools {
 				// Offsets at or below 0.00001 are treated as zero so the unshifted center line is
 				// kept.
 				if (Util.Abs(tcProperties.CenterLineOffset) > 0.00001) {
-					movedCenterLine = moreAccurateCenterLine.CreateParallel(-tcProperties.CenterLineOffset);
+					movedCenterLine = centerLine.CreateParallel(-tcProperties.CenterLineOffset);
 				}
 			}
 			else {
@@ -125,14 +125,14 @@ namespace Cad.PlugIns.TimberConstruction.Tools {
 			if (distance < 0) {
 				thickness *= (-1);
 			}
-			middleLine.Translate(new Line2(moreAccurateCenterLine).GetDirection().Normalized() * tcProperties.CenterLineOffset);
+			middleLine.Translate(new Line2(centerLine).GetDirection().Normalized() * tcProperties.CenterLineOffset);
 			// Lengthening both ends by the wall thickness makes the cut reach past the wall ends;
 			// a 4.0 long line in a 0.3 thick wall becomes 4.6 long.
 			movedCenterLine.Extend(wall.Thickness, wall.Thickness);
 			// The section line is added end point first, then start point, then the depth point.
 			resultList.Add(new Vector3(movedCenterLine.p2));
 			resultList.Add(new Vector3(movedCenterLine.p1));
-			resultList.Add(new Vector3(p));
+			resultList.Add(new Vector3(depthPoint));
 			BSection section = ToolStraightSection.CreateAndInsertSection(viewMan[0].View, resultList, null, Resources.Strings.strCreateAdditionalWoodSectionView);
 			if (section == null) {
 				return Tool.Result.UNDEFINED;
