@@ -74,9 +74,9 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 						var snapData = this.snapInfo.GetSnapData(Cad.CyCore.SnapData.SnapType.EndPoint);
 						if (snapData != null)
 						{
-							var vector1 = viewman.ViewManCtoWC(snapData.SnapLine.p1);
-							var vector2 = viewman.ViewManCtoWC(snapData.SnapLine.p2);
-							this.Snapline1 = new Line3(vector1, vector2);
+							var snapStart = viewman.ViewManCtoWC(snapData.SnapLine.p1);
+							var snapEnd = viewman.ViewManCtoWC(snapData.SnapLine.p2);
+							this.Snapline1 = new Line3(snapStart, snapEnd);
 						}
 					}
 				}
@@ -98,25 +98,25 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 
 			try
 			{
-				var curs = (CursorAdditionalBeam)cursor;
+				var beamCursor = (CursorAdditionalBeam)cursor;
 				var transMat = new Transform3D();
 
-				var poly =new Poly3(curs.DrawPoly);
+				var poly =new Poly3(beamCursor.DrawPoly);
 
 				// This result is discarded.
-				curs.DrawPoly.GetPolygonPlane().CreateInverseMatrix();
-				var centerLine = new Line3(this.startPoint, curs.P2);
+				beamCursor.DrawPoly.GetPolygonPlane().CreateInverseMatrix();
+				var centerLine = new Line3(this.startPoint, beamCursor.P2);
 
 				transMat.Transform(poly.GetPolygonPlane().CreateInverseMatrix().Inverse());
 
 				// The beam height is the distance between the two clicked points.
 				this.beamProps.Height = Cad.CyMath.Util.Abs(this.startPoint.GetDistanceTo(this.currentPoint));
 
-				var temppoly = new Poly3(poly);
+				var rotatedPoly = new Poly3(poly);
 
 				// Turning the outline and center line by the wall angle lines the wall up with x,
 				// so the clamping below works on x only.
-				temppoly.Rotate(this.baseWall.CenterLine.p1, Vector3.unitZ, this.baseWall.CenterLine.Angle);
+				rotatedPoly.Rotate(this.baseWall.CenterLine.p1, Vector3.unitZ, this.baseWall.CenterLine.Angle);
 				centerLine.Rotate(this.baseWall.CenterLine.p1, Vector3.unitZ, this.baseWall.CenterLine.Angle);
 
 				if (centerLine.p1.x > centerLine.p2.x)
@@ -124,27 +124,27 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 					centerLine.SwapPoints();
 				}
 
-				var wallsmaxx = temppoly.GetPointMax(Cad.CyMath.Util.AxisType.X);
+				var maxXPoint = rotatedPoly.GetPointMax(Cad.CyMath.Util.AxisType.X);
 				// A center line running past the outline is cut back to its x range; the ±10000
 				// vertical line acts as an unbounded cutter.
-				if (centerLine.p2.x > wallsmaxx.x + 0.00001)
+				if (centerLine.p2.x > maxXPoint.x + 0.00001)
 				{
-					var linein = new Line3(new Vector3(wallsmaxx.x, centerLine.p1.y, -10000), new Vector3(wallsmaxx.x, centerLine.p1.y, 10000));
-					var intersectRet = centerLine.Intersection(linein);
-					if (intersectRet.IsIntersecting)
+					var cutter = new Line3(new Vector3(maxXPoint.x, centerLine.p1.y, -10000), new Vector3(maxXPoint.x, centerLine.p1.y, 10000));
+					var intersection = centerLine.Intersection(cutter);
+					if (intersection.IsIntersecting)
 					{
-						centerLine.p2.CopyValuesFrom(intersectRet.Intersection3);
+						centerLine.p2.CopyValuesFrom(intersection.Intersection3);
 					}
 				}
 
-				var wallsminix = temppoly.GetPointMin(Cad.CyMath.Util.AxisType.X);
-				if (centerLine.p1.x < wallsminix.x - 0.00001)
+				var minXPoint = rotatedPoly.GetPointMin(Cad.CyMath.Util.AxisType.X);
+				if (centerLine.p1.x < minXPoint.x - 0.00001)
 				{
-					var linein = new Line3(new Vector3(wallsminix.x, centerLine.p1.y, -10000), new Vector3(wallsminix.x, centerLine.p1.y, 10000));
-					var intersectRet = centerLine.Intersection(linein);
-					if (intersectRet.IsIntersecting)
+					var cutter = new Line3(new Vector3(minXPoint.x, centerLine.p1.y, -10000), new Vector3(minXPoint.x, centerLine.p1.y, 10000));
+					var intersection = centerLine.Intersection(cutter);
+					if (intersection.IsIntersecting)
 					{
-						centerLine.p1.CopyValuesFrom(intersectRet.Intersection3);
+						centerLine.p1.CopyValuesFrom(intersection.Intersection3);
 					}
 				}
 
@@ -219,9 +219,9 @@ namespace Cad.PlugIns.TimberConstruction.Tools
 					var snapData = this.snapInfo.GetSnapData(Cad.CyCore.SnapData.SnapType.EndPoint);
 					if (viewman != null && snapData != null)
 					{
-						var vector1 = viewman.ViewManCtoWC(snapData.SnapLine.p1);
-						var vector2 = viewman.ViewManCtoWC(snapData.SnapLine.p2);
-						this.Snapline2 = new Line3(vector1, vector2);
+						var snapStart = viewman.ViewManCtoWC(snapData.SnapLine.p1);
+						var snapEnd = viewman.ViewManCtoWC(snapData.SnapLine.p2);
+						this.Snapline2 = new Line3(snapStart, snapEnd);
 					}
 				}
 			}
