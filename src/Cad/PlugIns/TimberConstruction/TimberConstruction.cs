@@ -95,7 +95,7 @@ namespace Cad.PlugIns.TimberConstruction
 
             // Every command tool below is added to this category, and the category is handed to
             // the host only after the whole list is built.
-            CategoryToolsData cat = new CategoryToolsData(new Guid(Guids.TimberConstruction))
+            CategoryToolsData toolCategory = new CategoryToolsData(new Guid(Guids.TimberConstruction))
             {
                 CategoryPlugIn = this,
                 CategoryAndToolsImageList = ImageListRibbon,
@@ -117,7 +117,7 @@ namespace Cad.PlugIns.TimberConstruction
                 ToolClickHandler = CmdAssistant
             };
 
-            cat.CategoryTools.Add(assistant);
+            toolCategory.CategoryTools.Add(assistant);
 
             var assistantRemove = new ToolsData(
                 new Guid(Guids.AssistantRemove))
@@ -131,7 +131,7 @@ namespace Cad.PlugIns.TimberConstruction
                 ToolClickHandler = CmdAssistantRemove
             };
 
-            cat.CategoryTools.Add(assistantRemove);
+            toolCategory.CategoryTools.Add(assistantRemove);
 
             PlugInMenuEntry menuEntry = new PlugInMenuEntry(this, Strings.strTimberConstruction, MenuCategories.AEC,
                 SubMenuCategories.None,
@@ -140,18 +140,18 @@ namespace Cad.PlugIns.TimberConstruction
 
 
             // Ribbon tab
-            var rGroup = new RibbonGroupData(Strings.strTimberConstruction)
+            var ribbonGroup = new RibbonGroupData(Strings.strTimberConstruction)
             {
                 GroupText = Strings.strTimberConstruction
             };
-            plugInHost.RibbonTabAddGroup(ApplicationRibbonTabs.AEC.ToString(), rGroup, ImageListRibbon);
+            plugInHost.RibbonTabAddGroup(ApplicationRibbonTabs.AEC.ToString(), ribbonGroup, ImageListRibbon);
 
             // One tool instance is shared by the category and by all three selection lists below,
             // so a change to it shows up in every place.
             var toolWallSectionView = CyPlugInHost.SetBasicToolsData(new Guid(Guids.CreateWallSectionView), Strings.strCreateWallView, _toolImageIndexInsertTimberFrame16, ToolsData.TypeOfTool.Command);
             toolWallSectionView.ToolClickHandler = CmdCreateWallSectionView;
             toolWallSectionView.IgnoreRibbonOnAddingTool = true;
-            cat.CategoryTools.Add(toolWallSectionView);
+            toolCategory.CategoryTools.Add(toolWallSectionView);
 
             // This entry has no click handler; it only groups the three selection lists into a
             // single ribbon tool added at the end.
@@ -189,7 +189,7 @@ namespace Cad.PlugIns.TimberConstruction
             toolsAdditionalWoodLevel2_Horizontal.IgnoreRibbonOnAddingTool = true;
             // Also added to the category directly, so the command is reachable from there and from
             // the ribbon list.
-            cat.CategoryTools.Add(toolsAdditionalWoodLevel2_Horizontal);
+            toolCategory.CategoryTools.Add(toolsAdditionalWoodLevel2_Horizontal);
 
             var toolsAdditionalWoodLevel1_Vertical = new ToolsData(new Guid(Guids.RibbonMenuAdditionalWoodVertical))
             {
@@ -210,7 +210,7 @@ namespace Cad.PlugIns.TimberConstruction
             toolsAdditionalWoodLevel2_Vertical.ToolClickHandler = CmdAdditionalBeamVertical;
             toolsAdditionalWoodLevel1_Vertical.SubOrHowTools.Add(toolsAdditionalWoodLevel2_Vertical);
             toolsAdditionalWoodLevel2_Vertical.IgnoreRibbonOnAddingTool = true;
-            cat.CategoryTools.Add(toolsAdditionalWoodLevel2_Vertical);
+            toolCategory.CategoryTools.Add(toolsAdditionalWoodLevel2_Vertical);
 
             var toolsAdditionalWoodLevel1_Bracing = new ToolsData(new Guid(Guids.RibbonMenuAdditionalWoodBracing))
             {
@@ -230,14 +230,14 @@ namespace Cad.PlugIns.TimberConstruction
             toolsAdditionalWoodLevel2_Bracing.ToolClickHandler = CmdAdditionalBeamBracing;
             toolsAdditionalWoodLevel1_Bracing.SubOrHowTools.Add(toolsAdditionalWoodLevel2_Bracing);
             toolsAdditionalWoodLevel2_Bracing.IgnoreRibbonOnAddingTool = true;
-            cat.CategoryTools.Add(toolsAdditionalWoodLevel2_Bracing);
+            toolCategory.CategoryTools.Add(toolsAdditionalWoodLevel2_Bracing);
 
-            // Must run after every tool is added to cat.CategoryTools, because the list is only
+            // Must run after every tool is added to toolCategory.CategoryTools, because the list is only
             // handed over here.
-            plugInHost.CategoryAddTools(cat, ApplicationRibbonTabs.AEC, Strings.strTimberConstruction);
-            // Added with empty text and the tool image; rGroup must already be registered so that
+            plugInHost.CategoryAddTools(toolCategory, ApplicationRibbonTabs.AEC, Strings.strTimberConstruction);
+            // Added with empty text and the tool image; ribbonGroup must already be registered so that
             // its GroupId exists.
-            plugInHost.RibbonTabAddTool("", _imageIndexTool, ImageListRibbon, toolsAdditionalWood, ApplicationRibbonTabs.AEC, rGroup.GroupId, true);
+            plugInHost.RibbonTabAddTool("", _imageIndexTool, ImageListRibbon, toolsAdditionalWood, ApplicationRibbonTabs.AEC, ribbonGroup.GroupId, true);
 
 
             // Register base objects
@@ -245,17 +245,17 @@ namespace Cad.PlugIns.TimberConstruction
             // Only the top-level category is added to Application.Categories; the child category
             // is linked through its parent.
             Application.Categories.AddCategory(parent);
-            BaseObjectCategory cat1 = new BaseObjectCategory(parent, Strings.strTimbers, true, true, false);
+            BaseObjectCategory timbersCategory = new BaseObjectCategory(parent, Strings.strTimbers, true, true, false);
 
             // The same type-to-name pairs are removed from top views in SetViewVisibility; a new
             // beam type has to be added in both places.
-            plugInHost.RegisterBaseObjectType(cat1, typeof(TimberSillBeam), Strings.strSillPlateSingular, true);
-            plugInHost.RegisterBaseObjectType(cat1, typeof(TimberBottomBeam), Strings.strBottomPlateSingular, true);
-            plugInHost.RegisterBaseObjectType(cat1, typeof(TimberStudBeam), Strings.strStudSingular, true);
-            plugInHost.RegisterBaseObjectType(cat1, typeof(TimberTopBeam), Strings.strTopPlateSingular, true);
-            plugInHost.RegisterBaseObjectType(cat1, typeof(TimberNoggingBeam), Strings.strNoggingSingular, true);
-            plugInHost.RegisterBaseObjectType(cat1, typeof(TimberReplacementBeam), Strings.strReplacementSingular, true);
-            plugInHost.RegisterBaseObjectType(cat1, typeof(TimberAdditionalBeam), Strings.strAdditionalBeamSingular, true);
+            plugInHost.RegisterBaseObjectType(timbersCategory, typeof(TimberSillBeam), Strings.strSillPlateSingular, true);
+            plugInHost.RegisterBaseObjectType(timbersCategory, typeof(TimberBottomBeam), Strings.strBottomPlateSingular, true);
+            plugInHost.RegisterBaseObjectType(timbersCategory, typeof(TimberStudBeam), Strings.strStudSingular, true);
+            plugInHost.RegisterBaseObjectType(timbersCategory, typeof(TimberTopBeam), Strings.strTopPlateSingular, true);
+            plugInHost.RegisterBaseObjectType(timbersCategory, typeof(TimberNoggingBeam), Strings.strNoggingSingular, true);
+            plugInHost.RegisterBaseObjectType(timbersCategory, typeof(TimberReplacementBeam), Strings.strReplacementSingular, true);
+            plugInHost.RegisterBaseObjectType(timbersCategory, typeof(TimberAdditionalBeam), Strings.strAdditionalBeamSingular, true);
 
             // Register custom properties
 
@@ -365,18 +365,18 @@ namespace Cad.PlugIns.TimberConstruction
             if (!(sender is AddtionalWoodenBeamProperties)) return;
 
             AddtionalWoodenBeamProperties additionalBeamProps = sender as AddtionalWoodenBeamProperties;
-            AdditionalWoodPropertiesPage page1 = new AdditionalWoodPropertiesPage();
-            page1.SetDataReference(additionalBeamProps);
+            AdditionalWoodPropertiesPage beamPage = new AdditionalWoodPropertiesPage();
+            beamPage.SetDataReference(additionalBeamProps);
 
-            page1.TreeImage = Images.imgTimberConstruction;
-            page1.ListImage = Images.imgTimberConstruction;
+            beamPage.TreeImage = Images.imgTimberConstruction;
+            beamPage.ListImage = Images.imgTimberConstruction;
             if (e.ParentPageNode != null)
             {
-                e.ParentPageNode.PageNodes.Add(page1);
+                e.ParentPageNode.PageNodes.Add(beamPage);
             }
             else
             {
-                e.PageContainer.PageNodes.Add(page1);
+                e.PageContainer.PageNodes.Add(beamPage);
             }
         }
 
