@@ -89,12 +89,12 @@ namespace Cad.PlugIns.TimberConstruction
 			        }
                     cbLayers.Enabled = layoutProperties.Layers.Count > 1;
 
-			        BaseLayer layer1 = layoutProperties.Layers.OfType<BaseLayer>().FirstOrDefault((candidate) => candidate.LoadBearing);
+			        BaseLayer loadBearingLayer = layoutProperties.Layers.OfType<BaseLayer>().FirstOrDefault((candidate) => candidate.LoadBearing);
 
-			        if (null != layer1)
+			        if (null != loadBearingLayer)
 			        {
-			            cbLayers.SelectedIndex = layoutProperties.Layers.IndexOf(layer1);
-			            numLayerThickness.Value = layer1.Width;
+			            cbLayers.SelectedIndex = layoutProperties.Layers.IndexOf(loadBearingLayer);
+			            numLayerThickness.Value = loadBearingLayer.Width;
 			        }
 			        else
 			        {
@@ -124,11 +124,11 @@ namespace Cad.PlugIns.TimberConstruction
 			            {
 			                var wall = Application.ActiveDocument.FindBaseObjectByGuid(intersection.WallGuid) as BaseWall;
 
-			                var timberConstructionPropertie = wall?.Properties.OfType<TimberConstructionProperties>().FirstOrDefault();
+			                var neighbourProperties = wall?.Properties.OfType<TimberConstructionProperties>().FirstOrDefault();
 
-			                if (null != timberConstructionPropertie)
+			                if (null != neighbourProperties)
 			                {
-                                constructionProperties.PreviewIntersections.Add(new PreviewIntersection(intersection.WallGuid, (TimberConstructionProperties) timberConstructionPropertie.Clone(), false));
+                                constructionProperties.PreviewIntersections.Add(new PreviewIntersection(intersection.WallGuid, (TimberConstructionProperties) neighbourProperties.Clone(), false));
 			                }
 			            }
 
@@ -211,7 +211,7 @@ namespace Cad.PlugIns.TimberConstruction
 
 			            if (gridField?.OpeningDistances != null)
 			            {
-			                TimberGridField field = constructionProperties.OpeningList.FirstOrDefault(e => e.OpeningGuid == gridField.OpeningGuid);
+			                TimberGridField field = constructionProperties.OpeningList.FirstOrDefault(candidate => candidate.OpeningGuid == gridField.OpeningGuid);
 			                if (null != field)
 			                {
 			                    field.OpeningDistances.UpperDistance = numUpperDistanceToOpening.Value;
@@ -333,15 +333,15 @@ namespace Cad.PlugIns.TimberConstruction
 			            cbLayers.SelectedIndex = constructionProperties.LayerIndex;
 			            numLayerThickness.Value = layoutProperties.Layers[constructionProperties.LayerIndex].Width;
 			        }
-			        else if (null != layoutProperties.Layers.OfType<BaseLayer>().FirstOrDefault((e) => e.LoadBearing))
+			        else if (null != layoutProperties.Layers.OfType<BaseLayer>().FirstOrDefault((candidate) => candidate.LoadBearing))
 			        {
-			            BaseLayer layer1 = layoutProperties.Layers.OfType<BaseLayer>().FirstOrDefault((e) => e.LoadBearing);
+			            BaseLayer loadBearingLayer = layoutProperties.Layers.OfType<BaseLayer>().FirstOrDefault((candidate) => candidate.LoadBearing);
 
-			            if (null != layer1)
+			            if (null != loadBearingLayer)
 			            {
-			                cbLayers.SelectedIndex = layoutProperties.Layers.IndexOf(layer1);
+			                cbLayers.SelectedIndex = layoutProperties.Layers.IndexOf(loadBearingLayer);
 			                constructionProperties.LayerIndex = cbLayers.SelectedIndex;
-			                numLayerThickness.Value = layer1.Width;
+			                numLayerThickness.Value = loadBearingLayer.Width;
 			            }
 			        }
 			        else
@@ -381,14 +381,14 @@ namespace Cad.PlugIns.TimberConstruction
 
 							if (null != wall)
 							{
-								var timberConstructionPropertie = wall.Properties
+								var oldProperties = wall.Properties
 																	.OfType<TimberConstructionProperties>()
 																	.FirstOrDefault();
 
 								// The old properties object is removed before the preview copy is
 								// added, so the lookup that follows finds the newly added copy and
 								// computes with it.
-								wall.Properties.Remove(timberConstructionPropertie);
+								wall.Properties.Remove(oldProperties);
 
 								wall.Properties.Add(previewIntersection.ConstructionProperties);
 
@@ -728,7 +728,7 @@ namespace Cad.PlugIns.TimberConstruction
         #region Intersection Methods
             
         // transfer intersection value to neighbor
-        private void SetIntersectionLocationForNeighbor(BaseWall parrentWall, IntersectionType connectionType, Vector3 point)
+        private void SetIntersectionLocationForNeighbor(BaseWall parentWall, IntersectionType connectionType, Vector3 point)
         {
 
             TimberConstructionProperties constructionProperties = Data as TimberConstructionProperties;
