@@ -20,8 +20,8 @@ namespace Cad.PlugIns.TimberConstruction
     /// </summary>
     public class AdditionalWoodPropertiesPage : CyUserDialogPage 
     {
-        private double setWidth;
-        private double setDepth;
+        private double initialWidth;
+        private double initialDepth;
 
         private LinePropertiesPreview prvLineProperties;
         private GroupBox grpRepresentation;
@@ -66,13 +66,13 @@ namespace Cad.PlugIns.TimberConstruction
                 textureTransformSelector.TextureTransform = wooddata.TextureTransform;
                 // The values held on entry are kept in fields before the wall's framing settings
                 // overwrite Width and Depth below.
-                setWidth = wooddata.Width;
-                setDepth = wooddata.Depth;
+                initialWidth = wooddata.Width;
+                initialDepth = wooddata.Depth;
 
-                TimberAdditionalBeam timberAdditionalbeam = wooddata.Parent as TimberAdditionalBeam;
-                if (timberAdditionalbeam != null)
+                TimberAdditionalBeam additionalBeam = wooddata.Parent as TimberAdditionalBeam;
+                if (additionalBeam != null)
                 {
-                   BaseWall timberWall = timberAdditionalbeam.Parent as BaseWall;
+                   BaseWall timberWall = additionalBeam.Parent as BaseWall;
                     if (timberWall != null)
                     {
                         // The size is taken only when the member sits in a TimberAdditionalBeam
