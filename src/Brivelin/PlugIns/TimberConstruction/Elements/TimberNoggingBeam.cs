@@ -65,8 +65,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
         public override object Clone()
         {
             // A regular clone gets a new id so it is a separate object in the document.
-            object clone = new TimberNoggingBeam(this) { objectGuid = Guid.NewGuid() };
-            return clone;
+            return new TimberNoggingBeam(this) { objectGuid = Guid.NewGuid() };
         }
 
         #region notification handling

@@ -42,7 +42,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 
             if (
                 x.LayoutProps.Layers.Cast<BaseLayer>()
-                    .Where((a, b) => Math.Abs(a.Width - y.LayoutProps.Layers[b].Width) > 1e-05)
+                    .Where((a, i) => Math.Abs(a.Width - y.LayoutProps.Layers[i].Width) > 1e-05)
                     .Any())
             {
                 return false;
