@@ -314,20 +314,20 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
 
             // Width of the boarding at the left edge of a field; the usable interval starts after
             // it.
-            double gridWidth = timberConstructionProps.GetWoodDimension(TimberFramePartType.VirtualBoarding, true);
+            double boardingWidth = timberConstructionProps.GetWoodDimension(TimberFramePartType.VirtualBoarding, true);
 
 
             // Only the first grid row is searched.
             for (int i = 0; i < timberFieldGrid.Rows[0].GridFields.Count; i++)
             {
-                BaseGridField fld = timberFieldGrid.Rows[0].GridFields[i];
+                BaseGridField field = timberFieldGrid.Rows[0].GridFields[i];
 
-                var fieldBeam = (TimberGridField)fld;
+                var gridField = (TimberGridField)field;
 
                 // Example: a field centered at 1.0 with gross width 0.8 and boarding width 0.02
                 // starts its usable range at 0.62.
-                double leftInterval = fld.Center.x - fld.GrossWidth / 2 + gridWidth;
-                double rightInterval = fld.Center.x + fld.GrossWidth / 2;
+                double leftInterval = field.Center.x - field.GrossWidth / 2 + boardingWidth;
+                double rightInterval = field.Center.x + field.GrossWidth / 2;
 
                 // A tolerance of 0.00001 keeps a board lying exactly on a field edge inside the
                 // field.
@@ -337,22 +337,22 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
                     if (i != mGridIndex)
                         return false;
 
-                    double distanceLeft = unrotatedCenterLine.p1.x - leftInterval;
-                    double distanceRight = rightInterval - unrotatedCenterLine.p2.x;
+                    double newDistanceLeft = unrotatedCenterLine.p1.x - leftInterval;
+                    double newDistanceRight = rightInterval - unrotatedCenterLine.p2.x;
 
-                    double newDistanceLeft = distanceLeft - mDistanceLeft;
-                    double newDistanceRight = distanceRight - mDistanceRight;
+                    double deltaLeft = newDistanceLeft - mDistanceLeft;
+                    double deltaRight = newDistanceRight - mDistanceRight;
 
                     // Unchanged distances mean the field did not change, so the contour is left as
                     // is.
-                    if (Math.Abs(newDistanceRight) < 0.00001 && Math.Abs(newDistanceLeft) < 0.00001)
+                    if (Math.Abs(deltaRight) < 0.00001 && Math.Abs(deltaLeft) < 0.00001)
                         break;
 
                     //diagonal boards not important
                     if (Math.Abs(mCenterLine.Slope) < 0.00001)
                     {
-                        unrotatedCenterLine.p1.x -= newDistanceLeft;
-                        unrotatedCenterLine.p2.x += newDistanceRight;
+                        unrotatedCenterLine.p1.x -= deltaLeft;
+                        unrotatedCenterLine.p2.x += deltaRight;
                     }
 
                     //
@@ -386,18 +386,18 @@ namespace Brivelin.PlugIns.TimberConstruction.Elements
                     // field polygon in 2D.
                     contour.Rotate(new Vector3(0, 0, 0), new Vector3(1, 0, 0), Math.PI / 2);
 
-                    var poly2 = new Poly2(contour, CyMath.Util.AxisType.Z);
-                    Poly2List poly2List = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, poly2, fld.FieldPoly);
+                    var outline2D = new Poly2(contour, CyMath.Util.AxisType.Z);
+                    Poly2List clippedOutlines = Poly2Clipper.Clip(Poly2Clipper.OperationType.Intersection, outline2D, field.FieldPoly);
 
                     // A board with no overlap with its field is rejected without changing the
                     // stored contour.
-                    if (poly2List == null || poly2List.Count == 0)
+                    if (clippedOutlines == null || clippedOutlines.Count == 0)
                         return false;
 
                     // Only the first clipped piece is kept when the clip splits the board.
-                    poly2.CopyValuesFrom(poly2List[0]);
+                    outline2D.CopyValuesFrom(clippedOutlines[0]);
 
-                    contour = new Poly3(poly2);
+                    contour = new Poly3(outline2D);
                     contour.Rotate(new Vector3(0, 0, 0), new Vector3(1, 0, 0), -Math.PI / 2);
 
                     // Reverses the earlier translation and rotation to bring the clipped contour
