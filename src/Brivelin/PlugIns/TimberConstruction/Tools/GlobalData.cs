@@ -18,7 +18,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
         public GlobalData(ItemListSearchOptions searchOptions)
         {
             // Creating the data marks the global timber properties as timber construction.
-            ls = searchOptions;
+            this.searchOptions = searchOptions;
             TimberConstructionProperties.IsTimberConstruction = true;
         }
 
@@ -32,7 +32,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                 (TimberConstructionProperties) Application.BaseProps.OfType<TimberConstructionProperties>()
                     .First(a => a.BaseObjectSubType == 0).Clone();
 
-            ls = source.ls;
+            searchOptions = source.searchOptions;
             // The lists are new containers, but their items are shared with the source.
             TimberWallTypes = new List<TimberWallType>(source.TimberWallTypes);
             ChosenWallTypes = new List<ChosenWallType>(source.ChosenWallTypes);
@@ -46,29 +46,29 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
         /// <summary> Elements Search Options </summary>
         public ItemListSearchOptions SearchOptions
         {
-            get => ls;
-            set => ls = value;
+            get => searchOptions;
+            set => searchOptions = value;
         }
 
         /// <summary> Timber wall types </summary>
         public List<TimberWallType> TimberWallTypes
         {
-            get => lt;
-            set => lt = value;
+            get => timberWallTypes;
+            set => timberWallTypes = value;
         }
 
         /// <summary>Chosen wall types </summary>
         public List<ChosenWallType> ChosenWallTypes
         {
-            get => lu;
-            set => lu = value;
+            get => chosenWallTypes;
+            set => chosenWallTypes = value;
         }
 
         /// <summary>Timber construction properties</summary>
         public TimberConstructionProperties TimberConstructionProperties
         {
-            get => lv;
-            set => lv = value;
+            get => timberConstructionProperties;
+            set => timberConstructionProperties = value;
         }
 
         #endregion
@@ -90,19 +90,19 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                 return;
             }
 
-            GlobalData applicatorDestination = destination as GlobalData;
+            GlobalData dest = destination as GlobalData;
             // Any destination that is not a GlobalData is rejected before fields are written.
             if (!(destination is GlobalData))
             {
                 throw new BaseArgumentException("Parameter 'destination' is not of type 'ItemListReportData'.");
             }
 
-            applicatorDestination.ls = ls;
+            dest.searchOptions = searchOptions;
             // Lists are copied shallowly, as in the copy constructor; the properties object gets
             // its own copy.
-            applicatorDestination.TimberWallTypes = new List<TimberWallType>(TimberWallTypes);
-            applicatorDestination.ChosenWallTypes = new List<ChosenWallType>(ChosenWallTypes);
-            applicatorDestination.TimberConstructionProperties = new TimberConstructionProperties(TimberConstructionProperties);
+            dest.TimberWallTypes = new List<TimberWallType>(TimberWallTypes);
+            dest.ChosenWallTypes = new List<ChosenWallType>(ChosenWallTypes);
+            dest.TimberConstructionProperties = new TimberConstructionProperties(TimberConstructionProperties);
         }
 
         /// <summary> Clone </summary>
@@ -139,14 +139,14 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 
         #region private members
 
-        private ItemListSearchOptions ls;
-        private List<TimberWallType> lt = new List<TimberWallType>();
-        private List<ChosenWallType> lu = new List<ChosenWallType>();
+        private ItemListSearchOptions searchOptions;
+        private List<TimberWallType> timberWallTypes = new List<TimberWallType>();
+        private List<ChosenWallType> chosenWallTypes = new List<ChosenWallType>();
         /// <summary>
         /// The default comes from the registered timber properties with subtype 0; First throws if
         /// there are none.
         /// </summary>
-        private TimberConstructionProperties lv = Application.BaseProps.OfType<TimberConstructionProperties>()
+        private TimberConstructionProperties timberConstructionProperties = Application.BaseProps.OfType<TimberConstructionProperties>()
             .First(a => a.BaseObjectSubType == 0).Clone() as TimberConstructionProperties;
 
         #endregion
