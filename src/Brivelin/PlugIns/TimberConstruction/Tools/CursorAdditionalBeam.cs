@@ -156,11 +156,11 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                                     {
                                         if (poly.IsAnyPointInside(v2DPolygon.Poly[0]) || poly.IsIntersecting(v2DPolygon.Poly[0]))
                                         {
-                                            Poly2List in2 = Poly2Clipper.Clip(Poly2Clipper.OperationType.Difference, poly,
+                                            Poly2List clippedPolyList = Poly2Clipper.Clip(Poly2Clipper.OperationType.Difference, poly,
                                                 v2DPolygon.Poly[0]);
-                                            if (in2 is { Count: > 0 })
+                                            if (clippedPolyList is { Count: > 0 })
                                             {
-                                                foreach (Poly2 p in in2)
+                                                foreach (Poly2 p in clippedPolyList)
                                                 {
                                                     // When the cut splits the rectangle, only the first
                                                     // piece that holds the start point (edges included)

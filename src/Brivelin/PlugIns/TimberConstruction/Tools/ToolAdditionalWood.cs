@@ -121,56 +121,56 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                 Transform3D transform = new Transform3D();
                 // Built from the last preview polygon, so the beam follows the trimmed shape the
                 // user saw.
-                Poly3 p = new Poly3(cursorAdditionalBeam.DrawPoly);
+                Poly3 poly = new Poly3(cursorAdditionalBeam.DrawPoly);
                 // ReSharper disable once PossibleNullReferenceException
-                Matrix4x4 matrix4X4 = cursorAdditionalBeam.DrawPoly.GetPolygonPlane().CreateInverseMatrix();
-                Line3 l1 = new Line3(startPoint, cursorAdditionalBeam.P2);
-                transform.Transform(p.GetPolygonPlane().CreateInverseMatrix().Inverse());
+                Matrix4x4 inverseMatrix = cursorAdditionalBeam.DrawPoly.GetPolygonPlane().CreateInverseMatrix();
+                Line3 centerLine = new Line3(startPoint, cursorAdditionalBeam.P2);
+                transform.Transform(poly.GetPolygonPlane().CreateInverseMatrix().Inverse());
                 // Height is the distance between the picked points.
                 additionalWoodenBeamProperties.Height =
                     Util.Abs(startPoint.GetDistanceTo(currentPoint));
 
-                Poly3 temp = new Poly3(p);
+                Poly3 temp = new Poly3(poly);
                 // The polygon and line are turned by the wall angle so the beam lies along x. The
                 // line is then clamped to the polygon's x range and turned back.
-                temp.Rotate(wood.CenterLine.p1, Vector3.unitZ, wood.CenterLine.Angle);
-                l1.Rotate(wood.CenterLine.p1, Vector3.unitZ, wood.CenterLine.Angle);
+                temp.Rotate(baseWall.CenterLine.p1, Vector3.unitZ, baseWall.CenterLine.Angle);
+                centerLine.Rotate(baseWall.CenterLine.p1, Vector3.unitZ, baseWall.CenterLine.Angle);
                 // Sorting by x lets p2 be checked against the maximum and p1 against the minimum.
-                if (l1.p1.x > l1.p2.x)
+                if (centerLine.p1.x > centerLine.p2.x)
                 {
-                    l1.SwapPoints();
+                    centerLine.SwapPoints();
                 }
 
                 Vector3 pointMax = temp.GetPointMax(Util.AxisType.X);
-                if (l1.p2.x > pointMax.x + 1e-05)
+                if (centerLine.p2.x > pointMax.x + 1e-05)
                 {
                     // A vertical line at the polygon's x limit, reaching 10000 up and down, gives
                     // the clamp point.
-                    Line3 lineL = new Line3(new Vector3(pointMax.x, l1.p1.y, -10000), new Vector3(pointMax.x, l1.p1.y, 10000));
-                    IntersectionResult res = l1.Intersection(lineL);
+                    Line3 lineL = new Line3(new Vector3(pointMax.x, centerLine.p1.y, -10000), new Vector3(pointMax.x, centerLine.p1.y, 10000));
+                    IntersectionResult res = centerLine.Intersection(lineL);
                     if (res.IsIntersecting)
                     {
-                        l1.p2.CopyValuesFrom(res.Intersection3);
+                        centerLine.p2.CopyValuesFrom(res.Intersection3);
                     }
                 }
 
                 Vector3 pointMin = temp.GetPointMin(Util.AxisType.X);
-                if (l1.p1.x < pointMin.x - 1e-05)
+                if (centerLine.p1.x < pointMin.x - 1e-05)
                 {
-                    Line3 lineL = new Line3(new Vector3(pointMin.x, l1.p1.y, -10000), new Vector3(pointMin.x, l1.p1.y, 10000));
-                    IntersectionResult res = l1.Intersection(lineL);
+                    Line3 lineL = new Line3(new Vector3(pointMin.x, centerLine.p1.y, -10000), new Vector3(pointMin.x, centerLine.p1.y, 10000));
+                    IntersectionResult res = centerLine.Intersection(lineL);
                     if (res.IsIntersecting)
                     {
-                        l1.p1.CopyValuesFrom(res.Intersection3);
+                        centerLine.p1.CopyValuesFrom(res.Intersection3);
                     }
                 }
 
-                l1.Rotate(wood.CenterLine.p1, Vector3.unitZ, -wood.CenterLine.Angle);
+                centerLine.Rotate(baseWall.CenterLine.p1, Vector3.unitZ, -baseWall.CenterLine.Angle);
 
                 
-                TimberAdditionalBeam nextBeam = new TimberAdditionalBeam(this.document, additionalWoodenBeamProperties, transform, wood, p, l1);
+                TimberAdditionalBeam nextBeam = new TimberAdditionalBeam(this.document, additionalWoodenBeamProperties, transform, baseWall, poly, centerLine);
 
-                TimberConstructionProperties timberConstructionProperties = wood.Properties.GetTypedObject(typeof(TimberConstructionProperties)) as TimberConstructionProperties;
+                TimberConstructionProperties timberConstructionProperties = baseWall.Properties.GetTypedObject(typeof(TimberConstructionProperties)) as TimberConstructionProperties;
 
                 document.Insert(nextBeam, foil, undoText);
                 if (timberConstructionProperties != null)
@@ -178,7 +178,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                     // Wall property changes are blocked before the beam is attached as a child.
                     timberConstructionProperties.BlockChanges = true;
                 }
-                wood.AddChildElement(nextBeam, false);
+                baseWall.AddChildElement(nextBeam, false);
             }
             catch (Exception ex)
             {
@@ -201,15 +201,15 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             // wall.
             if (resultingObject is BaseWoodenBeam woodenBeam)
             {
-                wood = woodenBeam.Parent as BaseWall;
+                baseWall = woodenBeam.Parent as BaseWall;
             }
             else
             {
-                wood = resultingObject as BaseWall;
+                baseWall = resultingObject as BaseWall;
             }
 
-            if (wood != null
-                && wood.Properties.GetTypedObject(typeof(TimberConstructionProperties)) is TimberConstructionProperties
+            if (baseWall != null
+                && baseWall.Properties.GetTypedObject(typeof(TimberConstructionProperties)) is TimberConstructionProperties
                     timberConstructionProperties)
             {
                 // The beam size comes from the wall's additional timber dimension; the true and
@@ -249,7 +249,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
         #region private members
 
         private readonly AddtionalWoodenBeamProperties additionalWoodenBeamProperties;
-        private BaseWall wood;
+        private BaseWall baseWall;
 
         #endregion
     }
