@@ -134,7 +134,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 		private double minStudPosYUpper;
 		private double minStudPosYLower;
 
-		private bool beOpeningField;
+		private bool behindOpeningField;
 		private bool isLastOpeningHigher;
 
 		private BaseList<double> spacingStuds;
@@ -191,7 +191,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 				this.openingDistances = (OpeningDistance)info.GetValue ("openingDistances", typeof (OpeningDistance));
 				this.additionalBeams = (BaseList<Guid>)info.GetValue ("additionalBeams", typeof (BaseList<Guid>));
 
-				this.beOpeningField = info.GetBoolean ("beOpeningField");
+				this.behindOpeningField = info.GetBoolean ("beOpeningField");
 				this.lowerOpeningWidth = info.GetDouble ("lowerOpeningWidth");
 				// The keys "openingWidth" and "minStudPosX" hold upperOpeningWidth and
 				// minStudPosYUpper. The key strings must stay identical to those in GetObjectData,
@@ -230,7 +230,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 			info.AddValue ("lowerOpeningWidth", this.lowerOpeningWidth);
 			info.AddValue ("minStudPosX", this.minStudPosYUpper);
 			info.AddValue ("minStudPosYLower", this.minStudPosYLower);
-			info.AddValue ("beOpeningField", this.beOpeningField);
+			info.AddValue ("beOpeningField", this.behindOpeningField);
 			info.AddValue ("isLastOpeningHigher", this.isLastOpeningHigher);
 			info.AddValue("IsLastOpeningIsLower", this.IsLastOpeningIsLower);
 
@@ -262,7 +262,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 		/// <param name="destination"></param>
 		private void CopyMyValuesIn (TimberGridField destination) {
 			destination.isOpeningField = this.isOpeningField;
-			destination.beOpeningField = this.beOpeningField;
+			destination.behindOpeningField = this.behindOpeningField;
 			destination.IsLastOpeningIsLower = this.IsLastOpeningIsLower;
 			destination.lowerOpeningWidth = this.lowerOpeningWidth;
 			destination.upperOpeningWidth = this.upperOpeningWidth;
@@ -315,14 +315,14 @@ namespace Brivelin.PlugIns.TimberConstruction.Grid {
 		}
 
 		/// <summary>
-		/// Backed by beOpeningField and saved under the key "beOpeningField".
+		/// Backed by behindOpeningField and saved under the key "beOpeningField".
 		/// </summary>
 		internal bool BehindOpeningField {
 			get {
-				return this.beOpeningField;
+				return this.behindOpeningField;
 			}
 			set {
-				this.beOpeningField = value;
+				this.behindOpeningField = value;
 			}
 		}
 
