@@ -133,16 +133,16 @@ namespace Brivelin.PlugIns.TimberConstruction
             categoryAndTools.DocumentRelated = true;
             categoryAndTools.CategoryTools = new ToolsDataList();
 
-            // This entry starts the framing assistant through OnClick1.
-            var removeWall = new ToolsData(new Guid(Resources.Guids.Assistant));
-            removeWall.ToolName = Resources.Strings.strAssistant;
-            removeWall.ToolType = ToolsData.TypeOfTool.NoTool;
-            removeWall.RibbonToolType = ToolsData.TypeOfTool.NoTool;
-            removeWall.ToolImageIndex = _imageGridIndex;
-            removeWall.DisplayStyle = ToolsData.ToolStyle.ImageAndText;
-            removeWall.ToolTipText = removeWall.ToolName;
-            removeWall.ToolClickHandler = OnClick1;
-            categoryAndTools.CategoryTools.Add(removeWall);
+            // This entry starts the framing assistant through OnClickAssistant.
+            var assistant = new ToolsData(new Guid(Resources.Guids.Assistant));
+            assistant.ToolName = Resources.Strings.strAssistant;
+            assistant.ToolType = ToolsData.TypeOfTool.NoTool;
+            assistant.RibbonToolType = ToolsData.TypeOfTool.NoTool;
+            assistant.ToolImageIndex = _imageGridIndex;
+            assistant.DisplayStyle = ToolsData.ToolStyle.ImageAndText;
+            assistant.ToolTipText = assistant.ToolName;
+            assistant.ToolClickHandler = OnClickAssistant;
+            categoryAndTools.CategoryTools.Add(assistant);
 
             var removeTCons = new ToolsData(new Guid(Resources.Guids.AssistantRemove));
             removeTCons.ToolName = Resources.Strings.strRemoveConstruction;
@@ -151,7 +151,7 @@ namespace Brivelin.PlugIns.TimberConstruction
             removeTCons.ToolImageIndex = _imageGridDelete;
             removeTCons.DisplayStyle = ToolsData.ToolStyle.ImageAndText;
             removeTCons.ToolTipText = removeTCons.ToolName;
-            removeTCons.ToolClickHandler = OnClickTBuRemove;
+            removeTCons.ToolClickHandler = OnClickAssistantRemove;
             categoryAndTools.CategoryTools.Add(removeTCons);
 
             PlugInMenuEntry tbmenuEntry = new PlugInMenuEntry((IPlugIn)this, Resources.Strings.strTimberConstruction,
@@ -299,41 +299,41 @@ namespace Brivelin.PlugIns.TimberConstruction
             // --- CONSTRUCTION
             if (sender is TimberConstructionProperties)
             {
-                var page2 = new TimberConstructionPropertiesPage();
-                page2.SetDataReference(sender as TimberConstructionProperties);
-                page2.Text = Resources.Strings.strTimberConstruction;
-                page2.TreeImage = Resources.Images.imgTimberConstruction;
-                page2.ListImage = Resources.Images.imgTimberConstruction;
+                var page = new TimberConstructionPropertiesPage();
+                page.SetDataReference(sender as TimberConstructionProperties);
+                page.Text = Resources.Strings.strTimberConstruction;
+                page.TreeImage = Resources.Images.imgTimberConstruction;
+                page.ListImage = Resources.Images.imgTimberConstruction;
 
                 if (e.ParentPageNode != null)
-                    e.ParentPageNode.PageNodes.Add(page2);
+                    e.ParentPageNode.PageNodes.Add(page);
                 else
-                    e.PageContainer.PageNodes.Add(page2);
+                    e.PageContainer.PageNodes.Add(page);
             }
 
 
             // Separate from the check above, so a sender that is both types would get both pages.
             if (sender is AddtionalWoodenBeamProperties)
             {
-                AddtionalWoodenBeamProperties roofData = sender as AddtionalWoodenBeamProperties;
+                AddtionalWoodenBeamProperties additionalBeamProps = sender as AddtionalWoodenBeamProperties;
 
-                var page4Add = new AdditionalWoodPropertiesPage();
-                page4Add.SetDataReference(roofData);
-                page4Add.TreeImage = Resources.Images.imgTimberConstruction;
-                page4Add.ListImage = Resources.Images.imgTimberConstruction;
+                var page = new AdditionalWoodPropertiesPage();
+                page.SetDataReference(additionalBeamProps);
+                page.TreeImage = Resources.Images.imgTimberConstruction;
+                page.ListImage = Resources.Images.imgTimberConstruction;
 
                 if (e.ParentPageNode != null)
                 {
-                    e.ParentPageNode.PageNodes.Add(page4Add);
+                    e.ParentPageNode.PageNodes.Add(page);
                 }
                 else
                 {
-                    e.PageContainer.PageNodes.Add(page4Add);
+                    e.PageContainer.PageNodes.Add(page);
                 }
             }
 
         }
-        private void OnClick1(IView activeView, Guid toolId)
+        private void OnClickAssistant(IView activeView, Guid toolId)
         {
             var configure = new CyWizard();
             var wData = new CyDialogDataList();
@@ -353,7 +353,7 @@ namespace Brivelin.PlugIns.TimberConstruction
             }
         }
 
-        private void OnClickTBuRemove(IView activeView, Guid toolId)
+        private void OnClickAssistantRemove(IView activeView, Guid toolId)
         {
             AssistantRemoval assistant = new AssistantRemoval();
             // The removal assistant gets new building-scoped data each time it is opened.
@@ -435,14 +435,14 @@ namespace Brivelin.PlugIns.TimberConstruction
         /// document's ToolStack, and only the AdditonalBeamToolType differs between the three
         /// callers.
         /// </summary>
-        private void OnClickMain(IView activeView, AdditonalBeamToolType strType)
+        private void OnClickMain(IView activeView, AdditonalBeamToolType toolType)
         {
             // If there is no active view or it has no document, nothing is pushed and the click
             // does nothing.
             if (activeView?.Document == null)
                 return;
 
-            var tool = new ToolAdditionalWood(activeView.Document, activeView.ActiveFoil, strType);
+            var tool = new ToolAdditionalWood(activeView.Document, activeView.ActiveFoil, toolType);
 
       
 
