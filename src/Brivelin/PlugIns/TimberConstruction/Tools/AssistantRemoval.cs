@@ -150,9 +150,9 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 							break;
 						}
 						BaseObjectCollList baseObjectCollList = new BaseObjectCollList();
-						foreach (BBuilding bbuilding in environment.Buildings)
+						foreach (BBuilding building in environment.Buildings)
 						{
-							baseObjectCollList.AddRange(bbuilding.GetObjects(false));
+							baseObjectCollList.AddRange(building.GetObjects(false));
 						}
 						this.SearchAndRemoveTimberConstruction(baseObjectCollList.OfType<BaseWall>());
 						break;
@@ -168,32 +168,32 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 		
 		private List<TimberWallType> SearchForTimberWallTypes(List<BaseWall> walls)
 		{
-			List<TimberWallType> list = new List<TimberWallType>();
+			List<TimberWallType> timberWallTypes = new List<TimberWallType>();
 			// Only one wall is kept from each group that TimberWallComparer treats as equal, so
 			// every distinct wall setup gives at most one row.
-			List<BaseWall> list2 = walls.Distinct(new TimberWallComparer()).ToList<BaseWall>();
+			List<BaseWall> distinctWalls = walls.Distinct(new TimberWallComparer()).ToList<BaseWall>();
 			// This keeps only walls that have TimberConstructionProperties and whose first such
 			// entry has IsTimberConstruction set. Walls without the properties and walls with
 			// framing switched off are both dropped.
-			list2.RemoveAll((BaseWall wall) => (wall.Properties.OfType<TimberConstructionProperties>().Any<TimberConstructionProperties>() && !wall.Properties.OfType<TimberConstructionProperties>().First<TimberConstructionProperties>().IsTimberConstruction) || !wall.Properties.OfType<TimberConstructionProperties>().Any<TimberConstructionProperties>());
-			foreach (BaseWall baseWall in list2)
+			distinctWalls.RemoveAll((BaseWall wall) => (wall.Properties.OfType<TimberConstructionProperties>().Any<TimberConstructionProperties>() && !wall.Properties.OfType<TimberConstructionProperties>().First<TimberConstructionProperties>().IsTimberConstruction) || !wall.Properties.OfType<TimberConstructionProperties>().Any<TimberConstructionProperties>());
+			foreach (BaseWall baseWall in distinctWalls)
 			{
 				// Dormer walls and dormer-part walls are never listed.
 				if (!baseWall.Props.WallType.HasFlag(WallType.Dormer) && !baseWall.Props.WallType.HasFlag(WallType.DormerPart))
 				{
 					Image image = baseWall.LayoutProps.CreatePreviewImage(100, 100);
-					List<string> list3 = new List<string>();
-					List<double> list4 = new List<double>();
+					List<string> layerNameList = new List<string>();
+					List<double> layerThicknessList = new List<double>();
 					foreach (BaseLayer baseLayer in baseWall.LayoutProps.Layers)
 					{
-						list3.Add(baseLayer.Name);
-						list4.Add(baseLayer.Width);
+						layerNameList.Add(baseLayer.Name);
+						layerThicknessList.Add(baseLayer.Width);
 					}
-					TimberWallType item = new TimberWallType(baseWall.Props.WallType, baseWall.Thickness, list3, list4, image);
-					list.Add(item);
+					TimberWallType timberWallType = new TimberWallType(baseWall.Props.WallType, baseWall.Thickness, layerNameList, layerThicknessList, image);
+					timberWallTypes.Add(timberWallType);
 				}
 			}
-			return list;
+			return timberWallTypes;
 		}
 		
 		private void dgvWalls_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
@@ -252,9 +252,9 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 					if (environment.Buildings.Count > 0)
 					{
 						BaseObjectCollList baseObjectCollList = new BaseObjectCollList();
-						foreach (BBuilding bbuilding in environment.Buildings)
+						foreach (BBuilding building in environment.Buildings)
 						{
-							baseObjectCollList.AddRange(bbuilding.GetObjects(false));
+							baseObjectCollList.AddRange(building.GetObjects(false));
 						}
 						data.TimberWallTypes = this.SearchForTimberWallTypes(baseObjectCollList.OfType<BaseWall>().ToList<BaseWall>());
 					}
@@ -288,9 +288,9 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 					dataGridViewComboBoxColumn.DisplayMember = "Item";
 					dataGridViewComboBoxColumn.ValueMember = "Value";
 					dataGridViewComboBoxColumn.ValueType = typeof(string);
-					foreach (string items in timberWallType.LayerNameList)
+					foreach (string layerName in timberWallType.LayerNameList)
 					{
-						dataGridViewComboBoxCell.Items.Add(items);
+						dataGridViewComboBoxCell.Items.Add(layerName);
 					}
 					dataGridViewComboBoxCell.Value = dataGridViewComboBoxCell.Items[0].ToString();
 				}
@@ -318,10 +318,10 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 					// A wall matches only if its type and thickness match, its layer at LayerIndex
 					// exists, and that layer's width is within 1E-05 of the chosen layer
 					// thickness.
-					List<BaseWall> list = (from wall in foundWalls
+					List<BaseWall> wallsOfType = (from wall in foundWalls
 					where wall.Props.WallType == chosenWallType.WallType && Math.Abs(chosenWallType.Thickness - wall.Thickness) < 1E-05 && chosenWallType.LayerIndex > -1 && chosenWallType.LayerIndex < wall.LayoutProps.Layers.Count && Math.Abs(chosenWallType.LayerThickness - wall.LayoutProps.Layers[chosenWallType.LayerIndex].Width) < 1E-05
 					select wall).ToList<BaseWall>();
-					if (list.Count > 0)
+					if (wallsOfType.Count > 0)
 					{
 						// One shared properties object is set up for each chosen type and then
 						// copied or cloned into every matching wall. Each wall therefore gets
@@ -329,7 +329,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 						globalData.TimberConstructionProperties.LayerIndex = chosenWallType.LayerIndex;
 						globalData.TimberConstructionProperties.IsTimberConstruction = false;
 						globalData.TimberConstructionProperties.BlockChanges = false;
-						foreach (BaseWall baseWall in list)
+						foreach (BaseWall baseWall in wallsOfType)
 						{
 							if (baseWall.Properties.OfType<TimberConstructionProperties>().Any<TimberConstructionProperties>())
 							{
@@ -346,7 +346,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 						{
 							progressDialog.OverallText = Strings.strWall + ":";
 							progressDialog.ShowBothBars = false;
-							progressDialog.OverallMaximum = list.Count;
+							progressDialog.OverallMaximum = wallsOfType.Count;
 							progressDialog.OverallValue = 0;
 						}
 						else
@@ -356,11 +356,11 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 							progressDialog.OverallMaximum = globalData.ChosenWallTypes.Count;
 							progressDialog.OverallValue = i + 1;
 							progressDialog.SubText = Strings.strWall + ":";
-							progressDialog.SubMaximum = list.Count;
+							progressDialog.SubMaximum = wallsOfType.Count;
 							progressDialog.SubValue = 0;
 						}
 						progressDialog.Show(Brivelin.CyCore.Application.MDIWindow);
-						foreach (BaseWall baseWall2 in list)
+						foreach (BaseWall baseWall in wallsOfType)
 						{
 							try
 							{
@@ -376,27 +376,27 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 								}
 								// The wall is recomputed with the framing switch already off,
 								// before its stud beams are collected.
-								baseWall2.Properties.OfType<TimberConstructionProperties>().First<TimberConstructionProperties>().Compute(false);
-								List<BaseWoodenBeam> list2 = (from beam in baseWall2.Children.OfType<BaseWoodenBeam>()
+								baseWall.Properties.OfType<TimberConstructionProperties>().First<TimberConstructionProperties>().Compute(false);
+								List<BaseWoodenBeam> parts = (from beam in baseWall.Children.OfType<BaseWoodenBeam>()
 								where beam.BeamProps.TimberFramePartType == TimberFramePartType.Stickwork
 								select beam).ToList<BaseWoodenBeam>();
-								if (list2.Count > 0)
+								if (parts.Count > 0)
 								{
 									// The wall is taken out of the views while its children change
 									// and is put back afterwards. The beams are detached from the
 									// wall first, then removed from the document with undo.
-									Brivelin.CyCore.Application.ActiveDocument.ViewManRemove(baseWall2, false);
+									Brivelin.CyCore.Application.ActiveDocument.ViewManRemove(baseWall, false);
 									BaseObjectCollList baseObjectCollList = new BaseObjectCollList();
-									foreach (BaseWoodenBeam baseWoodenBeam in list2)
+									foreach (BaseWoodenBeam baseWoodenBeam in parts)
 									{
 										baseObjectCollList.Add(baseWoodenBeam);
 									}
-									foreach (BaseWoodenBeam child in list2)
+									foreach (BaseWoodenBeam child in parts)
 									{
-										baseWall2.RemoveChildElement(child, false);
+										baseWall.RemoveChildElement(child, false);
 									}
 									Brivelin.CyCore.Application.ActiveDocument.Remove(baseObjectCollList, UndoMode.WithUndo);
-									Brivelin.CyCore.Application.ActiveDocument.ViewManInsert(baseWall2, false);
+									Brivelin.CyCore.Application.ActiveDocument.ViewManInsert(baseWall, false);
 								}
 							}
 							catch (Exception ex)
@@ -409,9 +409,9 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Logging.Log(this, ex2.Message);
+				Logging.Log(this, ex.Message);
 			}
 			finally
 			{
