@@ -49,7 +49,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
             if (data == null)
                 return UpdateDialogDataResult.Error;
             updatingDialogData = true;
-            UpdateDialogDataResult UpdateDialogDataResult;
+            UpdateDialogDataResult result;
 
             // Daten aus Data holen bzw zurückschreiben
             if (updateDialogData)
@@ -60,7 +60,7 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 
                 UpdateDataGridView(data);
 
-                UpdateDialogDataResult = UpdateDialogDataResult.ValuesTransferred;
+                result = UpdateDialogDataResult.ValuesTransferred;
             }
             else
             {
@@ -68,11 +68,11 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
                 
                 UpdateDataGridView(data);
 
-                UpdateDialogDataResult = UpdateDialogDataResult.DisplayValuesChanged;
+                result = UpdateDialogDataResult.DisplayValuesChanged;
             }
 
             updatingDialogData = false;
-            return UpdateDialogDataResult;
+            return result;
         }
 
         public override void OnPageDeactivating(CyWizard sender, CyWizardPageSelectionCancelEventArgs cea) {
