@@ -475,18 +475,18 @@ namespace Brivelin.PlugIns.TimberConstruction
 					if (dialogData != default(TimberConstructionProperties))
 					{
 						updatingDialogData = true;
-						var place1 = (IntersectionLocation)viewMap.SelectedDisplayItems[0].Tag;
+						var currentSelectedItem = (IntersectionLocation)viewMap.SelectedDisplayItems[0].Tag;
 						// A wall end can be tagged on both the display item and its first contour.
 						// If either one is Center, the centre case wins, and the combo stays empty
 						// because there is no left or right choice to offer.
-						var place2 = (IntersectionLocation)viewMap.SelectedDisplayItems[0].Poly.Poly.Contours[0].Tag;
+						var selectedContourItem = (IntersectionLocation)viewMap.SelectedDisplayItems[0].Poly.Poly.Contours[0].Tag;
 						// Clear Intersection Selection
 						cbIntersection.Items.Clear();
-						if (place1 == IntersectionLocation.Center || place2 == IntersectionLocation.Center)
+						if (currentSelectedItem == IntersectionLocation.Center || selectedContourItem == IntersectionLocation.Center)
 						{
 							_intersectionLocation = IntersectionLocation.Center;
 						}
-						else if (place1 == IntersectionLocation.Left)
+						else if (currentSelectedItem == IntersectionLocation.Left)
 						{
 							var item = new ImageComboBoxItem(Strings.strContinuous, Images.LeftSuperior);
 							cbIntersection.Items.Add(item);
