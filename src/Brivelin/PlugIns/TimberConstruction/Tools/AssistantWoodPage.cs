@@ -92,20 +92,20 @@ namespace Brivelin.PlugIns.TimberConstruction.Tools
 			UpdateDialogDataResult result;
 			if (updateDialogData)
 			{
-				data.TimberConstructionProperties.Spacing = (double)numSpacing.Value;
+				data.TimberConstructionProperties.Spacing = numSpacing.Value;
 				data.TimberConstructionProperties.UseSillPlate = cboSillPlate.Checked;
-				data.TimberConstructionProperties.SillPlateDimensions = new Vector2((double)numSillPlateWidth.Value, (double)numSillPlateDepth.Value);
-				data.TimberConstructionProperties.BottomPlateDimensions = new Vector2((double)numBottomPlateWidth.Value, (double)numBottomPlateDepth.Value);
-				data.TimberConstructionProperties.StudDimensions = new Vector2((double)numStudWidth.Value, (double)numStudDepth.Value);
-				data.TimberConstructionProperties.TopPlateDimensions = new Vector2((double)numTopPlateWidth.Value, (double)numTopPlateDepth.Value);
+				data.TimberConstructionProperties.SillPlateDimensions = new Vector2(numSillPlateWidth.Value, numSillPlateDepth.Value);
+				data.TimberConstructionProperties.BottomPlateDimensions = new Vector2(numBottomPlateWidth.Value, numBottomPlateDepth.Value);
+				data.TimberConstructionProperties.StudDimensions = new Vector2(numStudWidth.Value, numStudDepth.Value);
+				data.TimberConstructionProperties.TopPlateDimensions = new Vector2(numTopPlateWidth.Value, numTopPlateDepth.Value);
 				// The x, y and z slots of DefaultOpeningDistances hold the upper, lateral and
 				// lower clearances, in that order. The read-back in the else branch uses the same
 				// mapping, so keep both sides in step.
-				data.TimberConstructionProperties.DefaultOpeningDistances.x = (double)numUpperDistanceToOpening.Value;
-				data.TimberConstructionProperties.DefaultOpeningDistances.y = (double)numLateralDistanceToOpening.Value;
-				data.TimberConstructionProperties.DefaultOpeningDistances.z = (double)numLowerDistanceToOpening.Value;
+				data.TimberConstructionProperties.DefaultOpeningDistances.x = numUpperDistanceToOpening.Value;
+				data.TimberConstructionProperties.DefaultOpeningDistances.y = numLateralDistanceToOpening.Value;
+				data.TimberConstructionProperties.DefaultOpeningDistances.z = numLowerDistanceToOpening.Value;
 				data.TimberConstructionProperties.UseNogging = chkUseNogging.Checked;
-				data.TimberConstructionProperties.NoggingDimensions = new Vector2((double)numNoggingWidth.Value, (double)numNoggingDepth.Value);
+				data.TimberConstructionProperties.NoggingDimensions = new Vector2(numNoggingWidth.Value, numNoggingDepth.Value);
 
 				result = UpdateDialogDataResult.Redraw;
 			}
