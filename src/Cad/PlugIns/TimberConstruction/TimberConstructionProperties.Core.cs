@@ -459,7 +459,7 @@ namespace Cad.PlugIns.TimberConstruction
             LayerIndex = -1;
         }
 
-        internal Poly2ExList PolyFromWallModule(BaseWall wall, bool isPreview, out Line2 centerLine,
+        internal Poly2ExList PolyFromWallModule(BaseWall wall, bool mirrored, out Line2 centerLine,
             out int holeCount)
         {
             var wallSideMods = new Poly2ExList();
@@ -529,9 +529,9 @@ namespace Cad.PlugIns.TimberConstruction
                         -insideWallSideCollection[0][0].Points[0].z));
                 }
                
-                if (isPreview)
+                if (mirrored)
                 {
-                    // The preview is mirrored by a half turn about Y, and the centerline is turned
+                    // The faces are mirrored by a half turn about Y, and the centerline is turned
                     // with it.
                     insideWallSideCollection.Rotate(new Vector3(centerLine.p1), Vector3.unitY, Math.PI);
                     centerLine.Rotate(centerLine.p1, Math.PI);

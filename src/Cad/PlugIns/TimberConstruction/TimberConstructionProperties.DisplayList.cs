@@ -85,7 +85,7 @@ namespace Cad.PlugIns.TimberConstruction
 			if (timberFieldGrid.Rows.Count > 0)
 			{
 				axis = new Line3(((BaseWall)base.Parent).CenterLine);
-				// The last holeCount polygons of this list are the contours that GetFieldContours
+				// The last holeCount polygons of this list are the contours that PolyFromWallModule
 				// reports separately, and they are split off further down.
 				Poly2ExList contours = PolyFromWallModule(parentWall, mirrored, out Line2 referenceLine, out int holeCount);
 				if (Math.Abs(contours.Area) < 1E-05)

@@ -162,7 +162,7 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					var wallContourPoints = GetRoundedVector2List(wall.InnerPoly.Points);
 					var beamContourPoints = GetRoundedVector3List(undersides[0].Contours[0].Points);
 					//find overlap between wall and beam Purlin which are on top of each other
-					var contour = ConvertClipperPoint2PolyPoint(wallContourPoints, beamContourPoints);
+					var contour = IntersectContours(wallContourPoints, beamContourPoints);
 					if (contour.Points.Count > 0) {
 						var roofSurfacePlane = undersides[0].Contours[0].GetPolygonPlane();
 						roofSurfacePlane.Invert();
@@ -255,8 +255,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				timberFieldGrid.Contour.Clear();
 				timberFieldGrid.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
 
-				double startPosition = 0;
-				double lastPositionFirstRow, lastPositionAllPartRow;
+				double sillHeight = 0;
+				double bottomPlateHeight, topPlateHeight;
 
 				Poly3 contour = roofSlopePlane.Contours[0];
 				//Rotate to Zero
@@ -304,15 +304,15 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 				topPlateSolids = CreateEndCutters(rotatedCenterLine, axis);
 
-				this.CreateFramePlates(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow, frameLines);
+				this.CreateFramePlates(ref sillHeight, out bottomPlateHeight, out topPlateHeight, frameLines);
 
 				List<double> measurementsToDisplay = new List<double>();
 				if (middleIntersectionBeams.Count > 0) {
-					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					CreateAdditionalStuds(sillHeight, bottomPlateHeight, topPlateHeight, measurementsToDisplay);
 				}
 
 				if (wall.intersectedWalls.Count > 0) {
-					InsertJacks(wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					InsertJacks(wall, sillHeight, bottomPlateHeight, topPlateHeight, measurementsToDisplay);
 				}
 
 				//Draw each grid
@@ -323,14 +323,14 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					// and only closed fields get nogging when enabled.
 					if (gridField != null && gridField.State != FieldState.Absent) {
 
-						BuildStudsFromGridField(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, new Poly3(contour), frameLines);
+						BuildStudsFromGridField(gridField, sillHeight, bottomPlateHeight, topPlateHeight, col, new Poly3(contour), frameLines);
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							InsertLintel(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, wall, sillHeight, bottomPlateHeight, topPlateHeight, col);
 
 							//Add Trimmer
-							InsertSpacingStuds(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, wall, sillHeight, bottomPlateHeight, topPlateHeight);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
@@ -359,8 +359,8 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				timberFieldGrid.Contour.Clear();
 				timberFieldGrid.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
 
-				double startPosition = 0;
-				double lastPositionFirstRow, lastPositionAllPartRow;
+				double sillHeight = 0;
+				double bottomPlateHeight, topPlateHeight;
 
 				Poly3 contour = roofContour.Contours[0];
 				//Rotate to Zero
@@ -429,15 +429,15 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 				topPlateSolids = CreateEndCutters(rotatedCenterLine, axis);
 
-				this.CreateFramePlatesOnCenterLine(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow, wallEdges);
+				this.CreateFramePlatesOnCenterLine(ref sillHeight, out bottomPlateHeight, out topPlateHeight, wallEdges);
 
 				List<double> measurementsToDisplay = new List<double>();
 				if (middleIntersectionBeams.Count > 0) {
-					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					CreateAdditionalStuds(sillHeight, bottomPlateHeight, topPlateHeight, measurementsToDisplay);
 				}
 
 				if (wall.intersectedWalls.Count > 0) {
-					InsertJacks(wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					InsertJacks(wall, sillHeight, bottomPlateHeight, topPlateHeight, measurementsToDisplay);
 				}
 
 				//Draw each grid
@@ -446,14 +446,14 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 
 					if (gridField != null && gridField.State != FieldState.Absent) {
 
-						BuildStudsFromGridField(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, new Poly3(contour), roofEdges);
+						BuildStudsFromGridField(gridField, sillHeight, bottomPlateHeight, topPlateHeight, col, new Poly3(contour), roofEdges);
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							InsertLintel(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, wall, sillHeight, bottomPlateHeight, topPlateHeight, col);
 
 							//Add Trimmer
-							InsertSpacingStuds(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, wall, sillHeight, bottomPlateHeight, topPlateHeight);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)
@@ -611,17 +611,17 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 				timberFieldGrid.Contour.Clear();
 				timberFieldGrid.Contour.Add(new Poly3Ex(frame.CreatePolygon()));
 
-				double startPosition = 0;
-				double lastPositionFirstRow, lastPositionAllPartRow;
-				this.CreatePlates(ref startPosition, out lastPositionFirstRow, out lastPositionAllPartRow);
+				double sillHeight = 0;
+				double bottomPlateHeight, topPlateHeight;
+				this.CreatePlates(ref sillHeight, out bottomPlateHeight, out topPlateHeight);
 
 				List<double> measurementsToDisplay = new List<double>();
 				if (middleIntersectionBeams.Count > 0) {
-					CreateAdditionalStuds(startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					CreateAdditionalStuds(sillHeight, bottomPlateHeight, topPlateHeight, measurementsToDisplay);
 				}
 
 				if (wall.intersectedWalls.Count > 0) {
-					InsertJacks(wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, measurementsToDisplay);
+					InsertJacks(wall, sillHeight, bottomPlateHeight, topPlateHeight, measurementsToDisplay);
 				}
 
 				//Draw each grid
@@ -632,14 +632,14 @@ public List<MeasureDisplayItem> GetMeasureDisplayList(BaseWall parentWall) {
 					// zero-length members are created.
 					if (gridField != null && gridField.State != FieldState.Absent && gridField.Width > 0) {
 
-						InsertStud(gridField, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col, measurementsToDisplay);
+						InsertStud(gridField, sillHeight, bottomPlateHeight, topPlateHeight, col, measurementsToDisplay);
 
 						//If field is opening field then add sill, cripple left and right plate
 						if (gridField.IsOpeningField == true && gridField.OpeningPoly.Points.Count > 0) {
-							InsertLintel(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow, col);
+							InsertLintel(gridField, wall, sillHeight, bottomPlateHeight, topPlateHeight, col);
 
 							//Add Trimmer
-							InsertSpacingStuds(gridField, wall, startPosition, lastPositionFirstRow, lastPositionAllPartRow);
+							InsertSpacingStuds(gridField, wall, sillHeight, bottomPlateHeight, topPlateHeight);
 						}
 
 						if (!gridField.IsOpeningField && UseNogging == true)

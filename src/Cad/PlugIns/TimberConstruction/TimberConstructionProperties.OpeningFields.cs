@@ -275,7 +275,7 @@ namespace Cad.PlugIns.TimberConstruction
                                                 {
                                                     Vector2List wallPoints = GetRoundedVector2List(basewall.InnerPoly.Points);
                                                     Vector3List purlinPoints = GetRoundedVector3List(purlinUndersides[0].Contours[0].Points);
-                                                    Poly2 opening = ConvertClipperPoint2PolyPoint(wallPoints, purlinPoints);
+                                                    Poly2 opening = IntersectContours(wallPoints, purlinPoints);
                                                     if (opening.Points.Count > 0)
                                                     {
                                                         //adapt dormerField

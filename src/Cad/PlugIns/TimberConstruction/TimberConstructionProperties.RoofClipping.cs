@@ -128,7 +128,7 @@ namespace Cad.PlugIns.TimberConstruction
             return false;
         }
 
-        private static Poly2 ConvertClipperPoint2PolyPoint(Vector2List transformedWallContour, Vector3List roofIntersectionPoints)
+        private static Poly2 IntersectContours(Vector2List transformedWallContour, Vector3List roofIntersectionPoints)
         {
             PolyFillType fillType = PolyFillType.pftEvenOdd;
 

@@ -291,14 +291,14 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             return res;
         }
 
-        private void OnCellMouseEnterComboBox(object sender, DataGridViewEditingControlShowingEventArgs e)
+        private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             // Keeps the combo editor of the cell being edited, so the end-edit handler can read
             // the layer the user picked.
             this.editingComboBox = e.Control as ComboBox;
         }
 
-        private void OnCellEnterComboBox(object sender, DataGridViewCellEventArgs e)
+        private void OnCellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             GlobalData data = this.Data as GlobalData;
             if (data == null)
@@ -562,9 +562,9 @@ namespace Cad.PlugIns.TimberConstruction.Tools
             resources.ApplyResources(this.dgvWallTypes, "dgvWallTypes");
             this.dgvWallTypes.Name = "dgvWallTypes";
             this.dgvWallTypes.RowHeadersVisible = false;
-            this.dgvWallTypes.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnCellEnterComboBox);
+            this.dgvWallTypes.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnCellEndEdit);
             this.dgvWallTypes.CellMouseLeave += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnCellMouseLeaveComboBox);
-            this.dgvWallTypes.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.OnCellMouseEnterComboBox);
+            this.dgvWallTypes.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.OnEditingControlShowing);
             // 
             // clmActivate
             // 
