@@ -10,7 +10,7 @@ namespace Cad.PlugIns.TimberConstruction.Grid {
 	/// <summary>
 	/// Contains all informations about the distances of each frame side of an opening
 	/// </summary>
-	[Serializable, ClassVersion(1)]
+	[Serializable, ClassVersion(VERSION)]
 	public class OpeningDistance : ISerializable {
 		
 		#region Fields

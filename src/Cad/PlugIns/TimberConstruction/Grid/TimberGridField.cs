@@ -14,7 +14,7 @@ namespace Cad.PlugIns.TimberConstruction.Grid
     /// This Class inherits from the BaseGridField Class and adds necessary information for TimberGrids.
     /// </summary>
     [Serializable]
-    [ClassVersion(1)]
+    [ClassVersion(classVersion)]
     public class TimberGridField : BaseGridField
     {        
         // ----------------------- Constants. ------------------------------------------------------------------------
